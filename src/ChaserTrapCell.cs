@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class ChaserTrapCell : Cell
+{
+	public ChaserTrapCell()
+		: base(Type.ChaserTrap)
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class ChestCell : Cell
+{
+	public ChestCell()
+		: base(Type.Chest)
+	{
+	}
+}

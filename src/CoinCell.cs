@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class CoinCell : Cell
+{
+	public CoinCell()
+		: base(Type.Coin)
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class DebuffEnemyCell : Cell
+{
+	public DebuffEnemyCell()
+		: base(Type.DebuffEnemy)
+	{
+	}
+}

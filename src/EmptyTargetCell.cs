@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class EmptyTargetCell : Cell
+{
+	public EmptyTargetCell()
+		: base(Type.EmptyTarget)
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class EnemyCell : Cell
+{
+	public EnemyCell()
+		: base(Type.Enemy)
+	{
+	}
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Projectile))]
+public class GremlinThrowItem : ThrowItem {
+
+	public float gremlinFlipDuration = 0.5f;
+
+	public Vector3[] gremlinDistances;
+
+	public Gremlin gremlinPrefab;
+
+	/// <summary>
+	/// Spawns one gremlin at the centre of fromCell, heading along distance with the thrown item's
+	/// flip duration.
+	/// </summary>
+	void SendGremlin(Index2 fromCell, Vector3 distance) {
+		Vector3 cellPosition = board.GetCellPosition(fromCell);
+
+		Gremlin instance = Instantiate(gremlinPrefab, cellPosition, Quaternion.identity);
+		instance.flipDuration = gremlinFlipDuration;
+		instance.distance = distance;
+	}
+
+	public override void Use(Player player) {
+		base.Use(player);
+		gameObject.SetActive(true);
+		transform.position = player.transform.position + throwStart;
+		// SpawnGremlins runs when the projectile lands.
+		projectile.Fire(player.gameObject, board, SpawnGremlins);
+	}
+
+	private bool spawned = false;
+	/// <summary>
+	/// If the item is destroyed before landing, the gremlins still spawn where it is; the flag
+	/// keeps them from spawning twice.
+	/// </summary>
+	void OnDestroy() {
+		if (spawned == false) SpawnGremlins();
+	}
+
+	void SpawnGremlins() {
+		spawned = true;
+
+		// Gremlins start from the cell under the thrown item, not the player.
+		Index2 playerCell = board.GetPositionCell(transform.position);
+		for (int i = 0; i < gremlinDistances.Length; i++) {
+			SendGremlin(playerCell, gremlinDistances[i]);
+		}
+
+		Destroy(gameObject);
+	}
+
+}

@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class HexerCell : Cell
+{
+	public HexerCell()
+		: base(Type.HexerEnemy)
+	{
+	}
+}

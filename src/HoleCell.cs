@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class HoleCell : Cell
+{
+	public HoleCell()
+		: base(Type.Hole)
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class ItemCell : Cell
+{
+	public ItemCell()
+		: base(Type.Pickup)
+	{
+	}
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class LookAt : MonoBehaviour, Steppable
+{
+  public Transform target;
+  
+  public Vector3 forwardVector;
+
+  [SerializeField] bool smooth;
+  [SerializeField] float smoothSpeed;
+
+  [SerializeField] Stepper stepper;
+  public bool dontRemoveOnLoad { get; set; }
+
+  private void Start ()
+  {
+    if (stepper != null)
+    { stepper.Add (this); }
+  }
+
+  private void LateUpdate ()
+  {
+    if (stepper == null)
+    { Step (Time.deltaTime); }
+  }
+
+  /// <summary>
+  /// Called by the stepper when one is assigned, otherwise from LateUpdate, so the rotation is
+  /// applied once per frame.
+  /// </summary>
+  public void Step (float time)
+  {
+    if (!isActiveAndEnabled) { return; }
+    // Target must be set here; unlike LookAt2d there is no null check.
+    Vector3 viewVector = (target.position - transform.position).normalized;
+    var relativeForward = forwardVector;
+    if (transform.parent != null)
+    {
+      // Converts forwardVector into the parent's local space before building the rotation.
+      relativeForward = transform.parent.InverseTransformDirection (forwardVector);
+    }
+    var targetRotation = Quaternion.FromToRotation (relativeForward, viewVector);
+    if (smooth)
+    {
+      transform.rotation = Quaternion.Lerp (transform.rotation, targetRotation, Time.deltaTime * smoothSpeed);
+    }
+    else 
+    {
+      transform.rotation = targetRotation;
+    }
+  }
+
+  public bool IsComplete () { return false; }
+}

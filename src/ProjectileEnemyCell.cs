@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class ProjectileEnemyCell : Cell
+{
+	public ProjectileEnemyCell()
+		: base(Type.ProjectileEnemy)
+	{
+	}
+}

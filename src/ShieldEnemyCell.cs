@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class ShieldEnemyCell : Cell
+{
+	public ShieldEnemyCell()
+		: base(Type.ShieldEnemy)
+	{
+	}
+}

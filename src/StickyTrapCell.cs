@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class StickyTrapCell : Cell
+{
+	public StickyTrapCell()
+		: base(Type.StickyTrap)
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public class TrapCell : Cell
+{
+	public TrapCell()
+		: base(Type.Trap)
+	{
+	}
+}
