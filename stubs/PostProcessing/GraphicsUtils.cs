@@ -1,0 +1,17 @@
+// Stand-in for Unity Post-Processing v1's UnityEngine.PostProcessing.GraphicsUtils (Destroy only).
+namespace UnityEngine.PostProcessing
+{
+    public static class GraphicsUtils
+    {
+        public static void Destroy(Object obj)
+        {
+            if (obj != null)
+            {
+                if (Application.isPlaying)
+                    Object.Destroy(obj);
+                else
+                    Object.DestroyImmediate(obj);
+            }
+        }
+    }
+}

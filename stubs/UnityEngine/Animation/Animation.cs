@@ -1,0 +1,216 @@
+// Stand-in for Unity's UnityEngine.Animation (legacy component: clips play over time and fire their events; no pose is sampled).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+
+    public class AnimationState
+    {
+        internal Animation owner;
+        internal float m_Time;
+        internal bool fresh;   // just started: events at the start time fire on the next step
+        internal int stamp;    // bumped by every play, stop, rewind and seek, so a step interrupted by an event gives way
+        WrapMode? m_WrapMode;
+
+        public string name { get; set; }
+        public AnimationClip clip { get; internal set; }
+        public bool enabled { get; set; }
+        public float weight { get; set; }
+        public float speed { get; set; } = 1f;
+        public int layer { get; set; }
+        public AnimationBlendMode blendMode { get; set; }
+        public float length { get { return clip != null ? clip.length : 0f; } }
+        public float time { get { return m_Time; } set { m_Time = value; fresh = false; stamp++; } }
+        public float normalizedTime { get { return length > 0f ? m_Time / length : 0f; } set { time = value * length; } }
+        public WrapMode wrapMode
+        {
+            get { return m_WrapMode ?? (clip != null && clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode); }
+            set { m_WrapMode = value; }
+        }
+    }
+
+    public class Animation : Behaviour, IEnumerable
+    {
+        [SerializeField] AnimationClip m_Animation;
+        [SerializeField] List<AnimationClip> m_Animations = new List<AnimationClip>();
+        [SerializeField] List<string> m_Names = new List<string>();
+        [SerializeField] WrapMode m_WrapMode;
+        [SerializeField] bool m_PlayAutomatically = true;
+        readonly List<AnimationState> states = new List<AnimationState>();
+
+        public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
+        public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
+        public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
+
+        public AnimationState this[string name] { get { return States().Find(s => s.name == name); } }
+
+        public bool isPlaying { get { return States().Exists(s => s.enabled); } }
+        public bool IsPlaying(string name) { var s = this[name]; return s != null && s.enabled; }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            if (clip == null) { Debug.LogError("AddClip: clip is null"); return; }
+            int i = m_Names.IndexOf(newName);
+            if (i >= 0) { m_Animations[i] = clip; var s = this[newName]; if (s != null) s.clip = clip; return; }
+            m_Animations.Add(clip);
+            m_Names.Add(newName);
+        }
+
+        public AnimationClip GetClip(string name) { var s = this[name]; return s != null ? s.clip : null; }
+        public int GetClipCount() { return m_Animations.Count; }
+
+        public void RemoveClip(AnimationClip clip)
+        {
+            for (int i = m_Animations.Count - 1; i >= 0; i--) if (m_Animations[i] == clip) RemoveAt(i);
+        }
+        public void RemoveClip(string clipName)
+        {
+            int i = m_Names.IndexOf(clipName);
+            if (i >= 0) RemoveAt(i);
+        }
+        void RemoveAt(int i)
+        {
+            string name = m_Names[i];
+            m_Animations.RemoveAt(i);
+            m_Names.RemoveAt(i);
+            states.RemoveAll(s => s.name == name);
+        }
+
+        public bool Play() { return Play(PlayMode.StopSameLayer); }
+        public bool Play(PlayMode mode)
+        {
+            if (m_Animation == null) return false;
+            if (this[m_Animation.name] == null) AddClip(m_Animation, m_Animation.name);
+            return Play(m_Animation.name, mode);
+        }
+        // As in Unity: a state that is already playing goes on without rewinding; the others are stopped.
+        public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
+        {
+            var state = this[animation];
+            if (state == null)
+            {
+                Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!\nPlease attach an animation clip with the name '" + animation + "' or call this function only for existing animations.");
+                return false;
+            }
+            if (!gameObject.activeInHierarchy) return false;
+            foreach (var s in states)
+                if (s != state && (mode == PlayMode.StopAll || s.layer == state.layer)) StopState(s);
+            if (!state.enabled) { state.enabled = true; state.fresh = state.m_Time == 0f; state.stamp++; }
+            state.weight = 1f;
+            return true;
+        }
+
+        public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) { Play(animation, mode); }
+
+        public void Stop() { foreach (var s in States()) StopState(s); }
+        public void Stop(string name) { var s = this[name]; if (s != null) StopState(s); }
+
+        public void Rewind() { foreach (var s in States()) RewindState(s); }
+        public void Rewind(string name) { var s = this[name]; if (s != null) RewindState(s); }
+
+        // No curves are held, so there is no pose to apply.
+        public void Sample() { }
+
+        public IEnumerator GetEnumerator() { return States().ToArray().GetEnumerator(); }
+
+        void Start()
+        {
+            if (m_PlayAutomatically && m_Animation != null && !isPlaying) Play();
+        }
+
+        void OnDisable() { Stop(); }
+
+        void Update()
+        {
+            float dt = Time.deltaTime;
+            foreach (var s in States().ToArray())
+                if (s.enabled && states.Contains(s)) Step(s, dt);
+        }
+
+        List<AnimationState> States()
+        {
+            for (int i = 0; i < m_Names.Count; i++)
+                if (states.Find(s => s.name == m_Names[i]) == null)
+                    states.Add(new AnimationState { owner = this, name = m_Names[i], clip = m_Animations[i] });
+            return states;
+        }
+
+        static void StopState(AnimationState s) { s.enabled = false; s.m_Time = 0f; s.fresh = false; s.stamp++; }
+        static void RewindState(AnimationState s) { s.m_Time = 0f; s.fresh = s.enabled; s.stamp++; }
+
+        // Advances one playing state by dt * speed, firing the events the playhead passes.
+        void Step(AnimationState s, float dt)
+        {
+            float len = s.length, t0 = s.m_Time, t1 = t0 + dt * s.speed;
+            int stamp = s.stamp;
+            bool fresh = s.fresh;
+            s.fresh = false;
+            WrapMode w = s.wrapMode;
+            if ((w == WrapMode.Loop || w == WrapMode.PingPong) && len > 0f)
+            {
+                if (Walk(s, t0, t1, len, w == WrapMode.PingPong, fresh, stamp)) s.m_Time = t1;
+                return;
+            }
+            if (!Fire(s, Math.Clamp(t0, 0f, len), Math.Clamp(t1, 0f, len), fresh, stamp)) return;
+            bool ended = s.speed >= 0f ? t1 >= len : t1 <= 0f;
+            if (ended && w != WrapMode.ClampForever) StopState(s);
+            else s.m_Time = t1;
+        }
+
+        // Loop and PingPong: time runs on unwrapped (as Unity's AnimationState.time does); each pass over the clip
+        // fires its events in playing order.
+        bool Walk(AnimationState s, float t0, float t1, float len, bool pingPong, bool fresh, int stamp)
+        {
+            bool forward = t1 >= t0;
+            int k = (int)Math.Floor(t0 / len);
+            if (!forward && t0 == k * len) k--;
+            float a = t0;
+            for (int guard = 0; guard < 10000; guard++)
+            {
+                float b = forward ? Math.Min(t1, (k + 1) * len) : Math.Max(t1, k * len);
+                float la = a - k * len, lb = b - k * len;
+                bool boundary = forward ? la == 0f : la == len;
+                bool include = guard == 0 ? fresh || (!pingPong && boundary && a != 0f) : !pingPong;
+                if (pingPong && (k & 1) != 0) { la = len - la; lb = len - lb; }
+                if (!Fire(s, la, lb, include, stamp)) return false;
+                if (forward ? b >= t1 : b <= t1) return true;
+                a = b;
+                k += forward ? 1 : -1;
+            }
+            return true;
+        }
+
+        // Fires the clip's events between clip times a (included only when includeStart) and b, in playing order.
+        // Returns false when an event's receiver played, stopped, rewound or seeked this state, or destroyed the component.
+        bool Fire(AnimationState s, float a, float b, bool includeStart, int stamp)
+        {
+            if (s.clip == null || s.clip.eventList.Count == 0) return true;
+            var events = s.clip.eventList.ToArray();
+            bool forward = b >= a;
+            for (int n = 0; n < events.Length; n++)
+            {
+                var e = events[forward ? n : events.Length - 1 - n];
+                bool inside = forward ? (e.time > a || includeStart && e.time == a) && e.time <= b
+                                      : (e.time < a || includeStart && e.time == a) && e.time >= b;
+                if (!inside) continue;
+                Send(e);
+                if (s.stamp != stamp || this == null) return false;
+            }
+            return true;
+        }
+
+        void Send(AnimationEvent e)
+        {
+            object p = e.objectReferenceParameter != null ? e.objectReferenceParameter
+                : !string.IsNullOrEmpty(e.stringParameter) ? e.stringParameter
+                : e.floatParameter != 0f ? e.floatParameter
+                : e.intParameter != 0 ? (object)e.intParameter : null;
+            if (p == null) gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+            else gameObject.SendMessage(e.functionName, p, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}

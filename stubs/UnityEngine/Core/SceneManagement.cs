@@ -1,0 +1,128 @@
+// Stand-in for Unity's SceneManager: scenes are registered by the host as builders; loading destroys the old scene's objects.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.StandIn;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        internal int handle;
+        public int buildIndex { get { return Scenes.Info(handle)?.index ?? -1; } }
+        public string name { get { return Scenes.Info(handle)?.name; } }
+        public string path { get { return name == null ? null : "Assets/Scenes/" + name + ".unity"; } }
+        public bool isLoaded { get { return handle != 0 && (handle == Scenes.activeHandle || handle == Scenes.DontDestroyHandle); } }
+        public int rootCount { get { return GetRootGameObjects().Length; } }
+        public bool IsValid() { return handle != 0; }
+        public GameObject[] GetRootGameObjects()
+        {
+            int h = handle;
+            return Engine.gameObjects.Where(g => g.IsLive && g.transform.parent == null && g.sceneHandle == h).ToArray();
+        }
+        public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
+        public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
+        public override bool Equals(object o) { return o is Scene s && s.handle == handle; }
+        public override int GetHashCode() { return handle; }
+    }
+
+    public static class SceneManager
+    {
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
+        public static event UnityAction<Scene, Scene> activeSceneChanged;
+        public static int sceneCount { get { return 1; } }
+        public static int sceneCountInBuildSettings { get { return Scenes.registered.Count; } }
+
+        // Stand-in hook: the host registers each scene of the build with the code that builds its objects.
+        public static void RegisterScene(int buildIndex, string name, Action build) { Scenes.registered.RemoveAll(s => s.index == buildIndex); Scenes.registered.Add(new Scenes.Entry { index = buildIndex, name = name, build = build }); }
+
+        public static Scene GetActiveScene() { return Scenes.Get(Scenes.activeHandle); }
+        public static Scene GetSceneByBuildIndex(int buildIndex) { return Scenes.Get(Scenes.activeHandle).buildIndex == buildIndex ? GetActiveScene() : default(Scene); }
+        public static Scene GetSceneAt(int index) { return GetActiveScene(); }
+        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Scenes.Request(Scenes.Find(sceneBuildIndex), null); }
+        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { Scenes.Request(Scenes.Find(sceneName), null); }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { var op = new AsyncOperation(); Scenes.Request(Scenes.Find(sceneBuildIndex), op); return op; }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { var op = new AsyncOperation(); Scenes.Request(Scenes.Find(sceneName), op); return op; }
+
+        internal static void RaiseLoaded(Scene s) { sceneLoaded?.Invoke(s, LoadSceneMode.Single); }
+        internal static void RaiseUnloaded(Scene s) { sceneUnloaded?.Invoke(s); }
+        internal static void RaiseActiveChanged(Scene a, Scene b) { activeSceneChanged?.Invoke(a, b); }
+    }
+}
+
+namespace UnityEngine.StandIn
+{
+    using UnityEngine.SceneManagement;
+
+    internal static class Scenes
+    {
+        internal class Entry { public int index; public string name; public Action build; }
+        internal class Pending { public Entry entry; public AsyncOperation op; public int frames; }
+        internal const int DontDestroyHandle = -1;
+        internal static readonly List<Entry> registered = new List<Entry>();
+        static readonly Dictionary<int, Entry> loaded = new Dictionary<int, Entry>();
+        internal static int activeHandle;
+        static int nextHandle = 1;
+        static readonly List<Pending> pending = new List<Pending>();
+
+        internal static Entry Info(int handle)
+        {
+            if (handle == DontDestroyHandle) return new Entry { index = -1, name = "DontDestroyOnLoad" };
+            return loaded.TryGetValue(handle, out var e) ? e : null;
+        }
+        internal static Scene Get(int handle) { return new Scene { handle = handle }; }
+        internal static Entry Find(int index)
+        {
+            return registered.FirstOrDefault(e => e.index == index) ?? throw new ArgumentException("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings");
+        }
+        internal static Entry Find(string name)
+        {
+            return registered.FirstOrDefault(e => e.name == name) ?? throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+        }
+        internal static void Request(Entry entry, AsyncOperation op) { pending.Add(new Pending { entry = entry, op = op }); }
+
+        // Runs at the end of each frame: a plain load happens now; an async one reports progress up to 0.9
+        // and activates once allowSceneActivation is true.
+        internal static void ProcessPending()
+        {
+            foreach (var p in pending.ToArray())
+            {
+                if (p.op != null)
+                {
+                    p.frames++;
+                    p.op.progressValue = Mathf.Min(0.9f, p.frames * 0.3f);
+                    if (p.op.progressValue < 0.9f || !p.op.allowSceneActivation) continue;
+                }
+                pending.Remove(p);
+                Load(p.entry);
+                p.op?.Complete();
+                break;
+            }
+        }
+
+        static void Load(Entry entry)
+        {
+            Scene old = Get(activeHandle);
+            foreach (var go in Engine.gameObjects.ToArray())
+                if (go.transform.parent == null && !go.destroyed && !go.isPrefabAsset && go.sceneHandle != DontDestroyHandle) Lifecycle.DestroyNow(go);
+            if (activeHandle != 0) { SceneManager.RaiseUnloaded(old); loaded.Remove(activeHandle); }
+            int handle = nextHandle++;
+            loaded[handle] = entry;
+            activeHandle = handle;
+            Time.LevelLoaded();
+            SceneManager.RaiseActiveChanged(old, Get(handle));
+            Engine.Guard(entry.build);
+            SceneManager.RaiseLoaded(Get(handle));
+        }
+
+        internal static void Reset() { pending.Clear(); loaded.Clear(); activeHandle = 0; }
+    }
+}

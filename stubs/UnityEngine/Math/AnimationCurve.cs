@@ -1,0 +1,137 @@
+// Stand-in for Unity's UnityEngine.AnimationCurve, Keyframe and WrapMode (engine stand-in, Hermite evaluation as Unity).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+
+    [Serializable]
+    public struct Keyframe
+    {
+        [SerializeField] float m_Time, m_Value, m_InTangent, m_OutTangent;
+
+        public Keyframe(float time, float value) { m_Time = time; m_Value = value; m_InTangent = 0F; m_OutTangent = 0F; }
+        public Keyframe(float time, float value, float inTangent, float outTangent) { m_Time = time; m_Value = value; m_InTangent = inTangent; m_OutTangent = outTangent; }
+
+        public float time { get { return m_Time; } set { m_Time = value; } }
+        public float value { get { return m_Value; } set { m_Value = value; } }
+        public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
+        public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        [SerializeField] Keyframe[] m_Curve = new Keyframe[0];
+        [SerializeField] WrapMode m_PreInfinity = WrapMode.ClampForever;
+        [SerializeField] WrapMode m_PostInfinity = WrapMode.ClampForever;
+
+        public AnimationCurve() { }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+        public Keyframe[] keys
+        {
+            get { return (Keyframe[])m_Curve.Clone(); }
+            set
+            {
+                var list = new List<Keyframe>(value ?? new Keyframe[0]);
+                m_Curve = SortByTime(list).ToArray();
+            }
+        }
+
+        static List<Keyframe> SortByTime(List<Keyframe> list)
+        {
+            var sorted = new List<Keyframe>(list.Count);
+            foreach (var k in list)
+            {
+                int i = sorted.Count;
+                while (i > 0 && sorted[i - 1].time > k.time) i--;
+                sorted.Insert(i, k);
+            }
+            return sorted;
+        }
+
+        public Keyframe this[int index] { get { return m_Curve[index]; } }
+        public int length { get { return m_Curve.Length; } }
+        public WrapMode preWrapMode { get { return m_PreInfinity; } set { m_PreInfinity = value; } }
+        public WrapMode postWrapMode { get { return m_PostInfinity; } set { m_PostInfinity = value; } }
+
+        public int AddKey(Keyframe key)
+        {
+            foreach (var k in m_Curve) if (k.time == key.time) return -1;
+            var list = new List<Keyframe>(m_Curve);
+            int index = 0;
+            while (index < list.Count && list[index].time < key.time) index++;
+            list.Insert(index, key);
+            m_Curve = list.ToArray();
+            return index;
+        }
+
+        public int AddKey(float time, float value)
+        {
+            int index = AddKey(new Keyframe(time, value));
+            if (index >= 0) SmoothTangents(index, 0F);
+            return index;
+        }
+
+        public void SmoothTangents(int index, float weight)
+        {
+            if (m_Curve.Length < 2 || index < 0 || index >= m_Curve.Length) return;
+            Keyframe key = m_Curve[index];
+            float m;
+            if (index == 0) m = Slope(key, m_Curve[1]);
+            else if (index == m_Curve.Length - 1) m = Slope(m_Curve[index - 1], key);
+            else m = (1F + weight) * 0.5F * Slope(m_Curve[index - 1], key) + (1F - weight) * 0.5F * Slope(key, m_Curve[index + 1]);
+            key.inTangent = m;
+            key.outTangent = m;
+            m_Curve[index] = key;
+        }
+
+        static float Slope(Keyframe a, Keyframe b)
+        {
+            float dx = b.time - a.time;
+            return dx != 0F ? (b.value - a.value) / dx : 0F;
+        }
+
+        public float Evaluate(float time)
+        {
+            int n = m_Curve.Length;
+            if (n == 0) return 0F;
+            if (n == 1) return m_Curve[0].value;
+            float begin = m_Curve[0].time, end = m_Curve[n - 1].time, len = end - begin;
+            if (time < begin || time > end)
+            {
+                WrapMode mode = time < begin ? m_PreInfinity : m_PostInfinity;
+                if (mode == WrapMode.Loop && len > 0F) time = Mathf.Repeat(time - begin, len) + begin;
+                else if (mode == WrapMode.PingPong && len > 0F) time = Mathf.PingPong(time - begin, len) + begin;
+                else return time < begin ? m_Curve[0].value : m_Curve[n - 1].value;
+            }
+            int i = 0;
+            while (i < n - 2 && time >= m_Curve[i + 1].time) i++;
+            Keyframe lhs = m_Curve[i], rhs = m_Curve[i + 1];
+            float dx = rhs.time - lhs.time;
+            if (dx <= 0F) return rhs.value;
+            if (float.IsInfinity(lhs.outTangent) || float.IsInfinity(rhs.inTangent)) return time >= rhs.time ? rhs.value : lhs.value;
+            float t = (time - lhs.time) / dx, t2 = t * t, t3 = t2 * t;
+            float m1 = lhs.outTangent * dx, m2 = rhs.inTangent * dx;
+            float a = 2F * t3 - 3F * t2 + 1F, b = t3 - 2F * t2 + t, c = t3 - t2, d = -2F * t3 + 3F * t2;
+            return a * lhs.value + b * m1 + c * m2 + d * rhs.value;
+        }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
+            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0.0F, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0.0F));
+        }
+
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0.0F, 0.0F), new Keyframe(timeEnd, valueEnd, 0.0F, 0.0F));
+        }
+
+        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) { return Linear(timeStart, value, timeEnd, value); }
+    }
+}

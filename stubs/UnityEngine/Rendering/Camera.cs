@@ -1,0 +1,131 @@
+// Stand-in for Unity's UnityEngine.Camera (engine stand-in: real projection math, Render only clears its target).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class Camera : Behaviour
+    {
+        static readonly List<Camera> s_Enabled = new List<Camera>();
+
+        [SerializeField] float m_FieldOfView = 60f;
+        [SerializeField] bool m_Orthographic;
+        [SerializeField] float m_OrthographicSize = 5f;
+        [SerializeField] float m_NearClipPlane = 0.3f;
+        [SerializeField] float m_FarClipPlane = 1000f;
+        [SerializeField] Color m_BackgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
+        [SerializeField] CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
+        [SerializeField] int m_CullingMask = -1;
+        [SerializeField] RenderTexture m_TargetTexture;
+        [SerializeField] Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
+        [SerializeField] float m_Depth;
+        [SerializeField] TransparencySortMode m_TransparencySortMode;
+        float m_Aspect = -1f;
+
+        void OnEnable() { if (!s_Enabled.Contains(this)) s_Enabled.Add(this); }
+        void OnDisable() { s_Enabled.Remove(this); }
+
+        static List<Camera> Live()
+        {
+            s_Enabled.RemoveAll(c => c == null);
+            return s_Enabled.FindAll(c => c.isActiveAndEnabled);
+        }
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (var c in Live()) if (c.CompareTag("MainCamera")) return c;
+                return null;
+            }
+        }
+
+        public static Camera current { get { return null; } }
+        public static Camera[] allCameras { get { return Live().ToArray(); } }
+        public static int allCamerasCount { get { return Live().Count; } }
+
+        public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
+        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
+        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
+        public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
+        public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
+        public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
+        public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
+        public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
+        public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
+        public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
+        public float depth { get { return m_Depth; } set { m_Depth = value; } }
+        public TransparencySortMode transparencySortMode { get { return m_TransparencySortMode; } set { m_TransparencySortMode = value; } }
+
+        int targetWidth { get { return m_TargetTexture != null ? m_TargetTexture.width : Screen.width; } }
+        int targetHeight { get { return m_TargetTexture != null ? m_TargetTexture.height : Screen.height; } }
+
+        public Rect pixelRect
+        {
+            get { return new Rect(m_Rect.x * targetWidth, m_Rect.y * targetHeight, m_Rect.width * targetWidth, m_Rect.height * targetHeight); }
+        }
+        public int pixelWidth { get { return (int)pixelRect.width; } }
+        public int pixelHeight { get { return (int)pixelRect.height; } }
+
+        public float aspect
+        {
+            get
+            {
+                if (m_Aspect > 0f) return m_Aspect;
+                var r = pixelRect;
+                return r.height > 0f ? r.width / r.height : 1f;
+            }
+            set { m_Aspect = value; }
+        }
+        public void ResetAspect() { m_Aspect = -1f; }
+
+        public void Render()
+        {
+            if (m_TargetTexture != null && m_ClearFlags != CameraClearFlags.Depth && m_ClearFlags != CameraClearFlags.Nothing)
+                m_TargetTexture.Fill(m_BackgroundColor);
+        }
+
+        float HalfHeightAt(float distance)
+        {
+            return m_Orthographic ? m_OrthographicSize : Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            var q = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float h = HalfHeightAt(q.z);
+            if (h == 0f) return new Vector3(0.5f, 0.5f, q.z);
+            return new Vector3(0.5f + q.x / (2f * h * aspect), 0.5f + q.y / (2f * h), q.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            float h = HalfHeightAt(position.z);
+            var local = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z);
+            return transform.position + transform.rotation * local;
+        }
+
+        public Vector3 ViewportToScreenPoint(Vector3 position)
+        {
+            var r = pixelRect;
+            return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 position)
+        {
+            var r = pixelRect;
+            return new Vector3(r.width != 0f ? (position.x - r.x) / r.width : 0f, r.height != 0f ? (position.y - r.y) / r.height : 0f, position.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
+        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
+
+        public Ray ViewportPointToRay(Vector3 position)
+        {
+            var origin = ViewportToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
+            var direction = m_Orthographic ? transform.rotation * Vector3.forward : origin - transform.position;
+            return new Ray(origin, direction.normalized);
+        }
+
+        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
+    }
+}

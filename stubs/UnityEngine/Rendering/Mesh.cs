@@ -1,0 +1,237 @@
+// Stand-in for Unity's UnityEngine.Mesh and CombineInstance (engine stand-in: real vertex data, no GPU upload).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct CombineInstance
+    {
+        public Mesh mesh { get; set; }
+        public int subMeshIndex { get; set; }
+        public Matrix4x4 transform { get; set; }
+    }
+
+    public sealed class Mesh : Object
+    {
+        Vector3[] m_Vertices = new Vector3[0];
+        Vector3[] m_Normals;
+        Vector4[] m_Tangents;
+        Color[] m_Colors;
+        Vector2[] m_Uv, m_Uv2, m_Uv3, m_Uv4;
+        List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
+        Bounds m_Bounds;
+
+        public Mesh() { }
+
+        internal Mesh Copy()
+        {
+            var m = new Mesh();
+            m.name = name + " Instance";
+            m.m_Vertices = m_Vertices; m.m_Normals = m_Normals; m.m_Tangents = m_Tangents; m.m_Colors = m_Colors;
+            m.m_Uv = m_Uv; m.m_Uv2 = m_Uv2; m.m_Uv3 = m_Uv3; m.m_Uv4 = m_Uv4;
+            m.m_SubMeshes = new List<int[]>(m_SubMeshes);
+            m.m_Bounds = m_Bounds;
+            return m;
+        }
+
+        static T[] Dup<T>(T[] a) { return a == null ? new T[0] : (T[])a.Clone(); }
+
+        T[] Checked<T>(T[] a, string what)
+        {
+            if (a == null || a.Length == 0) return null;
+            if (a.Length != m_Vertices.Length)
+            {
+                Debug.LogError("Mesh." + what + " is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
+                return null;
+            }
+            return (T[])a.Clone();
+        }
+
+        public int vertexCount { get { return m_Vertices.Length; } }
+        public bool isReadable { get { return true; } }
+        public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
+
+        public Vector3[] vertices
+        {
+            get { return Dup(m_Vertices); }
+            set { m_Vertices = Dup(value); }
+        }
+        public Vector3[] normals { get { return Dup(m_Normals); } set { m_Normals = Checked(value, "normals"); } }
+        public Vector4[] tangents { get { return Dup(m_Tangents); } set { m_Tangents = Checked(value, "tangents"); } }
+        public Color[] colors { get { return Dup(m_Colors); } set { m_Colors = Checked(value, "colors"); } }
+        public Color32[] colors32
+        {
+            get { return m_Colors == null ? new Color32[0] : Array.ConvertAll(m_Colors, c => (Color32)c); }
+            set { m_Colors = Checked(value == null ? null : Array.ConvertAll(value, c => (Color)c), "colors32"); }
+        }
+        public Vector2[] uv { get { return Dup(m_Uv); } set { m_Uv = Checked(value, "uv"); } }
+        public Vector2[] uv2 { get { return Dup(m_Uv2); } set { m_Uv2 = Checked(value, "uv2"); } }
+        public Vector2[] uv3 { get { return Dup(m_Uv3); } set { m_Uv3 = Checked(value, "uv3"); } }
+        public Vector2[] uv4 { get { return Dup(m_Uv4); } set { m_Uv4 = Checked(value, "uv4"); } }
+
+        public int[] triangles
+        {
+            get
+            {
+                var all = new List<int>();
+                foreach (var s in m_SubMeshes) all.AddRange(s);
+                return all.ToArray();
+            }
+            set
+            {
+                if (!ValidIndices(value)) return;
+                m_SubMeshes = new List<int[]> { Dup(value) };
+                RecalculateBounds();
+            }
+        }
+
+        public int subMeshCount
+        {
+            get { return m_SubMeshes.Count; }
+            set
+            {
+                var l = new List<int[]>(m_SubMeshes);
+                while (l.Count < value) l.Add(new int[0]);
+                if (value >= 0 && l.Count > value) l.RemoveRange(value, l.Count - value);
+                m_SubMeshes = l;
+            }
+        }
+
+        bool ValidIndices(IList<int> indices)
+        {
+            if (indices == null) return true;
+            for (int i = 0; i < indices.Count; i++)
+            {
+                if (indices[i] < 0 || indices[i] >= m_Vertices.Length)
+                {
+                    Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices. IndexCount: " + indices.Count + ", VertexCount: " + m_Vertices.Length);
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public void SetTriangles(int[] triangles, int submesh, bool calculateBounds = true)
+        {
+            if (submesh < 0 || submesh >= m_SubMeshes.Count)
+            {
+                Debug.LogError("Failed setting triangles. Submesh index is out of bounds.");
+                return;
+            }
+            if (!ValidIndices(triangles)) return;
+            var l = new List<int[]>(m_SubMeshes);
+            l[submesh] = Dup(triangles);
+            m_SubMeshes = l;
+            if (calculateBounds) RecalculateBounds();
+        }
+        public void SetTriangles(List<int> triangles, int submesh, bool calculateBounds = true) { SetTriangles(triangles == null ? null : triangles.ToArray(), submesh, calculateBounds); }
+        public int[] GetTriangles(int submesh) { return Dup(m_SubMeshes[submesh]); }
+        public int[] GetIndices(int submesh) { return GetTriangles(submesh); }
+
+        public void SetVertices(List<Vector3> inVertices) { vertices = inVertices == null ? null : inVertices.ToArray(); }
+        public void GetVertices(List<Vector3> outVertices) { outVertices.Clear(); outVertices.AddRange(m_Vertices); }
+        public void SetNormals(List<Vector3> inNormals) { normals = inNormals == null ? null : inNormals.ToArray(); }
+        public void GetNormals(List<Vector3> outNormals) { outNormals.Clear(); if (m_Normals != null) outNormals.AddRange(m_Normals); }
+        public void SetColors(List<Color> inColors) { colors = inColors == null ? null : inColors.ToArray(); }
+        public void SetColors(List<Color32> inColors) { colors32 = inColors == null ? null : inColors.ToArray(); }
+        public void GetColors(List<Color> outColors) { outColors.Clear(); if (m_Colors != null) outColors.AddRange(m_Colors); }
+        public void SetUVs(int channel, List<Vector2> uvs)
+        {
+            var a = uvs == null ? null : uvs.ToArray();
+            switch (channel) { case 0: uv = a; break; case 1: uv2 = a; break; case 2: uv3 = a; break; case 3: uv4 = a; break; }
+        }
+        public void GetUVs(int channel, List<Vector2> uvs)
+        {
+            uvs.Clear();
+            var a = channel == 0 ? m_Uv : channel == 1 ? m_Uv2 : channel == 2 ? m_Uv3 : channel == 3 ? m_Uv4 : null;
+            if (a != null) uvs.AddRange(a);
+        }
+
+        public void Clear(bool keepVertexLayout = true)
+        {
+            m_Vertices = new Vector3[0];
+            m_Normals = null; m_Tangents = null; m_Colors = null;
+            m_Uv = m_Uv2 = m_Uv3 = m_Uv4 = null;
+            var l = new List<int[]>();
+            for (int i = 0; i < m_SubMeshes.Count; i++) l.Add(new int[0]);
+            m_SubMeshes = l;
+            m_Bounds = new Bounds();
+        }
+
+        public void MarkDynamic() { }
+        public void UploadMeshData(bool markNoLongerReadable) { }
+
+        public void RecalculateBounds()
+        {
+            if (m_Vertices.Length == 0) { m_Bounds = new Bounds(); return; }
+            var b = new Bounds(m_Vertices[0], Vector3.zero);
+            for (int i = 1; i < m_Vertices.Length; i++) b.Encapsulate(m_Vertices[i]);
+            m_Bounds = b;
+        }
+
+        public void RecalculateNormals()
+        {
+            var n = new Vector3[m_Vertices.Length];
+            foreach (var tris in m_SubMeshes)
+            {
+                for (int i = 0; i + 2 < tris.Length; i += 3)
+                {
+                    int a = tris[i], b = tris[i + 1], c = tris[i + 2];
+                    var f = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
+                    n[a] += f; n[b] += f; n[c] += f;
+                }
+            }
+            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
+            m_Normals = n;
+        }
+
+        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true, bool hasLightmapData = false)
+        {
+            var verts = new List<Vector3>();
+            var norms = new List<Vector3>();
+            var cols = new List<Color>();
+            var uvs = new List<Vector2>();
+            var subs = new List<List<int>>();
+            bool anyNormals = false, anyColors = false, anyUv = false;
+            foreach (var ci in combine)
+            {
+                if (ci.mesh == null) continue;
+                anyNormals |= ci.mesh.m_Normals != null;
+                anyColors |= ci.mesh.m_Colors != null;
+                anyUv |= ci.mesh.m_Uv != null;
+            }
+            foreach (var ci in combine)
+            {
+                var m = ci.mesh;
+                if (m == null) continue;
+                int offset = verts.Count;
+                var mat = ci.transform;
+                var normalMat = mat.inverse.transpose;
+                for (int i = 0; i < m.m_Vertices.Length; i++)
+                {
+                    verts.Add(useMatrices ? mat.MultiplyPoint3x4(m.m_Vertices[i]) : m.m_Vertices[i]);
+                    if (anyNormals)
+                    {
+                        var nv = m.m_Normals != null ? m.m_Normals[i] : Vector3.zero;
+                        norms.Add(useMatrices ? normalMat.MultiplyVector(nv).normalized : nv);
+                    }
+                    if (anyColors) cols.Add(m.m_Colors != null ? m.m_Colors[i] : Color.white);
+                    if (anyUv) uvs.Add(m.m_Uv != null ? m.m_Uv[i] : Vector2.zero);
+                }
+                if (ci.subMeshIndex < 0 || ci.subMeshIndex >= m.m_SubMeshes.Count) continue;
+                if (!mergeSubMeshes || subs.Count == 0) subs.Add(new List<int>());
+                var target = subs[subs.Count - 1];
+                foreach (var t in m.m_SubMeshes[ci.subMeshIndex]) target.Add(t + offset);
+            }
+            Clear();
+            m_Vertices = verts.ToArray();
+            m_Normals = anyNormals ? norms.ToArray() : null;
+            m_Colors = anyColors ? cols.ToArray() : null;
+            m_Uv = anyUv ? uvs.ToArray() : null;
+            m_SubMeshes = new List<int[]>();
+            foreach (var s in subs) m_SubMeshes.Add(s.ToArray());
+            if (m_SubMeshes.Count == 0) m_SubMeshes.Add(new int[0]);
+            RecalculateBounds();
+        }
+    }
+}

@@ -1,0 +1,228 @@
+// Stand-in for Unity's UnityEngine.Texture, Texture2D and RenderTexture (engine stand-in: pixels held in memory, no GPU).
+using System;
+using System.IO;
+using System.IO.Compression;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        internal int m_Width, m_Height;
+        internal Color32[] m_Pixels;
+        object m_PixelOwner;
+
+        public virtual int width { get { return m_Width; } set { m_Width = value; } }
+        public virtual int height { get { return m_Height; } set { m_Height = value; } }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; }
+
+        internal Color32[] Pixels
+        {
+            get
+            {
+                if (m_Pixels == null || m_Pixels.Length != m_Width * m_Height)
+                {
+                    m_Pixels = new Color32[Math.Max(0, m_Width * m_Height)];
+                    if (blank.a != 0) Array.Fill(m_Pixels, blank);
+                    m_PixelOwner = this;
+                }
+                return m_Pixels;
+            }
+        }
+
+        internal virtual Color32 blank { get { return new Color32(0, 0, 0, 0); } }
+
+        internal Color32[] WritablePixels
+        {
+            get
+            {
+                var p = Pixels;
+                if (!ReferenceEquals(m_PixelOwner, this)) { m_Pixels = p = (Color32[])p.Clone(); m_PixelOwner = this; }
+                return p;
+            }
+        }
+    }
+
+    public sealed class Texture2D : Texture
+    {
+        TextureFormat m_Format;
+        bool m_MipChain;
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)
+        {
+            m_Width = width; m_Height = height; m_Format = textureFormat; m_MipChain = mipChain;
+        }
+
+        public TextureFormat format { get { return m_Format; } }
+        public int mipmapCount { get { return m_MipChain ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(m_Width, m_Height)), 2)) : 1; } }
+        public bool isReadable { get { return true; } }
+
+        bool hasAlpha { get { return m_Format != TextureFormat.RGB24 && m_Format != TextureFormat.RGB565 && m_Format != TextureFormat.DXT1 && m_Format != TextureFormat.R8 && m_Format != TextureFormat.R16 && m_Format != TextureFormat.RHalf && m_Format != TextureFormat.RFloat && m_Format != TextureFormat.RGHalf && m_Format != TextureFormat.RGFloat; } }
+
+        int Wrap(int v, int size)
+        {
+            if (size <= 0) return 0;
+            if (wrapMode == TextureWrapMode.Clamp) return v < 0 ? 0 : v >= size ? size - 1 : v;
+            if (wrapMode == TextureWrapMode.Mirror) { int p = ((v % (2 * size)) + 2 * size) % (2 * size); return p < size ? p : 2 * size - 1 - p; }
+            if (wrapMode == TextureWrapMode.MirrorOnce) { v = v < 0 ? -v - 1 : v; return v >= size ? size - 1 : v; }
+            return ((v % size) + size) % size;
+        }
+
+        internal override Color32 blank { get { return new Color32(0, 0, 0, (byte)(hasAlpha ? 0 : 255)); } }
+
+        Color32 Store(Color32 c)
+        {
+            if (!hasAlpha) c.a = 255;
+            return c;
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            if (m_Width <= 0 || m_Height <= 0) return Color.clear;
+            return Pixels[Wrap(y, m_Height) * m_Width + Wrap(x, m_Width)];
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
+            WritablePixels[y * m_Width + x] = Store(color);
+        }
+
+        public Color[] GetPixels() { return GetPixels(0, 0, m_Width, m_Height); }
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            var result = new Color[blockWidth * blockHeight];
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++)
+                    result[j * blockWidth + i] = GetPixel(x + i, y + j);
+            return result;
+        }
+
+        public void SetPixels(Color[] colors) { SetPixels(0, 0, m_Width, m_Height, colors); }
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        {
+            if (colors == null || colors.Length < blockWidth * blockHeight)
+                throw new ArgumentException("Array size must be at least width*height");
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++)
+                    SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+        }
+
+        public Color32[] GetPixels32() { return (Color32[])Pixels.Clone(); }
+        public void SetPixels32(Color32[] colors)
+        {
+            if (colors == null || colors.Length < m_Width * m_Height)
+                throw new ArgumentException("Array size must be at least width*height");
+            var p = WritablePixels;
+            for (int i = 0; i < p.Length; i++) p[i] = Store(colors[i]);
+        }
+
+        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
+
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+        {
+            var rt = RenderTexture.active;
+            int sx = (int)source.x, sy = (int)source.y, w = (int)source.width, h = (int)source.height;
+            for (int j = 0; j < h; j++)
+                for (int i = 0; i < w; i++)
+                {
+                    int px = sx + i, py = sy + j;
+                    Color32 c = new Color32(0, 0, 0, 255);
+                    if (rt != null && px >= 0 && py >= 0 && px < rt.width && py < rt.height) c = rt.Pixels[py * rt.width + px];
+                    SetPixel(destX + i, destY + j, c);
+                }
+        }
+
+        public byte[] EncodeToPNG()
+        {
+            var p = Pixels;
+            var raw = new byte[(m_Width * 4 + 1) * m_Height];
+            int k = 0;
+            for (int y = m_Height - 1; y >= 0; y--)
+            {
+                raw[k++] = 0;
+                for (int x = 0; x < m_Width; x++)
+                {
+                    var c = p[y * m_Width + x];
+                    raw[k++] = c.r; raw[k++] = c.g; raw[k++] = c.b; raw[k++] = c.a;
+                }
+            }
+            var ms = new MemoryStream();
+            ms.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            var ihdr = new byte[13];
+            BigEndian(ihdr, 0, (uint)m_Width); BigEndian(ihdr, 4, (uint)m_Height);
+            ihdr[8] = 8; ihdr[9] = 6;
+            Chunk(ms, "IHDR", ihdr);
+            var z = new MemoryStream();
+            using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) zs.Write(raw, 0, raw.Length);
+            Chunk(ms, "IDAT", z.ToArray());
+            Chunk(ms, "IEND", new byte[0]);
+            return ms.ToArray();
+        }
+
+        static void BigEndian(byte[] b, int o, uint v) { b[o] = (byte)(v >> 24); b[o + 1] = (byte)(v >> 16); b[o + 2] = (byte)(v >> 8); b[o + 3] = (byte)v; }
+
+        static uint[] s_Crc;
+        static void Chunk(Stream s, string type, byte[] data)
+        {
+            if (s_Crc == null)
+            {
+                s_Crc = new uint[256];
+                for (uint n = 0; n < 256; n++) { uint c = n; for (int i = 0; i < 8; i++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1; s_Crc[n] = c; }
+            }
+            var head = new byte[8];
+            BigEndian(head, 0, (uint)data.Length);
+            for (int i = 0; i < 4; i++) head[4 + i] = (byte)type[i];
+            uint crc = 0xFFFFFFFFu;
+            for (int i = 4; i < 8; i++) crc = s_Crc[(crc ^ head[i]) & 0xFF] ^ (crc >> 8);
+            foreach (var b in data) crc = s_Crc[(crc ^ b) & 0xFF] ^ (crc >> 8);
+            var tail = new byte[4];
+            BigEndian(tail, 0, crc ^ 0xFFFFFFFFu);
+            s.Write(head, 0, 8); s.Write(data, 0, data.Length); s.Write(tail, 0, 4);
+        }
+    }
+
+    public class RenderTexture : Texture
+    {
+        public static RenderTexture active { get; set; }
+
+        bool m_Created;
+
+        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
+        {
+            m_Width = width; m_Height = height; this.depth = depth; this.format = format;
+        }
+
+        public int depth { get; set; }
+        public RenderTextureFormat format { get; set; }
+        public int antiAliasing { get; set; } = 1;
+        public bool autoGenerateMips { get; set; } = true;
+        public bool useMipMap { get; set; }
+
+        public bool Create() { m_Created = true; return true; }
+        public void Release() { m_Created = false; m_Pixels = null; }
+        public bool IsCreated() { return m_Created; }
+
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
+        {
+            return new RenderTexture(width, height, depthBuffer, format);
+        }
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+            if (temp == null) return;
+            if (active == temp) active = null;
+            temp.Release();
+        }
+
+        internal void Fill(Color color)
+        {
+            m_Created = true;
+            var p = WritablePixels;
+            Color32 c = color;
+            for (int i = 0; i < p.Length; i++) p[i] = c;
+        }
+    }
+}

@@ -1,0 +1,159 @@
+// Stand-in for Unity's UnityEngine.Events (UnityEvent, UnityAction) and UnityEditor.Events.UnityEventTools: runtime and persistent (serialized, clone-safe) listeners.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using UnityEngine.Events;
+using Object = UnityEngine.Object;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
+    public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
+
+    [Serializable]
+    public class PersistentCall
+    {
+        [SerializeField] internal Object m_Target;
+        [SerializeField] internal string m_MethodName;
+        [SerializeField] internal PersistentListenerMode m_Mode;
+        [SerializeField] internal UnityEventCallState m_CallState = UnityEventCallState.RuntimeOnly;
+        [SerializeField] internal Object m_ObjectArgument;
+        [SerializeField] internal int m_IntArgument;
+        [SerializeField] internal float m_FloatArgument;
+        [SerializeField] internal string m_StringArgument;
+        [SerializeField] internal bool m_BoolArgument;
+
+        internal void Invoke(Type[] eventTypes, object[] eventArgs)
+        {
+            if (m_CallState == UnityEventCallState.Off || m_Target == null || string.IsNullOrEmpty(m_MethodName)) return;
+            object[] args;
+            Type[] types;
+            switch (m_Mode)
+            {
+                case PersistentListenerMode.EventDefined: args = eventArgs; types = eventTypes; break;
+                case PersistentListenerMode.Void: args = new object[0]; types = Type.EmptyTypes; break;
+                case PersistentListenerMode.Object: args = new object[] { m_ObjectArgument }; types = new[] { m_ObjectArgument == null ? typeof(Object) : m_ObjectArgument.GetType() }; break;
+                case PersistentListenerMode.Int: args = new object[] { m_IntArgument }; types = new[] { typeof(int) }; break;
+                case PersistentListenerMode.Float: args = new object[] { m_FloatArgument }; types = new[] { typeof(float) }; break;
+                case PersistentListenerMode.String: args = new object[] { m_StringArgument }; types = new[] { typeof(string) }; break;
+                default: args = new object[] { m_BoolArgument }; types = new[] { typeof(bool) }; break;
+            }
+            MethodInfo method = UnityEventBase.GetValidMethodInfo(m_Target, m_MethodName, types);
+            if (method == null) { Debug.LogWarning("UnityEvent: method " + m_MethodName + " not found on " + m_Target.GetType().Name); return; }
+            try { method.Invoke(m_Target, args); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+        }
+    }
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        [NonSerialized] List<Delegate> m_Calls;
+
+        internal List<PersistentCall> persistentCalls { get { return m_PersistentCalls ?? (m_PersistentCalls = new List<PersistentCall>()); } }
+        internal abstract Type[] eventTypes { get; }
+
+        protected void AddCall(Delegate call) { if (call != null) (m_Calls ?? (m_Calls = new List<Delegate>())).Add(call); }
+        protected void RemoveCall(Delegate call) { if (m_Calls != null && call != null) m_Calls.RemoveAll(d => d.Equals(call)); }
+
+        protected Delegate[] Prepare(object[] args)
+        {
+            foreach (var p in persistentCalls.ToArray()) p.Invoke(eventTypes, args);
+            return m_Calls == null ? new Delegate[0] : m_Calls.ToArray();
+        }
+
+        public int GetPersistentEventCount() { return persistentCalls.Count; }
+        public Object GetPersistentTarget(int index) { return index >= 0 && index < persistentCalls.Count ? persistentCalls[index].m_Target : null; }
+        public string GetPersistentMethodName(int index) { return index >= 0 && index < persistentCalls.Count ? persistentCalls[index].m_MethodName : string.Empty; }
+        public void SetPersistentListenerState(int index, UnityEventCallState state) { if (index >= 0 && index < persistentCalls.Count) persistentCalls[index].m_CallState = state; }
+        public void RemoveAllListeners() { if (m_Calls != null) m_Calls.Clear(); }
+
+        public static MethodInfo GetValidMethodInfo(object obj, string functionName, Type[] argumentTypes)
+        {
+            for (Type t = obj.GetType(); t != null && t != typeof(object); t = t.BaseType)
+                foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (m.Name != functionName) continue;
+                    var ps = m.GetParameters();
+                    if (ps.Length != argumentTypes.Length) continue;
+                    bool ok = true;
+                    for (int i = 0; i < ps.Length && ok; i++) ok = ps[i].ParameterType.IsAssignableFrom(argumentTypes[i]);
+                    if (ok) return m;
+                }
+            return null;
+        }
+
+        public override string ToString() { return base.ToString() + " " + GetType().FullName; }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        internal override Type[] eventTypes { get { return Type.EmptyTypes; } }
+        public void AddListener(UnityAction call) { AddCall(call); }
+        public void RemoveListener(UnityAction call) { RemoveCall(call); }
+        public void Invoke() { foreach (UnityAction d in Prepare(new object[0])) d(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        internal override Type[] eventTypes { get { return new[] { typeof(T0) }; } }
+        public void AddListener(UnityAction<T0> call) { AddCall(call); }
+        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> d in Prepare(new object[] { arg0 })) d(arg0); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        internal override Type[] eventTypes { get { return new[] { typeof(T0), typeof(T1) }; } }
+        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
+        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
+        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> d in Prepare(new object[] { arg0, arg1 })) d(arg0, arg1); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        internal override Type[] eventTypes { get { return new[] { typeof(T0), typeof(T1), typeof(T2) }; } }
+        public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
+        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> d in Prepare(new object[] { arg0, arg1, arg2 })) d(arg0, arg1, arg2); }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    // What the Unity editor does when a listener is wired in the inspector: the call is stored as target object + method
+    // name, so Instantiate points it at the clone. The host uses this to wire prefabs.
+    public static class UnityEventTools
+    {
+        static void Add(UnityEventBase unityEvent, Delegate call, PersistentListenerMode mode, Action<PersistentCall> setArgument = null)
+        {
+            var target = call.Target as Object;
+            if (target == null) throw new ArgumentException("Could not register callback " + call.Method.Name + ": its target must be a UnityEngine.Object.");
+            var p = new PersistentCall { m_Target = target, m_MethodName = call.Method.Name, m_Mode = mode };
+            if (setArgument != null) setArgument(p);
+            unityEvent.persistentCalls.Add(p);
+        }
+        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) { Add(unityEvent, call, PersistentListenerMode.EventDefined); }
+        public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) { Add(unityEvent, call, PersistentListenerMode.EventDefined); }
+        public static void AddPersistentListener<T0, T1>(UnityEvent<T0, T1> unityEvent, UnityAction<T0, T1> call) { Add(unityEvent, call, PersistentListenerMode.EventDefined); }
+        public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call) { Add(unityEvent, call, PersistentListenerMode.Void); }
+        public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument) { Add(unityEvent, call, PersistentListenerMode.Int, p => p.m_IntArgument = argument); }
+        public static void AddFloatPersistentListener(UnityEventBase unityEvent, UnityAction<float> call, float argument) { Add(unityEvent, call, PersistentListenerMode.Float, p => p.m_FloatArgument = argument); }
+        public static void AddStringPersistentListener(UnityEventBase unityEvent, UnityAction<string> call, string argument) { Add(unityEvent, call, PersistentListenerMode.String, p => p.m_StringArgument = argument); }
+        public static void AddBoolPersistentListener(UnityEventBase unityEvent, UnityAction<bool> call, bool argument) { Add(unityEvent, call, PersistentListenerMode.Bool, p => p.m_BoolArgument = argument); }
+        public static void AddObjectPersistentListener<T>(UnityEventBase unityEvent, UnityAction<T> call, T argument) where T : Object { Add(unityEvent, call, PersistentListenerMode.Object, p => p.m_ObjectArgument = argument); }
+        public static void RemovePersistentListener(UnityEventBase unityEvent, int index) { unityEvent.persistentCalls.RemoveAt(index); }
+    }
+}
