@@ -105,7 +105,7 @@ public class ChestManager : Singleton<ChestManager> {
         notification.spinDownDuration = durationCurve.Evaluate(Mathf.InverseLerp(0, maxDurationCurveChests, consecutiveChests));
         notification.SetTextKey("notification_chest_to_open");
         notification.autoSpin = autoSpin;
-        notification.count = notification.type == ChestType.Brown ? save.brownChests : save.legendChests;
+        notification.count = notification.type == Chest.Type.Brown ? save.brownChests : save.legendChests;
         // True only when exactly one chest of either kind remains, so the skin redirect runs only
         // after the last chest.
         notification.finalChest = (save.brownChests + save.legendChests == 1);

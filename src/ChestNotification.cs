@@ -71,6 +71,7 @@ public class ChestNotification : Notification
 
     public bool autoSpin { get; set; }
     public bool finalChest { get; set; }
+    public bool dontPlayOpenSound { get; set; }
 
 	/// <summary>
 	/// -1 means no reward has been drawn yet. It is passed to RandomWeightedIndex as the previous
@@ -408,7 +409,7 @@ public class ChestNotification : Notification
     public void OnChestOpen()
     {
         var reward = this.currentReward;
-        Singleton<SoundEffects>.instance.PlaySound("chest open", Camera.main.transform.position);
+        if (!dontPlayOpenSound) Singleton<SoundEffects>.instance.PlaySound("chest open", Camera.main.transform.position);
 
         var shakeDuration = .5f;
         var shakeForce = 5f;

@@ -60,7 +60,7 @@ public class EnvironmentReverb : Piece
 	{
 		if (tween != null)
 		{
-			tween.Stop(invokeCallback: false);
+			tween.Stop(false);
 		}
 		if (!(boardView == null))
 		{

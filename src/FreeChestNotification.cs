@@ -9,7 +9,7 @@ public class FreeChestNotification : Notification {
 	public override void Click () {
 		base.Click();
 		ShopScene.SHOW_CHESTS_ON_START = true;
-		App.LoadScene(Scene.Shop, false);
+		App.LoadScene(BaseScene.Scene.Shop, false);
 	}
 	public override void Close () {
 		base.Close();

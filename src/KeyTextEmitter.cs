@@ -19,6 +19,6 @@ public class KeyTextEmitter: CoinTextEmitter {
 
     void OnCollectKey(int amount, UnityEngine.Vector3 position)
     {
-        Emit(amount, position);
+        Emit(amount, position, false);
     }
 }

@@ -29,7 +29,7 @@ public class MoveEffectorOB : MoveEffectorPiece
         // Stops the running move before the player is placed on the mirrored cell.
         currentMove.Stop(false);
         var newMoveIndex = GetEndIndex(startIndex, intendedEnd);
-        player.OccupySpace(newMoveIndex);
+        player.OccupySpace(newMoveIndex, true);
         if (moveEffector == null) return true;
         return false;
     }

@@ -176,7 +176,7 @@ public class NotificationPanel : Singleton<NotificationPanel> {
         notification.onClick += () => {
             if (save.dailyChallenge.reward is ChallengeRewardChest) {
                 var rewardChest = (ChallengeRewardChest)save.dailyChallenge.reward;
-                ChestManager.instance.StartShowingChests(rewardChest.type == Chest.Type.Legend, null, overrideFreeChestAnimation: true);
+                ChestManager.instance.StartShowingChests(rewardChest.type == Chest.Type.Legend, null, autoSpin: true);
             }
         };
         // Queued rather than added so it waits behind any notification already showing.

@@ -287,6 +287,10 @@ public class PlayerView : MonoBehaviour {
 		state = State.Attacking;
 	}
 
+	public void SetState(State state, params int[] values) {
+		SetState(state, flipped, values.Length > 0 ? values[0] : -1);
+	}
+
 	public void SetState(State state, bool flipped, int modelIndex = -1) {
 		this.state = state;
 		// The requested state is stored before returning, so OnFlipComplete can still apply it

@@ -33,6 +33,6 @@ public class ScrollRectAnimator : MonoBehaviour {
   }
 
   public void Stop() {
-    if (tween != null && tween.isRunning) tween.Stop(invokeComplete: true);
+    if (tween != null && tween.isRunning) tween.Stop(true);
   }
 }

@@ -163,7 +163,7 @@ public class SettingsPanel : Singleton<SettingsPanel> {
                 Singleton<NotificationPanel>.instance.Close();
             } else if (BaseScene.currentScene == BaseScene.Scene.CharacterSelect) {
                 App.Quit();
-            } else if (BaseScene.currentScene != BaseScene.Scene.Title) {
+            } else if (BaseScene.currentScene != BaseScene.Scene.Splash) {
                 App.LoadScene(BaseScene.Scene.CharacterSelect, false);
             }
         }

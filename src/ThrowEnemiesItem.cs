@@ -48,7 +48,7 @@ public class ThrowEnemiesItem : DurationItem {
 
 		SoundEffects.instance.PlaySound("hit", transform.position);
 
-		player.lifebar.OnKill();
+		player.lifebar.OnKill(enemy, playerHealthEffector);
 
 		// The enemy is detached and put on the projectile layer with its collider off, so it does
 		// not trigger again while it is being set up.

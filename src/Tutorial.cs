@@ -57,7 +57,7 @@ public class Tutorial : PlayerController, Controllable
 
 	public bool CanUseItem(Item item)
 	{
-		if (step == 4 && item.type == Item.Type.Red)
+		if (step == 4 && item.type == Item.Type.Weapon)
 		{
 			if (animator.GetCurrentAnimatorStateInfo(0).shortNameHash.Equals(backflipHash))
 			{

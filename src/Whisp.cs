@@ -87,11 +87,11 @@ public class Whisp : Piece
 		running = false;
 		if (moveDelay != null && moveDelay.isRunning)
 		{
-			moveDelay.Stop(invokeCallback: false);
+			moveDelay.Stop(false);
 		}
 		if (move != null && move.isRunning)
 		{
-			move.Stop(invokeCallback: false);
+			move.Stop(false);
 		}
 	}
 }

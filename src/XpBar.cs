@@ -124,7 +124,7 @@ public class XpBar : MonoBehaviour
 	{
 		if (tween != null)
 		{
-			tween.Stop(invokeCallback: false);
+			tween.Stop(false);
 		}
 		// The watcher is added in Play, so it may not exist here.
 		TextChangeWatcher component = lvlText.gameObject.GetComponent<TextChangeWatcher>();

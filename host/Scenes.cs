@@ -1,0 +1,14 @@
+using System;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    // Builds each scene as its Unity scene would hold it.
+    public static partial class Scenes
+    {
+        public static void Register(string mode)
+        {
+            SceneManager.RegisterScene(0, "splash", () => { });
+        }
+    }
+}

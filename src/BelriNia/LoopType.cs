@@ -1,0 +1,7 @@
+namespace BelriNia {
+	public enum LoopType {
+		Loop,
+		PingPong,
+		PingPongEase
+	}
+}

@@ -1,0 +1,5 @@
+namespace BelriNia {
+	public interface ValueUpdater {
+		void updateValue(float percent);
+	}
+}

@@ -1,0 +1,9 @@
+public enum Character {
+	Hero,
+	Amazon,
+	Wizard,
+	Monk,
+	Sumo,
+	Werewolf,
+	Panda
+}

@@ -1,0 +1,10 @@
+namespace Noodle.Gdpr.Localization
+{
+    public enum EmptyLineBehavior
+    {
+        NoColumns,
+        EmptyColumn,
+        Ignore,
+        EndOfFile
+    }
+}

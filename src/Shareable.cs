@@ -1,0 +1,5 @@
+using System;
+
+public interface Shareable {
+	void CreateShareInfo(Action<string, string> onComplete);
+}

@@ -1,0 +1,4 @@
+public interface StateComponent {
+	bool isReady { get; }
+	bool isComplete { get; }
+}

@@ -1,0 +1,5 @@
+using System;
+
+public interface ValueChangeWatcher {
+	event Action onChange;
+}

@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    // Each test starts from an empty engine with its own GAME_DATA_DIR.
+    public abstract class GameTest : IDisposable
+    {
+        protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+        protected GameTest()
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+            Engine.Reset();
+            Engine.rethrowExceptions = false;
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            try { Directory.Delete(dataDir, true); } catch (IOException) { }
+        }
+
+        protected static GameObject DefaultStepper()
+        {
+            var go = new GameObject("default stepper") { tag = "default stepper" };
+            go.AddComponent<Stepper>();
+            return go;
+        }
+    }
+}
