@@ -20,7 +20,7 @@ namespace Host
             switch (w[0])
             {
                 case "wait":
-                    Engine.Run(float.Parse(w[1], CultureInfo.InvariantCulture));
+                    Wait(float.Parse(w[1], CultureInfo.InvariantCulture));
                     return true;
                 case "key":
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
@@ -50,6 +50,18 @@ namespace Host
                 default:
                     Console.WriteLine("unknown command: " + w[0]);
                     return true;
+            }
+        }
+
+        // Frames run at the game's pace in real time, so network replies and other outside work arrive as they would.
+        static void Wait(float seconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            for (float t = Engine.frameTime; t < seconds + 1e-4f && !Engine.quitRequested; t += Engine.frameTime)
+            {
+                Engine.Frame();
+                double ahead = t - clock.Elapsed.TotalSeconds;
+                if (ahead > 0) System.Threading.Thread.Sleep((int)(ahead * 1000));
             }
         }
 

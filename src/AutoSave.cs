@@ -38,12 +38,14 @@ public class AutoSave : Singleton<AutoSave>
 
         App.onNetConnectionChange += OnNetConnectionChange;
         App.beforeLoadScene += BeforeLoadScene;
+        App.onAppFocusChange += OnAppFocusChange;
     }
 
     void OnDestroy()
     {
         App.onNetConnectionChange -= OnNetConnectionChange;
         App.beforeLoadScene -= BeforeLoadScene;
+        App.onAppFocusChange -= OnAppFocusChange;
     }
 
     void OnAppFocusChange(bool focused)

@@ -26,7 +26,9 @@ public class Storage : Singleton<Storage> {
 		}
 	}
 
+	// The flags are cleared before serializing, so a loaded save has nothing left to write.
 	public void Write () {
+		_save.OnPersist();
 		byte[] data;
 		try {
 			using (var stream = new MemoryStream()) {
@@ -38,9 +40,9 @@ public class Storage : Singleton<Storage> {
 			File.Move(path + ".tmp", path, true);
 		} catch (Exception e) {
 			Debug.LogError("[Storage] Unable to write the save to " + path + ": " + e);
+			_save.MarkSignificantChange();
 			return;
 		}
-		_save.OnPersist();
 		if (Social.localUser.authenticated) {
 			CloudSaveStore.Write(CLOUD_SAVE_NAME, data, new SaveMeta(SAVE_VERSION, _save).description);
 		}

@@ -23,7 +23,7 @@ namespace UnityEngine
             get
             {
                 string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-                if (string.IsNullOrEmpty(dir)) dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".hop-game");
+                if (string.IsNullOrEmpty(dir)) dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game-data");
                 Directory.CreateDirectory(dir);
                 return dir;
             }
@@ -39,9 +39,9 @@ namespace UnityEngine
         public static bool isFocused { get { return true; } }
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
-        public static string identifier { get { return "com.standin.hopgame"; } }
+        public static string identifier { get { return "com.standin.game"; } }
         public static string version { get { return "1.1"; } }
-        public static string productName { get { return "hop game"; } }
+        public static string productName { get { return "game"; } }
         public static string companyName { get { return "stand-in"; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;

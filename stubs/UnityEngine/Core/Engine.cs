@@ -31,6 +31,18 @@ namespace UnityEngine.StandIn
         public static IDisposable Prefabs() { prefabMode++; return new Scope(() => prefabMode--); }
         class Scope : IDisposable { readonly Action end; public Scope(Action end) { this.end = end; } public void Dispose() { end(); } }
 
+        // Makes objects built inside Prefabs() part of the active scene and wakes them in the order given,
+        // as a scene load does (the host passes the scene root last).
+        public static void Awaken(params GameObject[] roots)
+        {
+            foreach (var root in roots)
+            {
+                foreach (var t in root.GetComponentsInChildren<Transform>(true)) t.gameObject.isPrefabAsset = false;
+                root.sceneHandle = Scenes.activeHandle;
+            }
+            foreach (var root in roots) Lifecycle.Activate(root);
+        }
+
         public static void Run(float seconds) { for (float t = 0; t < seconds - 1e-5f && !quitRequested; t += frameTime) Frame(); }
 
         public static void Frame()
