@@ -15,8 +15,6 @@ namespace GooglePlayGames
             mConfiguration = configuration;
         }
 
-        public static bool DebugLogEnabled { get; set; }
-
         public static PlayGamesPlatform Instance
         {
             get

@@ -1,5 +1,4 @@
 // Stand-in for Google Play Games' saved games: ISavedGameMetadata, and CloudSaveStore (stand-in API) keeping each saved game as files under $GAME_DATA_DIR/cloud.
-using System;
 using System.IO;
 using UnityEngine;
 using GooglePlayGames.BasicApi.SavedGame;
@@ -23,18 +22,7 @@ namespace GooglePlayGames
             public string Description { get; set; }
         }
 
-        static string Folder
-        {
-            get
-            {
-                string root = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-                if (string.IsNullOrEmpty(root))
-                {
-                    root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game-data");
-                }
-                return Path.Combine(root, "cloud");
-            }
-        }
+        static string Folder { get { return Path.Combine(Application.dataDirectory, "cloud"); } }
 
         public static bool TryRead(string name, out byte[] data, out ISavedGameMetadata meta)
         {

@@ -16,12 +16,6 @@ namespace Heyzap
             adDisplayListener = listener;
         }
 
-        public static void Fetch()
-        {
-            Debug.Log("[Heyzap] HZIncentivizedAd.Fetch");
-            Notify("available");
-        }
-
         public static bool IsAvailable()
         {
             return true;

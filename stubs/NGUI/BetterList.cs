@@ -6,11 +6,7 @@ public class BetterList<T>
     public T[] buffer;
     public int size = 0;
 
-    public T this[int i]
-    {
-        get { return buffer[i]; }
-        set { buffer[i] = value; }
-    }
+    public T this[int i] { get { return buffer[i]; } }
 
     public void Add(T item)
     {
@@ -19,17 +15,5 @@ public class BetterList<T>
             Array.Resize(ref buffer, buffer == null ? 32 : Math.Max(buffer.Length << 1, 32));
         }
         buffer[size++] = item;
-    }
-
-    public void Clear()
-    {
-        size = 0;
-    }
-
-    public T[] ToArray()
-    {
-        T[] array = new T[size];
-        if (size > 0) Array.Copy(buffer, array, size);
-        return array;
     }
 }

@@ -12,8 +12,6 @@ public class ByteReader
         if (mText.Length > 0 && mText[0] == '\uFEFF') mOffset = 1;
     }
 
-    public bool canRead { get { return mOffset < mText.Length; } }
-
     public BetterList<string> ReadCSV()
     {
         while (mOffset < mText.Length && mText[mOffset] < ' ') ++mOffset;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.JsonUtility (fields included, as Unity serializes them), on System.Text.Json.
+// Stand-in for Unity's UnityEngine.JsonUtility.FromJson (public fields, as Unity reads them), on System.Text.Json.
 using System;
 using System.Text.Json;
 
@@ -6,34 +6,17 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions compact = new JsonSerializerOptions { IncludeFields = true };
-        static readonly JsonSerializerOptions pretty = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
-
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            return obj == null ? string.Empty : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : compact);
-        }
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
 
         public static T FromJson<T>(string json)
         {
-            object result = FromJson(json, typeof(T));
-            return result == null ? default(T) : (T)result;
-        }
-
-        public static object FromJson(string json, Type type)
-        {
             if (string.IsNullOrEmpty(json))
             {
-                return null;
+                return default(T);
             }
             try
             {
-                return JsonSerializer.Deserialize(json, type, compact);
+                return JsonSerializer.Deserialize<T>(json, options);
             }
             catch (JsonException e)
             {

@@ -24,32 +24,17 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type)
+        public ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
 
         public string id { get; private set; }
-        public ProductType type { get; private set; }
     }
 
     public class ProductMetadata
     {
-        public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
-        {
-            localizedPriceString = priceString;
-            localizedTitle = title;
-            localizedDescription = description;
-            isoCurrencyCode = currencyCode;
-            this.localizedPrice = localizedPrice;
-        }
-
-        public string localizedPriceString { get; private set; }
-        public string localizedTitle { get; private set; }
-        public string localizedDescription { get; private set; }
-        public string isoCurrencyCode { get; private set; }
-        public decimal localizedPrice { get; private set; }
+        public string localizedPriceString { get; internal set; }
     }
 
     public class Product
@@ -64,9 +49,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
         public bool availableToPurchase { get; private set; }
-        public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
-        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
 
     public class ProductCollection
@@ -77,8 +59,6 @@ namespace UnityEngine.Purchasing
         {
             this.products = products;
         }
-
-        public Product[] all { get { return products; } }
 
         public Product WithID(string id)
         {
@@ -107,7 +87,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
     }
 
@@ -160,7 +139,7 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
             products.RemoveAll(p => p.id == id);
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }
