@@ -8,6 +8,7 @@ namespace Host
     {
         public static void Register(string mode)
         {
+            if (mode == "components") { ComponentsExample.Register(); return; }
             SceneManager.RegisterScene(0, "splash", () => { });
         }
     }

@@ -56,6 +56,7 @@ public class MeshBatcherManager : PrefabPool<MeshBatcher>
                 if(batcher.isEmpty) {
                     batcher.material = null;
                     Release(batcher);
+                    activeBatchers.RemoveAt(i);
                 }
 
                 break;

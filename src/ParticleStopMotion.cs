@@ -20,7 +20,7 @@ public class ParticleStopMotion : MonoBehaviour {
             // Overshoot is added to the step, so with a frame time of 0.1 and timeTillFrame at
             // -0.02 the system advances 0.12 s.
             float correction = timePerFrame - timeTillFrame;
-            GetComponent<ParticleSystem>().Simulate(correction);
+            GetComponent<ParticleSystem>().Simulate(correction, true, false);
             timeTillFrame = timePerFrame;
         }
     }
