@@ -32,8 +32,8 @@ namespace Host
                     return true;
                 case "mouse":
                     Input.SetMousePosition(new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0));
-                    if (w.Length > 3 && w[3] == "down") Input.PressMouseButton(0);
-                    if (w.Length > 3 && w[3] == "up") Input.ReleaseMouseButton(0);
+                    if (w.Length > 3 && w[3] == "down") Input.PressMouseButton(w.Length > 4 && w[4] == "right" ? 1 : 0);
+                    if (w.Length > 3 && w[3] == "up") Input.ReleaseMouseButton(w.Length > 4 && w[4] == "right" ? 1 : 0);
                     Engine.Frame();
                     return true;
                 case "swipe":

@@ -8,6 +8,7 @@ namespace Host
     {
         public static void Register(string mode)
         {
+            if (mode == "voxel") { VoxelExample.Register(); return; }
             if (mode == "components") { ComponentsExample.Register(); return; }
             SceneManager.RegisterScene(0, "splash", () => { });
         }

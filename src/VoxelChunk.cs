@@ -105,15 +105,15 @@ public class VoxelChunk : MonoBehaviour {
 
       // Events and count change only on a real change of value.
       if (value != fields[x, y, z]) {
+        // count grows only when an empty cell is filled, so it stays the number of filled cells.
+        bool wasEmpty = fields[x, y, z] == 0;
         fields[x, y, z] = value;
         if (onChange != null) onChange();
-        // Moving a cell from one non-zero value to another increases count, so count can exceed
-        // the number of filled cells.
         if (value == 0) {
           count--;
           // onEmpty runs after the value is stored; a listener may take the chunk away at once.
           if (count == 0 && onEmpty != null) onEmpty(this);
-        } else {
+        } else if (wasEmpty) {
           count++;
         }
       }

@@ -239,7 +239,7 @@ public class VoxelChunkManager : MonoBehaviour {
   }
 
   public VoxelChunk.Cell GetCell(Index3 index) {
-    var chunk = GetChunk(index);
+    var chunk = GetChunk(index.AsVector3() * cellSize);
 
     // Global cell index minus the chunk origin's cell index gives the local index.
     var cellIndex = index - GetPositionIndex(chunk.transform.position);

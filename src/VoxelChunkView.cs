@@ -49,9 +49,8 @@ public class VoxelChunkView : MonoBehaviour
         get {
             if(_texture == null) {
                 _texture = GetComponent<MeshRenderer>().sharedMaterial.mainTexture;
-                // paletteColors is set only on first access to texture. AddCellFace reads
-                // paletteColors before calling GetTexelUV, so on the very first face it may still
-                // be 0.
+                // paletteColors is set on first access to texture, so AddCellFace reads texture
+                // before it clamps to paletteColors.
                 paletteColors = texture.width / paletteDensity;
                 Debug.Log("colors: "+paletteColors);
             }
@@ -294,7 +293,7 @@ public class VoxelChunkView : MonoBehaviour
         }
         // Values above the palette size are clamped to the last colour. A colorValue of 0 would
         // give a negative offset, but GenerateCellMesh returns early for empty cells.
-        if(colorValue > paletteColors) colorValue = (uint)paletteColors;
+        if(texture != null && colorValue > paletteColors) colorValue = (uint)paletteColors;
         int textureOffsetX = ((int)colorValue - 1) * paletteDensity;
         int textureOffsetY = textureX * paletteDensity;
 
