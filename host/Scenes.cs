@@ -10,7 +10,11 @@ namespace Host
         {
             if (mode == "voxel") { VoxelExample.Register(); return; }
             if (mode == "components") { ComponentsExample.Register(); return; }
-            SceneManager.RegisterScene(0, "splash", () => { });
+            SceneManager.RegisterScene(0, "splash", Splash);
+            SceneManager.RegisterScene(1, "character select", CharacterSelect);
+            SceneManager.RegisterScene(2, "main", () => { });
+            SceneManager.RegisterScene(3, "shop", () => { });
+            SceneManager.RegisterScene(4, "level editor", () => { });
         }
     }
 }

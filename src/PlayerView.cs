@@ -357,7 +357,7 @@ public class PlayerView : MonoBehaviour {
 		if (iconAnimation != null) {
 			iconAnimation.gameObject.SetActive(showIcon);
 			if (material != null) {
-				iconAnimation.GetComponentInChildren<SpriteRenderer>().material = material;
+				iconAnimation.GetComponentInChildren<SpriteRenderer>(true).material = material;
 			}
 		}
 	}

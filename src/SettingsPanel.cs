@@ -125,7 +125,7 @@ public class SettingsPanel : Singleton<SettingsPanel> {
     }
 
     void Update() {
-        privacyButton.SetActive(Noodle.Gdpr.Gdpr.IsGdprApplicable);
+        privacyButton.SetActive(Noodle.Gdpr.Gdpr.IsInitialized && Noodle.Gdpr.Gdpr.IsGdprApplicable);
         if (Input.GetKeyDown(toggleKey) || Input.GetKeyDown(KeyCode.Menu)) {
             toggle.isOn = !toggle.isOn;
         }

@@ -47,13 +47,15 @@ namespace UnityEngine
             return true;
         }
 
+        // Signed in on this device only, as the cloud saves: another GAME_DATA_DIR (a test's fresh player) starts signed out.
         class LocalUser : ILocalUser
         {
-            public bool authenticated { get; private set; }
+            string device;
+            public bool authenticated { get { return device == Application.dataDirectory; } }
 
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = true;
+                device = Application.dataDirectory;
                 Debug.Log("[Social] Authenticate: signed in as Local Player");
                 if (callback != null) callback(true);
             }
