@@ -27,7 +27,8 @@ namespace Host
                     Engine.Frame();
                     return true;
                 case "click":
-                    Console.WriteLine(Click(line.Substring(line.IndexOf(' ') + 1).Trim()));
+                    try { Console.WriteLine(Click(line.Substring(line.IndexOf(' ') + 1).Trim())); }
+                    catch (Exception e) { Debug.LogException(e); }
                     Engine.Frame();
                     return true;
                 case "mouse":

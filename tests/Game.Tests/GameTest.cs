@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -19,9 +20,13 @@ namespace Game.Tests
             Engine.rethrowExceptions = false;
         }
 
+        // Game statics outlive Engine.Reset (which destroys the RealtimeStepper, and so flags the app as quitting):
+        // leave them as a new launch finds them.
         public void Dispose()
         {
             Engine.Reset();
+            typeof(Noodle.Gdpr.Gdpr).GetProperty("IsInitialized").SetValue(null, false);
+            typeof(RealtimeStepper).GetField("applicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             try { Directory.Delete(dataDir, true); } catch (IOException) { }
         }
 

@@ -1,5 +1,3 @@
-using System;
-using System.Reflection;
 using Host;
 using Noodle.Gdpr;
 using UnityEngine.StandIn;
@@ -7,17 +5,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class StartTests : GameTest, IDisposable
+    public class StartTests : GameTest
     {
-        // Game statics outlive Engine.Reset (which destroys the RealtimeStepper, and so flags the app as quitting):
-        // leave them as a new launch finds them, for the tests that follow.
-        void IDisposable.Dispose()
-        {
-            Dispose();
-            typeof(Gdpr).GetProperty("IsInitialized").SetValue(null, false);
-            typeof(RealtimeStepper).GetField("applicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        }
-
         // A first start: the splash, then character select with the consent popup, answered through its button.
         // The applicability answer is cached beforehand (as a finished check leaves it), because Gdpr.IsInitialized
         // stays set from earlier tests in this process.
