@@ -13,7 +13,7 @@ namespace Host
 {
     // The app and singletons prefabs that every scene root's BaseScene instantiates once (both kept across loads),
     // and the Resources they load: skins and the GDPR popup.
-    public static class Common
+    public static partial class Common
     {
         // Every sound the game plays by name (PlaySound/GetSoundEffect in src), plus the prefabs' own sound names.
         static readonly string[] sounds = {
@@ -76,7 +76,7 @@ namespace Host
                 Build.Add<SoundEffects>(fx, ("sounds", sounds.Select(n => new SoundEffects.SoundEffect { name = n, clips = new[] { Build.Sound(n) } })),
                     ("audioSourcePool", Build.Add<AudioSourcePool>(Build.Obj("audio sources", fx.transform), ("prefabs", new[] { source }))));
                 Notifications(r);
-                Build.Add<ChestManager>(Build.Obj("chest manager", r), ("durationCurve", AnimationCurve.Linear(0, 9, 1, 3)));
+                Chests(r);
                 Build.Obj("iap", r).AddComponent<IAPManager>();
                 Build.Add<CharacterPrefabs>(Build.Obj("character prefabs", r), ("_characters", Enum.GetValues<Character>().Select(c => {
                     var entry = new CharacterPrefabs.CharacterRequirements();
@@ -98,29 +98,6 @@ namespace Host
                 cam.AddComponent<AudioListener>();
                 return root;
             }
-        }
-
-        // The settings menu: its toggles call the panel's setters, as wired in the inspector.
-        static void Settings(Transform parent, Stepper realtime)
-        {
-            var go = Build.Canvas("settings", parent);
-            go.AddComponent<Animator>();
-            var panel = go.AddComponent<SettingsPanel>();
-            Toggle T(string name, string method, bool on)
-            {
-                var t = Build.Obj(name, go.transform).AddComponent<Toggle>();
-                t.SetIsOnWithoutNotify(on);
-                Listen(t.onValueChanged, panel, method);
-                return t;
-            }
-            Build.Set(panel, "toggle", T("menu", "TogglePanel", false));
-            Build.Set(panel, "musicToggle", T("music", "SetMusic", true));
-            Build.Set(panel, "notificationsToggle", T("notifications", "SetNotifications", false));
-            Build.Set(panel, "useEditorSectionsToggle", T("use editor sections", "SetUseEditorSections", false));
-            Build.Set(panel, "realtimeStepper", realtime);
-            panel.privacyButton = Build.Button("privacy", go.transform, panel, "showGdprPopup").gameObject;
-            Build.Set(panel, "menuButton", Build.Obj("menu button", go.transform).AddComponent<RectTransform>());
-            Build.Set(panel, "outline", Build.Obj("outline", go.transform).AddComponent<RectTransform>());
         }
 
         // The notification panel (hidden while empty) and the notifications it and the game show.
