@@ -34,6 +34,9 @@ namespace Host
                 S("uiAnimation", Build.Animation(ui, Build.Clip("overlay_fade_out", 0.5f), Build.Clip("overlay_fade_in", 0.5f), Build.Clip("char_select_ui_slide_out", 0.5f),
                     Build.Clip("char_select_ui_slide_in", 0.5f, (0f, "Show")), Build.Clip("char_select_ui_locked_slide_in", 0.5f, (0f, "Show"))));
                 S("characterName", Build.Text("character name", u));
+                // The gold counter (the game's CurrencyView), which the unlock costs are paid from.
+                var gold = Build.Text("gold", u);
+                Build.Add<CurrencyView>(gold.gameObject, ("text", gold), ("scene", scene));
                 Tap("left", u, scene, "Left");
                 Tap("right", u, scene, "Right");
                 var panel = Build.Obj("character panel", u);
@@ -42,6 +45,7 @@ namespace Host
                 var shop = A("shop", panel.transform, "Shop");
                 S("shopButton", Build.Add<ShopButton>(shop.gameObject, ("animator", shop)));
                 S("colorPaletteButton", A("color palette", panel.transform, "IncrementColorPalette"));
+                Build.Add<SkinLabel>(Build.Text("skin", panel.transform).gameObject, ("scene", scene));
                 S("bottomLeftButtons", bottom);
                 S("chestsButton", A("chests", Build.Obj("chests holder", bottom).transform, "OpenChests"));
                 S("boostButton", A("boosts", Build.Obj("boosts holder", bottom).transform, "ShowBoosts"));
@@ -62,7 +66,7 @@ namespace Host
                 tutorial.AddComponent<TutorialController>();
                 S("tutorialAnimator", animator);
                 S("tutorialEvents", Build.Add<CharacterSelectTutorialEvents>(tutorial, ("animator", animator), ("uiAnimation", ui.GetComponent<Animation>()),
-                    ("screenButtonLeft", Tap("screen left", tutorial.transform, scene, "Left", false)), ("screenButtonRight", Tap("screen right", tutorial.transform, scene, "Right", false))));
+                    ("screenButtonLeft", Tap("screen left", tutorial.transform, scene, "Left", false, "<")), ("screenButtonRight", Tap("screen right", tutorial.transform, scene, "Right", false, ">"))));
                 // Shows the longest active XP boost as a chest's boost reward.
                 var boosts = Common.Note<BoostNotification>("boost notification");
                 var reward = Build.Obj("boost", boosts.gameObject);
@@ -77,10 +81,11 @@ namespace Host
             Engine.Awaken(board, cam, ui, root);
         }
 
-        // A screen area whose tap (pointer click) calls a scene method taking the event data.
-        static GameObject Tap(string name, Transform parent, Object target, string method, bool active = true)
+        // A screen area (with an optional hint) whose tap (pointer click) calls a scene method taking the event data.
+        static GameObject Tap(string name, Transform parent, Object target, string method, bool active = true, string hint = null)
         {
             var trigger = Build.Obj(name, parent).AddComponent<EventTrigger>();
+            if (hint != null) Build.Text("hint", trigger.transform, hint);
             var entry = new EventTrigger.Entry();
             Common.Listen(entry.callback, target, method);
             trigger.triggers.Add(entry);
@@ -94,6 +99,17 @@ namespace Host
     {
         public GameObject[] objects;
         void Show() { foreach (var o in objects) o.SetActive(true); }
+    }
+
+    // Stands in for the selected character's look on screen: the skin texture its model wears.
+    public class SkinLabel : MonoBehaviour
+    {
+        public CharacterSelectScene scene;
+        void Update()
+        {
+            var view = ((System.Collections.Generic.List<PlayerView>)Build.Get(scene, "characterViews"))[(int)Build.Get(scene, "currentIndex")];
+            GetComponent<Text>().text = view.skin ? "skin: " + view.skin.name : "";
+        }
     }
 
     // Stands in for the tutorial's animator controller: it slides in when shown and slides out on the "click" trigger.
