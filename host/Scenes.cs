@@ -12,7 +12,7 @@ namespace Host
             if (mode == "components") { ComponentsExample.Register(); return; }
             SceneManager.RegisterScene(0, "splash", Splash);
             SceneManager.RegisterScene(1, "character select", CharacterSelect);
-            SceneManager.RegisterScene(2, "main", () => { });
+            SceneManager.RegisterScene(2, "main", MainScene.Build);
             SceneManager.RegisterScene(3, "shop", () => { });
             SceneManager.RegisterScene(4, "level editor", () => { });
         }

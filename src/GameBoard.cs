@@ -74,8 +74,8 @@ public abstract class GameBoard : MonoBehaviour
 
 	public Vector3 GetCellPosition(Index2 cell, bool worldRelative = false)
 	{
-		// Returns board-local space unless worldRelative is set.
-		Vector3 vector = cell.AsVector2() * cellSize;
+		// Returns board-local space unless worldRelative is set; rows run along z.
+		Vector3 vector = cell.AsVector2(true) * cellSize;
 		if (worldRelative)
 		{
 			vector = base.transform.TransformPoint(vector);

@@ -1,0 +1,70 @@
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class RunTests : GameTest
+    {
+        // From the host's start to character select, then a run in the Main scene with the Hero.
+        static Player StartRun(bool completedTutorial = true)
+        {
+            Program.Start(null);
+            Engine.Run(6f);
+            Save save = Storage.instance.save;
+            save.AddCharacter(Character.Hero);
+            save.SetCurrentCharacter(Character.Hero);
+            save.completedTutorial = completedTutorial;
+            SceneManager.LoadScene(2);
+            Engine.Run(2f);
+            return Object.FindObjectOfType<Player>();
+        }
+
+        static void Hop(KeyCode key)
+        {
+            Input.PressKey(key);
+            Engine.Run(0.6f);
+        }
+
+        [Fact]
+        public void HopsKillCollectAndDeathScores()
+        {
+            Player player = StartRun();
+            Save save = Storage.instance.save;
+            int gold = save.currency;
+
+            // The first level's start section: an enemy ahead on the right, then a coin in the middle.
+            Hop(KeyCode.J);
+            Assert.Equal(new Index2(1, 1), player.calculatedIndex);
+            Assert.True(player.points > 0);
+            Hop(KeyCode.F);
+            Assert.Equal(new Index2(0, 2), player.calculatedIndex);
+            Assert.Equal(gold + 1, save.currency);
+
+            Engine.Run(40f);
+            Assert.True(player.hasHealth.killed);
+            Assert.Equal(player.points.ToString(), Commands.Find("score view/score").GetComponent<Text>().text);
+            using (var file = File.OpenRead(Path.Combine(Application.persistentDataPath, "save.dat")))
+                Assert.Equal(player.points, ((Save)new BinaryFormatter().Deserialize(file)).GetHighScore(Save.ScoreType.Score).amount);
+        }
+
+        [Fact]
+        public void FirstRunIsTheTutorialAndFinishingItHandsTheControlsBack()
+        {
+            Player player = StartRun(false);
+            // A hop the prompt does not ask for is refused; the tutorial level's enemies lie on its three hops and its weapon move.
+            foreach (KeyCode key in new[] { KeyCode.F, KeyCode.J, KeyCode.F, KeyCode.J, KeyCode.Space })
+                Hop(key);
+            Engine.Run(1f);
+            Assert.True(Storage.instance.save.completedTutorial);
+            Assert.Equal(4, player.killCount);
+            Hop(KeyCode.F);
+            Assert.Equal(new Index2(0, 5), player.calculatedIndex);
+        }
+    }
+}
