@@ -9,7 +9,7 @@ namespace Host
 {
     // The Main scene (index 2): the board with its levels and pieces, the HUD, the camera, the controllers,
     // the death screen and the tutorial, with the MainScene root last.
-    public static class MainScene
+    public static partial class MainScene
     {
         static T Add<T>(string name, Transform parent, params (string, object)[] fields) where T : Component { return B.Add<T>(B.Obj(name, parent), fields); }
         static Animator Anim(string name, Transform parent, bool active = true) { var go = B.Obj(name, parent); go.SetActive(active); return go.AddComponent<Animator>(); }
@@ -33,6 +33,61 @@ namespace Host
             return Add<T>(name, parent, ("path", ""), ("prefabs", new List<PointsText> { PopText(name + " text") }), ("pointsCanvas", canvas));
         }
 
+        // The board (rows run along z) and its view; the view sits half the board to the left so zero-based lanes
+        // line up with the player's centred lanes. The level editor builds the same.
+        public static GameBoardView Board(GameObject boardGo, GameObject viewGo)
+        {
+            var board = B.Add<GameBoardInfinite>(boardGo, ("width", 3), ("cellSize", 1f));
+            viewGo.transform.position = new Vector3(-1, 0, 0);
+            return B.Add<GameBoardView>(viewGo, ("gameBoard", board), ("numRows", 12), ("environments", Environments()));
+        }
+
+        // One environment per LevelV2.environmentType the levels use, with a piece prefab for every cell type they hold.
+        public static List<GameBoardView.Environment> Environments()
+        {
+            int enemyLayer = LayerMask.NameToLayer("enemy"), pickupLayer = LayerMask.NameToLayer("interactable");
+            var row = B.Obj("environment row");
+            var grounds = new GroundRow[2];
+            for (int g = 0; g < 2; g++)
+            {
+                var ground = B.Obj("ground " + (g + 1), row.transform);
+                ground.transform.localPosition = new Vector3(0, 0, g - 0.5f);
+                var cells = new SpriteRenderer[3];
+                for (int x = 0; x < 3; x++)
+                {
+                    var cell = B.Obj("cell " + x, ground.transform);
+                    cell.transform.localPosition = new Vector3(x - 1, 0, 0);
+                    cells[x] = B.Add<SpriteRenderer>(cell, ("sprite", B.Sprite("ground")), ("sharedMaterial", B.Material("ground")));
+                }
+                grounds[g] = B.Add<GroundRow>(ground, ("cells", cells));
+            }
+            var envRow = B.Add<EnvironmentRow>(row, ("groundRow1", grounds[0]), ("groundRow2", grounds[1]), ("flippable", false));
+
+            var enemy = B.Obj("enemy");
+            enemy.layer = enemyLayer;
+            B.Model("model", enemy.transform);
+            B.Add<Enemy>(enemy, ("cellType", Cell.Type.Enemy), ("visionRange", 3), ("turnRate", 5f));
+            B.Add<HasHealth>(enemy, ("maxHealth", 1));
+            B.Add<Points>(enemy, ("points", 5));
+            Trigger(enemy, 0.25f);
+
+            var coin = B.Obj("coin");
+            coin.layer = pickupLayer;
+            var coinView = B.Model("view", coin.transform);
+            var buffedView = B.Model("buffed view", coin.transform);
+            buffedView.SetActive(false);
+            var currency = B.Add<Currency>(coin, ("amountMin", 1), ("amountMax", 1));
+            B.Add<Coin>(coin, ("cellType", Cell.Type.Coin), ("view", coinView), ("buffedView", buffedView), ("currency", currency), ("amount", 1), ("amountBuffed", 2));
+            B.Add<Killable>(coin, ("destroyAfterTime", 0f));
+            Trigger(coin, 0.25f);
+
+            return new List<GameBoardView.Environment> { new GameBoardView.Environment
+            {
+                name = "forest", rows = new[] { envRow }, pieces = new List<Piece> { enemy.GetComponent<Enemy>(), coin.GetComponent<Coin>() },
+                fogColor = Color.gray, sunIntensity = 1f, ambientIntensity = 1f
+            } };
+        }
+
         public static void Build()
         {
             int enemyLayer = LayerMask.NameToLayer("enemy"), pickupLayer = LayerMask.NameToLayer("interactable");
@@ -47,53 +102,8 @@ namespace Host
 
             using (Engine.Prefabs())
             {
-                // Board: rows run along z; the view sits half the board to the left so zero-based lanes line up
-                // with the player's centred lanes.
-                var board = B.Add<GameBoardInfinite>(Root("board", "board"), ("width", 3), ("cellSize", 1f));
-                var row = B.Obj("environment row");
-                var grounds = new GroundRow[2];
-                for (int g = 0; g < 2; g++)
-                {
-                    var ground = B.Obj("ground " + (g + 1), row.transform);
-                    ground.transform.localPosition = new Vector3(0, 0, g - 0.5f);
-                    var cells = new SpriteRenderer[3];
-                    for (int x = 0; x < 3; x++)
-                    {
-                        var cell = B.Obj("cell " + x, ground.transform);
-                        cell.transform.localPosition = new Vector3(x - 1, 0, 0);
-                        cells[x] = B.Add<SpriteRenderer>(cell, ("sprite", B.Sprite("ground")), ("sharedMaterial", B.Material("ground")));
-                    }
-                    grounds[g] = B.Add<GroundRow>(ground, ("cells", cells));
-                }
-                var envRow = B.Add<EnvironmentRow>(row, ("groundRow1", grounds[0]), ("groundRow2", grounds[1]), ("flippable", false));
-
-                var enemy = B.Obj("enemy");
-                enemy.layer = enemyLayer;
-                B.Model("model", enemy.transform);
-                B.Add<Enemy>(enemy, ("cellType", Cell.Type.Enemy), ("visionRange", 3), ("turnRate", 5f));
-                B.Add<HasHealth>(enemy, ("maxHealth", 1));
-                B.Add<Points>(enemy, ("points", 5));
-                Trigger(enemy, 0.25f);
-
-                var coin = B.Obj("coin");
-                coin.layer = pickupLayer;
-                var coinView = B.Model("view", coin.transform);
-                var buffedView = B.Model("buffed view", coin.transform);
-                buffedView.SetActive(false);
-                var currency = B.Add<Currency>(coin, ("amountMin", 1), ("amountMax", 1));
-                B.Add<Coin>(coin, ("cellType", Cell.Type.Coin), ("view", coinView), ("buffedView", buffedView), ("currency", currency), ("amount", 1), ("amountBuffed", 2));
-                B.Add<Killable>(coin, ("destroyAfterTime", 0f));
-                Trigger(coin, 0.25f);
-
-                var env = new GameBoardView.Environment
-                {
-                    name = "forest", rows = new[] { envRow }, pieces = new List<Piece> { enemy.GetComponent<Enemy>(), coin.GetComponent<Coin>() },
-                    fogColor = Color.gray, sunIntensity = 1f, ambientIntensity = 1f
-                };
-                var viewGo = Root("board view");
-                viewGo.transform.position = new Vector3(-1, 0, 0);
-                var view = B.Add<GameBoardView>(viewGo, ("gameBoard", board), ("numRows", 12), ("environments", new List<GameBoardView.Environment> { env }));
-
+                var view = Board(Root("board", "board"), Root("board view"));
+                var board = (GameBoardInfinite)view.gameBoard;
                 // Camera rig: follows the player; the camera shakes inside it.
                 var rig = Root("camera rig");
                 var follow = B.Add<FollowMulti>(rig, ("targets", new List<Transform>()), ("smooth", true), ("smoothForce", 5f), ("followX", false));
