@@ -47,6 +47,7 @@ namespace Host
                     Console.Write(Show());
                     return true;
                 case "quit":
+                    Engine.Quit();
                     return false;
                 default:
                     Console.WriteLine("unknown command: " + w[0]);
