@@ -50,13 +50,14 @@ public class ChestManager : Singleton<ChestManager> {
             });
         };
         notification.onRemoveAdsClick += () => {
-            // This handler is added to the shared event on each click and is never removed, so it
-            // also fires on any later purchase.
-            Singleton<IAPManager>.instance.onPurchaseComplete += (product) => {
+            // Removed when the notification closes, so a later purchase does not grant the chests again.
+            Action<UnityEngine.Purchasing.Product> onPurchase = (product) => {
                 notification.Close();
                 Storage.instance.save.AddBrownChests(numChests);
                 StartShowingChests(false, onComplete, false);
             };
+            Singleton<IAPManager>.instance.onPurchaseComplete += onPurchase;
+            notification.onClose += () => Singleton<IAPManager>.instance.onPurchaseComplete -= onPurchase;
             Singleton<IAPManager>.instance.PurchaseIAP(IAPManager.REMOVE_ADS);
         };
         Singleton<NotificationPanel>.instance.QueueNotification(notification);

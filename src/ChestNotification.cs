@@ -163,13 +163,14 @@ public class ChestNotification : Notification
         
         XTransform.DestroyAllChildren(this.currentHolder);
         
-        var boostRewards = new List<ChestRewardData>(Resources.LoadAll<ChestRewardBoostData>(boostRewardPath));
-        var goldRewards = new List<ChestRewardData>(Resources.LoadAll<ChestRewardGoldData>(goldRewardPath));
+        // Copies of the loaded data, so the weight changes below stay with this chest.
+        var boostRewards = new List<ChestRewardData>(Array.ConvertAll(Resources.LoadAll<ChestRewardBoostData>(boostRewardPath), Instantiate));
+        var goldRewards = new List<ChestRewardData>(Array.ConvertAll(Resources.LoadAll<ChestRewardGoldData>(goldRewardPath), Instantiate));
         var skinRewards = new List<ChestRewardData>();
 
         foreach(var path in rewardPaths)
         {
-            skinRewards.AddRange(Resources.LoadAll<ChestRewardSkinData>(path));
+            skinRewards.AddRange(Array.ConvertAll(Resources.LoadAll<ChestRewardSkinData>(path), Instantiate));
         }
 
         var boostTypes = Enum.GetValues(typeof(Boost.Type));
@@ -326,10 +327,11 @@ public class ChestNotification : Notification
     }
 
     /// <summary>
-    /// Presumably an animation event. The chest-open count is recorded before the odds check below.
+    /// Presumably an animation event. The first-chest check is read before the chest-open count is recorded.
     /// </summary>
     public void OnFinalSpinStart()
     {
+        var firstBrownChest = type == Chest.Type.Brown && !Storage.instance.save.hasOpenedABrownChest;
         switch(type)
         {
             case Chest.Type.Brown:
@@ -343,8 +345,7 @@ public class ChestNotification : Notification
         }
 
         // Zeroing common weight guarantees the first brown chest lands on a rare or better reward.
-        // The condition depends on what OnBrownChestOpen does to hasOpenedABrownChest.
-        if(type == Chest.Type.Brown && !Storage.instance.save.hasOpenedABrownChest)
+        if(firstBrownChest)
         {
             this.IncreaseOds(this.rewards, 0, 2, 1);
         }

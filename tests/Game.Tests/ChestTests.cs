@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using Host;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ChestTests : GameTest
+    {
+        static int Boosts(Save save) { return save.GetActiveBoosts(Boost.Type.XP).Count + save.GetActiveBoosts(Boost.Type.Coin).Count; }
+
+        // Character select's chests button opens the save's one brown chest (its first: rare or better): one reward is
+        // applied and written, no chest is left, and the shared reward data keeps its weightings.
+        [Fact]
+        public void OpeningTheOneBrownChestAppliesOneRewardAndEmptiesTheCount()
+        {
+            Program.Start(null);
+            Engine.Run(6);
+            Save save = Storage.instance.save;
+            save.AddCharacter(Character.Hero);
+            save.AddBrownChests(1);
+            int gold = save.currency, boosts = Boosts(save), skins = save.GetCharacter(Character.Hero).GetSkinCount();
+            float[] weightings = Resources.LoadAll<ChestRewardData>("brown chest rewards").Select(d => d.weighting).ToArray();
+            SceneManager.LoadScene(1);
+            Engine.Run(2);
+            Assert.StartsWith("clicked", Commands.Click("ui/bottom left buttons/chests holder/chests"));
+            Engine.Run(1);
+            Assert.StartsWith("clicked", Commands.Click("brown chest notification(Clone)/ok"));
+            Engine.Run(15);
+            ChestRewardData data = Object.FindObjectOfType<ChestNotification>().currentReward.data;
+            Assert.NotEqual(ChestReward.Tier.Common, data.tier);
+            Assert.False(save.hasChests);
+            Assert.Equal(gold + (data is ChestRewardGoldData g ? g.goldAmount : 0), save.currency);
+            Assert.Equal(boosts + (data is ChestRewardBoostData ? 1 : 0), Boosts(save));
+            Assert.Equal(skins + (data is ChestRewardSkinData ? 1 : 0), save.GetCharacter(Character.Hero).GetSkinCount());
+            Assert.Equal(weightings, Resources.LoadAll<ChestRewardData>("brown chest rewards").Select(d => d.weighting));
+            using (var file = File.OpenRead(Path.Combine(Application.persistentDataPath, "save.dat")))
+                Assert.Equal(0, ((Save)new BinaryFormatter().Deserialize(file)).brownChests);
+        }
+
+        // The draw follows the weightings: 1:3 over many draws, and the zero-weight reward never comes.
+        [Fact]
+        public void WeightedDrawFollowsTheWeightingsAndNeverGivesAZeroWeight()
+        {
+            var rewards = new[] { 0f, 1f, 3f }.Select(w => { var d = ScriptableObject.CreateInstance<ChestRewardGoldData>(); d.weighting = w; return (ChestRewardData)d; }).ToList();
+            var counts = new int[3];
+            for (int i = 0; i < 4000; i++) counts[Weighting.RandomWeightedIndex(rewards)]++;
+            Assert.Equal(0, counts[0]);
+            Assert.InRange(counts[2] / (float)counts[1], 2.6f, 3.4f);
+        }
+
+        // The found-chests offer (no game code calls it yet): remove-ads is declined and grants nothing, not even on a later
+        // purchase once the offer is closed; the watched ad unlocks the chests and shows the first.
+        [Fact]
+        public void UnlockOfferGrantsChestsForTheAdOnly()
+        {
+            Program.Start(null);
+            Engine.Run(6);
+            Save save = Storage.instance.save;
+            ChestManager.instance.PromptToUnlockChests(2, null);
+            Engine.Run(1);
+            Commands.Click("unlock chests notification(Clone)/remove ads");
+            Assert.NotNull(Commands.Find("error notification(Clone)"));
+            Commands.Click("unlock chests notification(Clone)/close");
+            UnityPurchasing.TestApprovePurchase(IAPManager.instance, IAPManager.REMOVE_ADS.id);
+            Assert.Equal(0, save.brownChests);
+            ChestManager.instance.PromptToUnlockChests(2, null);
+            Engine.Run(2);
+            Commands.Click("unlock chests notification(Clone)/ok");
+            Assert.Equal(2, save.brownChests);
+            Assert.NotNull(Commands.Find("brown chest notification(Clone)"));
+        }
+
+        // The free chest notification (no game code shows it yet) marks the save notified, and its action opens the shop.
+        [Fact]
+        public void FreeChestNotificationTakesThePlayerToTheShop()
+        {
+            Program.Start(null);
+            Engine.Run(6);
+            Storage.instance.save.AddCharacter(Character.Hero);
+            NotificationPanel.instance.AddNotification(Common.Note<FreeChestNotification>("free chest notification"));
+            Assert.True(Storage.instance.save.notifiedOfFreeChest);
+            Commands.Click("free chest notification/ok");
+            Engine.Run(3);
+            Assert.Equal(BaseScene.Scene.Shop, BaseScene.currentScene);
+        }
+    }
+}
