@@ -68,9 +68,9 @@ namespace Host
                 var realtime = Build.Obj("realtime stepper", r).AddComponent<RealtimeStepper>();
                 var time = Build.Obj("time manager", r);
                 Build.Add<TimeManager>(time, ("ignoreTimescaleStepper", Build.Add<Stepper>(time, ("ignoreGlobalTimescale", true))));
-                Settings(r, realtime);
                 Build.Obj("os notifications", r).AddComponent<OSNotificationManager>();
-                Build.Add<i18n>(Build.Obj("i18n", r), ("csvFile", Resources.Load<TextAsset>("localization")), ("fallbackFont", Build.Font()));
+                Build.Add<i18n>(Build.Obj("i18n", r), ("csvFile", Resources.Load<TextAsset>("localization")), ("fallbackFont", Build.Font()), ("languageFonts", LanguageFonts()));
+                Settings(r, realtime);
                 var fx = Build.Obj("sound effects", r);
                 var source = Build.Obj("audio source").AddComponent<AudioSource>();
                 Build.Add<SoundEffects>(fx, ("sounds", sounds.Select(n => new SoundEffects.SoundEffect { name = n, clips = new[] { Build.Sound(n) } })),

@@ -41,8 +41,8 @@ public class LevelGenerator : MonoBehaviour
     public void Initialize(Player player, bool includeTutorial, string path = "")
     {
         this.player = player;
-        // An empty path loads the levels built into Resources; otherwise files are read from disk.
-        bool buildLevels = string.IsNullOrEmpty(path);
+        // An empty path, or a folder not made yet, loads the levels built into Resources; otherwise files are read from disk.
+        bool buildLevels = string.IsNullOrEmpty(path) || !Directory.Exists(path);
 
         levels = new List<LevelV2>();
         List<object> levelFiles;

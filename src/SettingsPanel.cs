@@ -218,7 +218,7 @@ public class SettingsPanel : Singleton<SettingsPanel> {
         }
 
         if (realtimeStepper != null) {
-            tween = new Tween(new FloatValueUpdater(fromScale, toScale, (timeScale) => { Time.timeScale = timeScale;}), timeScaleDuration, ease);
+            tween = new Tween(new FloatValueUpdater(fromScale, toScale, (timeScale) => { Time.timeScale = timeScale;}), timeScaleDuration, ease, null, false);
             realtimeStepper.Add(tween);
         }
 
@@ -484,8 +484,10 @@ public class SettingsPanel : Singleton<SettingsPanel> {
 
     public void Reset() {
         // Wipes every saved preference, including graphics, language and music, then reloads so
-        // defaults apply.
+        // defaults apply. GDPR applicability is fetched once per launch, so it is kept, and consent is asked again.
+        bool gdprApplicable = Noodle.Gdpr.Gdpr.IsInitialized && Noodle.Gdpr.Gdpr.IsGdprApplicable;
         PlayerPrefs.DeleteAll();
+        if (Noodle.Gdpr.Gdpr.IsInitialized) Noodle.Gdpr.Gdpr.IsGdprApplicable = gdprApplicable;
         PlayerPrefs.Save();
 
         App.ReloadScene();

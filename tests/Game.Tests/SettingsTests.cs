@@ -1,0 +1,52 @@
+using System.Reflection;
+using Host;
+using Noodle.Gdpr;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SettingsTests : GameTest
+    {
+        static Text Label(string path) { return Commands.Find(path).GetComponent<Text>(); }
+        static AudioPlayer Music() { return GameObject.FindGameObjectWithTag("music").GetComponent<SimpleMusicStepper>().currentAudio; }
+
+        static void Start()
+        {
+            Program.Start(null);
+            Engine.Run(6);
+            Assert.StartsWith("toggled", Commands.Click("settings/menu"));
+            Engine.Frame();
+        }
+
+        // From the host's settings panel: Japanese switches i18n's language and font and the panel's texts, music off
+        // stops the music; a restart with the same GAME_DATA_DIR keeps both.
+        [Fact]
+        public void LanguageAndMusicAreRememberedAfterARestart()
+        {
+            Gdpr.IsGdprApplicable = false;
+            Start();
+            Assert.Equal("Settings", Label("settings/panel/title").text);
+            Assert.NotNull(Music());
+            Assert.StartsWith("toggled", Commands.Click("settings/panel/languages/Japanese"));
+            Assert.StartsWith("toggled", Commands.Click("settings/panel/music"));
+            Assert.Equal(SystemLanguage.Japanese, i18n.instance.language);
+            Assert.Equal("japanese font", i18n.font.name);
+            Assert.Equal("設定", Label("settings/panel/title").text);
+            Assert.Equal("音楽", Label("settings/panel/music/label").text);
+            Assert.Same(i18n.font, Label("settings/panel/music/label").font);
+            Assert.Null(Music());
+
+            Engine.Reset();
+            typeof(RealtimeStepper).GetField("applicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            Start();
+            Assert.Equal(SystemLanguage.Japanese, i18n.instance.language);
+            Assert.Equal("設定", Label("settings/panel/title").text);
+            Assert.Equal("japanese font", Label("settings/panel/title").font.name);
+            Assert.False(Commands.Find("settings/panel/music").GetComponent<Toggle>().isOn);
+            Assert.Null(Music());
+        }
+    }
+}
