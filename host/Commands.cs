@@ -23,7 +23,7 @@ namespace Host
                     Wait(float.Parse(w[1], CultureInfo.InvariantCulture));
                     return true;
                 case "key":
-                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+                    foreach (string key in w.Skip(1)) Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), key, true));
                     Engine.Frame();
                     return true;
                 case "click":

@@ -14,7 +14,7 @@ namespace Host
             SceneManager.RegisterScene(1, "character select", CharacterSelect);
             SceneManager.RegisterScene(2, "main", MainScene.Build);
             SceneManager.RegisterScene(3, "shop", () => { });
-            SceneManager.RegisterScene(4, "level editor", () => { });
+            SceneManager.RegisterScene(4, "level editor", EditorScene.Build);
         }
     }
 }
