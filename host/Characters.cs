@@ -51,7 +51,10 @@ namespace Host
                 Build.Add<HealthEffector>(go, ("healthEffect", -1));
                 var tree = Build.Add<CharacterSkillTree>(go,
                     ("weapons", new[] { MoveItem("hop", Item.Type.Weapon, 1, 0, 0, "item_description_forwardflip"), MoveItem("leap", Item.Type.Weapon, 2, 300, 2, "item_description_forwardflip") }),
-                    ("specials", new[] { MoveItem("backflip", Item.Type.Special, -1, 0, 0, "item_description_backflip") }));
+                    ("specials", new[] { MoveItem("backflip", Item.Type.Special, -1, 0, 0, "item_description_backflip") }),
+                    ("buffLists", new[] { new CharacterSkillTree.BuffList { buffs = new List<Buff> { ShopBuff<LifebarBuff>("lifebar 1", 100, 2, "skill_description_lifebar_buff1"),
+                        ShopBuff<LifebarBuff>("lifebar 2", 200, 3, "skill_description_lifebar_buff2", ("ratePercentIncrease", 0.4f)) } },
+                        new CharacterSkillTree.BuffList { buffs = new List<Buff> { ShopBuff<SpecialCostBuff>("retain charge", 150, 2, "skill_description_special_retain_charge", ("reduction", 1)) } } }));
                 var player = Build.Add<Player>(go, ("duration", 0.4f), ("_type", c), ("_characterName", d.name), ("_gender", d.gender),
                     ("deathSound", "death"), ("specialSound", "special"),
                     ("collider", Build.Add<SphereCollider>(go, ("isTrigger", true), ("radius", 0.4f))),
@@ -83,6 +86,15 @@ namespace Host
                 ("deathModel", death), ("deathParticles", Build.Add<VoxelParticles>(particles, ("particles", particles.AddComponent<ParticleSystem>()))),
                 ("_uiColors", new[] { Color.red, Color.yellow, Color.cyan }), ("icon", sprite), ("_smallIcon", sprite.sprite), ("_mediumIcon", sprite.sprite),
                 ("deathSound", "death"), ("specialSound", "special"));
+        }
+
+        // A passive buff bought in the shop, one level of a buff list.
+        static T ShopBuff<T>(string name, int cost, int level, string descriptionKey, params (string, object)[] fields) where T : Buff
+        {
+            var buff = Build.Add<T>(Build.Obj(name), ("_purchaseCost", cost), ("_requiredLevel", level), ("descriptionKey", descriptionKey),
+                ("_icon", Build.Sprite(name)), ("_iconBackground", Build.Sprite(name + " disabled")));
+            foreach (var f in fields) Build.Set(buff, f.Item1, f.Item2);
+            return buff;
         }
 
         // A shop item that hops the player a number of rows.

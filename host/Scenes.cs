@@ -13,7 +13,7 @@ namespace Host
             SceneManager.RegisterScene(0, "splash", Splash);
             SceneManager.RegisterScene(1, "character select", CharacterSelect);
             SceneManager.RegisterScene(2, "main", MainScene.Build);
-            SceneManager.RegisterScene(3, "shop", () => { });
+            SceneManager.RegisterScene(3, "shop", ShopScene.Build);
             SceneManager.RegisterScene(4, "level editor", EditorScene.Build);
         }
     }

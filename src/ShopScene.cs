@@ -143,7 +143,7 @@ public class ShopScene : BaseScene {
         // The hero spawns 3 units behind the start point, facing forward, so that Shop.Enter can
         // walk him in.
         Vector3 playerEnterPosition = shop.playerStartPosition + shop.playerStartDirection * -3;
-        player = Instantiate(playerPrefab, playerEnterPosition, Quaternion.Euler(shop.playerStartDirection)) as Player;
+        player = Instantiate(playerPrefab, playerEnterPosition, Quaternion.LookRotation(shop.playerStartDirection)) as Player;
         PlayerView playerView = player.GetComponentInChildren<PlayerView>();
         playerView.skin = CharacterPrefabs.GetCharacterSkin(player.type, save.GetCurrentCharacter().selectedSkin);
         stats = save.GetCurrentCharacter();
@@ -281,9 +281,9 @@ public class ShopScene : BaseScene {
             {
                 NativeReviewRequest.RequestReview();
                 hasPromptedRating = true;
-                // Both flags are stored even when only one threshold was reached; false just
-                // leaves that flag as false.
-                stats.ratingPromptLvl6 = levelTen;
+                // Both flags are stored even when only one threshold was reached; a flag already
+                // set stays set.
+                stats.ratingPromptLvl6 |= levelTen;
                 stats.ratingPromptLvl10 = levelFifteen;
             }
             else{
@@ -298,7 +298,7 @@ public class ShopScene : BaseScene {
                 };
                 NotificationPanel.instance.QueueNotification(ratingPrompt);
                 hasPromptedRating = true;
-                stats.ratingPromptLvl6 = levelTen;
+                stats.ratingPromptLvl6 |= levelTen;
                 stats.ratingPromptLvl10 = levelFifteen;
             }
         }

@@ -50,7 +50,7 @@ public partial class SkillTreeConfirmation : MonoBehaviour
 		// A pending auto-hide from an earlier message would otherwise close this newer one early.
 		if(hideDelay != null && hideDelay.isRunning)
 		{
-			hideDelay.Stop ();
+			hideDelay.Stop (false);
 		}
 
 		// The hide countdown starts only once the text animation has finished, so long texts stay
@@ -77,7 +77,7 @@ public partial class SkillTreeConfirmation : MonoBehaviour
 		
 		if(hideDelay != null && hideDelay.isRunning)
 		{
-			hideDelay.Stop ();
+			hideDelay.Stop (false);
 		}
 
 		var text = i18n.GetString("shop_reset_warning");
@@ -119,7 +119,7 @@ public partial class SkillTreeConfirmation : MonoBehaviour
 		
 		if(hideDelay != null && hideDelay.isRunning)
 		{
-			hideDelay.Stop ();
+			hideDelay.Stop (false);
 		}
 
 		// Asking again for the purchasable already on screen just completes the text instead of
