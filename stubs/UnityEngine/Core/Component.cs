@@ -45,7 +45,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         [SerializeField] bool m_Enabled = true;
-        internal bool awoken, started;
+        internal bool awoken, started, onEnableSent;
 
         public bool enabled
         {
@@ -56,8 +56,8 @@ namespace UnityEngine
                 m_Enabled = value;
                 if (awoken && !destroyed && gameObject.IsLive && gameObject.activeInHierarchy)
                 {
-                    if (value) { Messages.Call(this, "OnEnable"); if (!started && !Engine.pendingStart.Contains(this)) Engine.pendingStart.Add(this); }
-                    else Messages.Call(this, "OnDisable");
+                    if (value) Lifecycle.Enable(this);
+                    else Lifecycle.Disable(this);
                 }
             }
         }

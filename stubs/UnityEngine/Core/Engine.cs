@@ -228,11 +228,22 @@ namespace UnityEngine.StandIn
             b.awoken = true;
             Engine.behaviours.Add(b);
             Messages.Call(b, "Awake");
-            if (!b.destroyed && b.enabled && b.gameObject.activeInHierarchy)
-            {
-                Messages.Call(b, "OnEnable");
-                if (!b.started) Engine.pendingStart.Add(b);
-            }
+            if (!b.destroyed && b.enabled && b.gameObject.activeInHierarchy) Enable(b);
+        }
+
+        // OnEnable and OnDisable alternate, as in Unity, however an object is reached twice.
+        internal static void Enable(Behaviour b)
+        {
+            if (b.onEnableSent) return;
+            b.onEnableSent = true;
+            Messages.Call(b, "OnEnable");
+            if (!b.started && !Engine.pendingStart.Contains(b)) Engine.pendingStart.Add(b);
+        }
+        internal static void Disable(Behaviour b)
+        {
+            if (!b.onEnableSent) return;
+            b.onEnableSent = false;
+            Messages.Call(b, "OnDisable");
         }
 
         // Awake and OnEnable for a hierarchy that has just become live and active.
@@ -243,7 +254,7 @@ namespace UnityEngine.StandIn
                 {
                     if (!(c is Behaviour b) || c.destroyed || !go.activeInHierarchy) continue;
                     if (!b.awoken) Wake(b);
-                    else if (b.enabled) { Messages.Call(b, "OnEnable"); if (!b.started && !Engine.pendingStart.Contains(b)) Engine.pendingStart.Add(b); }
+                    else if (b.enabled) Enable(b);
                 }
         }
 
@@ -260,7 +271,7 @@ namespace UnityEngine.StandIn
                 if (c is Behaviour b && b.awoken && b.enabled && !b.destroyed)
                 {
                     if (b is MonoBehaviour mb) Coroutines.Stop(mb, x => true);
-                    Messages.Call(b, "OnDisable");
+                    Disable(b);
                 }
             foreach (Transform child in g.transform.children.ToArray()) if (child.gameObject.activeSelf) Deactivate(child.gameObject);
         }
@@ -271,8 +282,10 @@ namespace UnityEngine.StandIn
             if (o is GameObject go)
             {
                 bool active = go.activeInHierarchy;
+                // As in Unity, the object's own OnDestroy runs before its children go, so a child it unparents survives.
+                foreach (var c in go.components.ToArray()) if (!(c is Transform)) DestroyComponent(c, active);
                 foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-                foreach (var c in go.components.ToArray()) DestroyComponent(c, active);
+                DestroyComponent(go.transform, active);
                 go.destroyed = true;
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 Engine.gameObjects.Remove(go);
@@ -291,7 +304,7 @@ namespace UnityEngine.StandIn
             if (c.destroyed) return;
             if (c is Behaviour b && b.awoken)
             {
-                if (active && b.enabled) Messages.Call(b, "OnDisable");
+                Disable(b);
                 if (b is MonoBehaviour mb) { Coroutines.Stop(mb, x => true); mb.CancelInvoke(); }
                 Messages.Call(b, "OnDestroy");
                 Engine.behaviours.Remove(b);
