@@ -34,59 +34,18 @@ namespace Host
         }
 
         // The board (rows run along z) and its view; the view sits half the board to the left so zero-based lanes
-        // line up with the player's centred lanes. The level editor builds the same.
+        // line up with the player's centred lanes; the board holds the beat list the rhythm traps keep time by. The level
+        // editor builds the same.
         public static GameBoardView Board(GameObject boardGo, GameObject viewGo)
         {
             var board = B.Add<GameBoardInfinite>(boardGo, ("width", 3), ("cellSize", 1f));
             viewGo.transform.position = new Vector3(-1, 0, 0);
+            B.Obj("beat list", boardGo.transform, "beat list").AddComponent<BeatList>();
             return B.Add<GameBoardView>(viewGo, ("gameBoard", board), ("numRows", 12), ("environments", Environments()));
         }
 
         // One environment per LevelV2.environmentType the levels use, with a piece prefab for every cell type they hold.
-        public static List<GameBoardView.Environment> Environments()
-        {
-            int enemyLayer = LayerMask.NameToLayer("enemy"), pickupLayer = LayerMask.NameToLayer("interactable");
-            var row = B.Obj("environment row");
-            var grounds = new GroundRow[2];
-            for (int g = 0; g < 2; g++)
-            {
-                var ground = B.Obj("ground " + (g + 1), row.transform);
-                ground.transform.localPosition = new Vector3(0, 0, g - 0.5f);
-                var cells = new SpriteRenderer[3];
-                for (int x = 0; x < 3; x++)
-                {
-                    var cell = B.Obj("cell " + x, ground.transform);
-                    cell.transform.localPosition = new Vector3(x - 1, 0, 0);
-                    cells[x] = B.Add<SpriteRenderer>(cell, ("sprite", B.Sprite("ground")), ("sharedMaterial", B.Material("ground")));
-                }
-                grounds[g] = B.Add<GroundRow>(ground, ("cells", cells));
-            }
-            var envRow = B.Add<EnvironmentRow>(row, ("groundRow1", grounds[0]), ("groundRow2", grounds[1]), ("flippable", false));
-
-            var enemy = B.Obj("enemy");
-            enemy.layer = enemyLayer;
-            B.Model("model", enemy.transform);
-            B.Add<Enemy>(enemy, ("cellType", Cell.Type.Enemy), ("visionRange", 3), ("turnRate", 5f));
-            B.Add<HasHealth>(enemy, ("maxHealth", 1));
-            B.Add<Points>(enemy, ("points", 5));
-            Trigger(enemy, 0.25f);
-
-            var coin = B.Obj("coin");
-            coin.layer = pickupLayer;
-            var coinView = B.Model("view", coin.transform);
-            var buffedView = B.Model("buffed view", coin.transform);
-            buffedView.SetActive(false);
-            var currency = B.Add<Currency>(coin, ("amountMin", 1), ("amountMax", 1));
-            B.Add<Coin>(coin, ("cellType", Cell.Type.Coin), ("view", coinView), ("buffedView", buffedView), ("currency", currency), ("amount", 1), ("amountBuffed", 2));
-            B.Add<Killable>(coin, ("destroyAfterTime", 0f));
-            Trigger(coin, 0.25f);
-
-            return new List<GameBoardView.Environment> { new GameBoardView.Environment
-            {
-                name = "forest", rows = new[] { envRow }, pieces = new List<Piece> { enemy.GetComponent<Enemy>(), coin.GetComponent<Coin>() },
-                fogColor = Color.gray, sunIntensity = 1f, ambientIntensity = 1f
-            } };
-        }
+        public static List<GameBoardView.Environment> Environments() { return Pieces(); }
 
         public static void Build()
         {
@@ -232,6 +191,7 @@ namespace Host
                     ("chestProbabilityMultiplier", AnimationCurve.Linear(0, 0, 1, 1)), ("maxChestMinutes", 10f));
                 var portal = B.Add<Portal>(Root("portal"), ("levelGenerator", levelGenerator));
                 var destinations = Root("portal destinations");
+                var whisps = ScenePieces(Root, view, rig.transform, destinations.transform, portal);
 
                 var scene = B.Add<global::MainScene>(Root("scene", "scene controller"), ("cameraAnimation", cameraAnimation), ("uiAnimation", uiAnimation),
                     ("ambienceAnimation", ambienceAnimation), ("juice", juice), ("chargeBar", chargeBar), ("gameBoardView", view), ("ambience", ambience), ("cameraFollow", follow), ("scoreView", scoreView), ("levelGenerator", levelGenerator),
@@ -240,7 +200,9 @@ namespace Host
                     ("buffsView", buffsView), ("cameraController", cameraController), ("statsBreakdown", statsBreakdown), ("highScores", highScores),
                     ("inventoryPanel", inventoryPanel), ("tutorial", tutorial), ("deathUiSkipper", deathUiSkipper), ("deathPillar", deathPillar),
                     ("deathBlood", deathBlood), ("dailyChallengeNotification", Common.Note<Notification>("daily challenge notification")), ("portal", portal),
-                    ("portalDestinations", destinations.transform), ("boostPanel", boostPanel));
+                    ("portalDestinations", destinations.transform), ("boostPanel", boostPanel),
+                    ("portalNotification", Common.Note<Notification>("portal notification")));
+                B.Set(whisps, "mainScene", scene);
                 Common.Prefabs(scene);
                 B.Set(scoreView, "scene", scene);
                 B.Button("skip button", deathUiSkipper.transform, scene, "SkipScoreAnimations");

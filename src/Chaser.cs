@@ -42,7 +42,7 @@ public class Chaser : MonoBehaviour
             } else {
                 wanderDelay.Stop( true );
             }
-        } );
+        }, false );
     }
 
     private void OnHealthEffect( HasHealth hasHealth )

@@ -18,7 +18,7 @@ public class MoveEffectorWall: MoveEffectorSlope
             case Direction.Z:
 
                 int move = (intendedEnd.y - startIndex.y);
-                return new Index2(intendedEnd.y + move, startIndex.x);
+                return new Index2(startIndex.x, intendedEnd.y + move);
 
         }
 

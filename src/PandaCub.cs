@@ -244,11 +244,11 @@ public class PandaCub : Piece {
 	}
 
 	/// <summary>
-	/// Dequeue removes the oldest cub, not always this one; the flag keeps it to once per cub.
+	/// Takes this cub out of the active cubs; the flag keeps it to once per cub.
 	/// </summary>
 	public void Finish() {
 		if (finished == true) return;
-		activeCubs.Dequeue();
+		activeCubs = new Queue<PandaCub>(System.Linq.Enumerable.Where(activeCubs, c => c != this));
 		finished = true;
 	}
 

@@ -1,0 +1,112 @@
+using System.IO;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class PieceTests : GameTest
+    {
+        // A run of one level whose start section holds the given cells (centred lanes) in the given environment, read
+        // from the editor sections folder as the settings' "use editor sections" makes the game do.
+        static Player Run(int environment, params (int x, int y, Cell cell)[] cells)
+        {
+            Program.Start(null);
+            Engine.Run(6f);
+            Save save = Storage.instance.save;
+            save.AddCharacter(Character.Hero);
+            save.SetCurrentCharacter(Character.Hero);
+            save.completedTutorial = true;
+            var level = new LevelV2("test", 20, environment) { startSection = new BoardSectionV2("start", 16) { canShiftX = false } };
+            foreach (var c in cells) level.startSection[new Index2(c.x + 1, c.y)] = c.cell;
+            level.sections.Add(new BoardSectionV2("empty", 4));
+            level.Save(Path.Combine(Application.persistentDataPath, "sections"));
+            PlayerPrefs.SetInt("use_editor_sections", 1);
+            SceneManager.LoadScene(2);
+            Engine.Run(2f);
+            return Object.FindObjectOfType<Player>();
+        }
+
+        // Pieces built with the first rows miss the player's move events (it is found in their Start), so the thrower
+        // stands past them.
+        [Fact]
+        public void ThrowerThrowsAtTheCellThePlayerHopsInto()
+        {
+            Player player = Run(0, (1, 14, new ProjectileEnemyCell()));
+            string killer = null;
+            player.hasHealth.onKilled += e => killer = e.name;
+            for (int i = 0; i < 9; i++) { Input.PressKey(KeyCode.Space); Engine.Run(0.45f); }
+            Assert.Null(Object.FindObjectOfType<Projectile>());
+            Input.PressKey(KeyCode.J);
+            Engine.Run(0.3f);
+            Assert.NotNull(Object.FindObjectOfType<Projectile>());
+            Engine.Run(1f);
+            Assert.Equal("rock(Clone)", killer);
+        }
+
+        [Fact]
+        public void RhythmTrapHurtsOnlyOnItsBeat()
+        {
+            var trap = new RhythmTrapCell();
+            trap.onBeats[4] = true;
+            Player player = Run(0, (1, 1, trap));
+            int beat = -1;
+            RhythmToggle.beatList.AddBeatListener(b => beat = (int)b.beat);
+            for (int i = 0; i < 600 && beat != 0; i++) Engine.Frame();
+            string killer = null;
+            player.hasHealth.onKilled += e => killer = e.name;
+            Input.PressKey(KeyCode.J);
+            Engine.Run(0.6f);
+            Assert.Equal(new Index2(1, 1), player.index);
+            Assert.Null(killer);
+            for (int i = 0; i < 600 && beat != 5; i++) Engine.Frame();
+            Assert.Equal("spikes", killer);
+        }
+
+        [Fact]
+        public void CastleWallBouncesAHopBackToItsLane()
+        {
+            Player player = Run(1, (1, 1, new SlopeCell()));
+            Input.PressKey(KeyCode.J);
+            Engine.Run(1.2f);
+            Assert.Equal(new Index2(0, 2), player.index);
+        }
+
+        [Fact]
+        public void PickupsAreCollected()
+        {
+            Player player = Run(0, (1, 1, new ItemCell()), (0, 2, new CoinCell()));
+            int gold = Storage.instance.save.currency;
+            Input.PressKey(KeyCode.J);
+            Engine.Run(0.6f);
+            Assert.NotNull(player.HasBuff<BigCoinBuff>());
+            Input.PressKey(KeyCode.F);
+            Engine.Run(0.6f);
+            Assert.Equal(gold + 2, Storage.instance.save.currency);
+            // A health pickup placed ahead by the piece spawner is taken the same way.
+            Object.FindObjectOfType<PieceSpawner>().SpawnHealthPickup(Object.FindObjectOfType<GameBoard>().GetCellPosition(new Index2(1, 3)));
+            Engine.Run(0.1f);
+            int count = HealthPickup.currentCount;
+            Input.PressKey(KeyCode.J);
+            Engine.Run(0.6f);
+            Assert.Equal(count - 1, HealthPickup.currentCount);
+        }
+
+        [Fact]
+        public void GhostFromABrokenGraveChasesThePlayer()
+        {
+            Player player = Run(0, (1, 1, new ChaserTrapCell()));
+            string killer = null;
+            player.hasHealth.onKilled += e => killer = e.name;
+            foreach (KeyCode key in new[] { KeyCode.J, KeyCode.F, KeyCode.J })
+            {
+                Input.PressKey(key);
+                Engine.Run(0.5f);
+            }
+            Engine.Run(5f);
+            Assert.Equal("ghost(Clone)", killer);
+        }
+    }
+}
