@@ -49,7 +49,7 @@ namespace Host
                 S("bottomLeftButtons", bottom);
                 S("chestsButton", A("chests", Build.Obj("chests holder", bottom).transform, "OpenChests"));
                 S("boostButton", A("boosts", Build.Obj("boosts holder", bottom).transform, "ShowBoosts"));
-                S("dailyChallengeButton", Build.Obj("daily challenge", Build.Obj("daily challenge holder", bottom)).AddComponent<Animator>());
+                S("dailyChallengeButton", Common.ChallengeButton(bottom.transform));
                 var unlock = Build.Obj("unlock panel", u);
                 unlock.SetActive(false);
                 S("unlockPanel", Build.Add<CharacterUnlockPanel>(unlock, ("costText", Build.Text("cost", unlock.transform)),

@@ -100,22 +100,6 @@ namespace Host
             }
         }
 
-        // The notification panel (hidden while empty) and the notifications it and the game show.
-        static void Notifications(Transform parent)
-        {
-            var go = Build.Canvas("notifications", parent);
-            var panel = Build.Add<NotificationPanel>(go, ("background", go.AddComponent<Image>()), ("canvasGroup", go.AddComponent<CanvasGroup>()));
-            var complete = Note<Notification>("daily challenge complete notification");
-            Build.Text("challenge complete text", Build.Obj("view", complete.gameObject).transform).gameObject.AddComponent<TextLocalizer>();
-            var daily = Note<DailyChallengeNotification>("daily challenge notification");
-            Build.Set(daily, "titleText", Build.Text("title", daily.transform).gameObject.AddComponent<TextLocalizer>());
-            Build.Set(panel, "defaultNotification", Note<Notification>("notification"));
-            Build.Set(panel, "successNotification", Note<Notification>("success notification"));
-            Build.Set(panel, "errorNotification", Note<Notification>("error notification"));
-            Build.Set(panel, "dailyChallengeCompleteNotification", complete);
-            Build.Set(panel, "dailyChallengeNotification", daily);
-        }
-
         // A notification prefab: its text, an action button (Click) and a close button (CloseClick).
         public static T Note<T>(string name) where T : Notification
         {

@@ -160,7 +160,7 @@ namespace Host
                 var bi = Images(best.transform, "score icon", "gold icon", "distance icon", "kill streak icon");
                 var highScores = B.Add<HighScoreBreakdown>(best, ("scoreText", bt[0]), ("goldText", bt[1]), ("distanceText", bt[2]), ("killStreakText", bt[3]),
                     ("scoreIcon", bi[0]), ("goldIcon", bi[1]), ("distanceIcon", bi[2]), ("killStreakIcon", bi[3]));
-                var boostPanel = Add<BoostPanelSimple>("boost panel", h, ("text", B.Text("boost time", h)));
+                var boostPanel = Common.XpBar(statsBreakdown);
                 var deathUi = B.Obj("death ui", h);
                 deathUi.SetActive(false);
                 B.Add<ClipShows>(hud, ("objects", new[] { deathUi }));
@@ -199,7 +199,7 @@ namespace Host
                     ("playerControllers", playerControllers), ("weaponButton", weaponButton), ("specialButton", specialButton), ("devModePanel", devModePanel),
                     ("buffsView", buffsView), ("cameraController", cameraController), ("statsBreakdown", statsBreakdown), ("highScores", highScores),
                     ("inventoryPanel", inventoryPanel), ("tutorial", tutorial), ("deathUiSkipper", deathUiSkipper), ("deathPillar", deathPillar),
-                    ("deathBlood", deathBlood), ("dailyChallengeNotification", Common.Note<Notification>("daily challenge notification")), ("portal", portal),
+                    ("deathBlood", deathBlood), ("dailyChallengeNotification", Common.DailyChallenge()), ("portal", portal),
                     ("portalDestinations", destinations.transform), ("boostPanel", boostPanel),
                     ("portalNotification", Common.Note<Notification>("portal notification")));
                 B.Set(whisps, "mainScene", scene);

@@ -92,10 +92,6 @@ public abstract class Challenge : IEquatable<Challenge> {
             onComplete(this);
         }
 
-        if(reward is CharacterReward) {
-            Analytics.LogCharacterUnlocked(((CharacterReward) reward).character);
-        }
-
         Analytics.LogChallengeComplete(this);
     }
 
