@@ -5,7 +5,7 @@ using UnityEngine.StandIn;
 namespace Host
 {
     // The character prefabs, one Player per Character value (scenes.md §8 "Character prefab"): health, trigger collider,
-    // inventory with its skill tree, a PlayerView child with models and icon, and the "trail" child.
+    // inventory with its skill tree (host/Items.cs), a PlayerView child with models and icon, and the "trail" child.
     public static class Characters
     {
         // In Character order: name, unlock cost (the Hero is the first, free unlock), gender.
@@ -49,12 +49,7 @@ namespace Host
                 Physics.IgnoreLayerCollision(Layers.PLAYER, Layers.PLAYER);
                 Build.Add<HasHealth>(go, ("maxHealth", 1));
                 Build.Add<HealthEffector>(go, ("healthEffect", -1));
-                var tree = Build.Add<CharacterSkillTree>(go,
-                    ("weapons", new[] { MoveItem("hop", Item.Type.Weapon, 1, 0, 0, "item_description_forwardflip"), MoveItem("leap", Item.Type.Weapon, 2, 300, 2, "item_description_forwardflip") }),
-                    ("specials", new[] { MoveItem("backflip", Item.Type.Special, -1, 0, 0, "item_description_backflip") }),
-                    ("buffLists", new[] { new CharacterSkillTree.BuffList { buffs = new List<Buff> { ShopBuff<LifebarBuff>("lifebar 1", 100, 2, "skill_description_lifebar_buff1"),
-                        ShopBuff<LifebarBuff>("lifebar 2", 200, 3, "skill_description_lifebar_buff2", ("ratePercentIncrease", 0.4f)) } },
-                        new CharacterSkillTree.BuffList { buffs = new List<Buff> { ShopBuff<SpecialCostBuff>("retain charge", 150, 2, "skill_description_special_retain_charge", ("reduction", 1)) } } }));
+                var tree = Items.Tree(go, c);
                 var player = Build.Add<Player>(go, ("duration", 0.4f), ("_type", c), ("_characterName", d.name), ("_gender", d.gender),
                     ("deathSound", "death"), ("specialSound", "special"),
                     ("collider", Build.Add<SphereCollider>(go, ("isTrigger", true), ("radius", 0.4f))),
@@ -62,7 +57,13 @@ namespace Host
                     ("inventory", Build.Add<Inventory>(go, ("_weaponSlot", Build.Obj("weapon slot", go).AddComponent<ItemSlot>()),
                         ("_specialSlot", Build.Obj("special slot", go).AddComponent<ItemSlot>()), ("_skillTree", tree))));
                 View(go, player, d.name);
-                Build.Add<PlayerTrailGenerator>(Build.Obj("trail", go), ("player", player), ("trailPrefab", Trail), ("gradient", new Gradient()));
+                // The trail follows the view (a hex swaps the view it follows).
+                var trail = Build.Obj("trail", go);
+                Build.Add<FollowMulti>(trail, ("targets", new List<Transform> { go.transform.Find("view") }));
+                Build.Add<PlayerTrailGenerator>(trail, ("player", player), ("trailPrefab", Trail), ("gradient", new Gradient()));
+                // The specials' screen tint (RetainedItem.overlaySprite) and the host's item log.
+                Build.Image("special overlay", go.transform).gameObject.AddComponent<SpecialOverlay>();
+                go.AddComponent<ItemLog>();
                 return player;
             }
         }
@@ -86,23 +87,6 @@ namespace Host
                 ("deathModel", death), ("deathParticles", Build.Add<VoxelParticles>(particles, ("particles", particles.AddComponent<ParticleSystem>()))),
                 ("_uiColors", new[] { Color.red, Color.yellow, Color.cyan }), ("icon", sprite), ("_smallIcon", sprite.sprite), ("_mediumIcon", sprite.sprite),
                 ("deathSound", "death"), ("specialSound", "special"));
-        }
-
-        // A passive buff bought in the shop, one level of a buff list.
-        static T ShopBuff<T>(string name, int cost, int level, string descriptionKey, params (string, object)[] fields) where T : Buff
-        {
-            var buff = Build.Add<T>(Build.Obj(name), ("_purchaseCost", cost), ("_requiredLevel", level), ("descriptionKey", descriptionKey),
-                ("_icon", Build.Sprite(name)), ("_iconBackground", Build.Sprite(name + " disabled")));
-            foreach (var f in fields) Build.Set(buff, f.Item1, f.Item2);
-            return buff;
-        }
-
-        // A shop item that hops the player a number of rows.
-        static Item MoveItem(string name, Item.Type type, int rows, int cost, int level, string descriptionKey)
-        {
-            return Build.Add<PlayerMoveItem>(Build.Obj(name), ("type", type), ("moveAmount", new Index2(0, rows)), ("_purchaseCost", cost),
-                ("_requiredLevel", level), ("descriptionKey", descriptionKey), ("icon", Build.Sprite(name)), ("iconDisabled", Build.Sprite(name + " disabled")),
-                ("chargeCost", type == Item.Type.Special ? 2 : 0), ("useSound", "whip"));
         }
     }
 }

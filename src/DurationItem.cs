@@ -19,8 +19,8 @@ public class DurationItem : RetainedItem
 
 		_stepper = stepper;
 		// The timer is created from duration as it is at this moment, so subclasses must set
-		// duration before calling this.
-		timer = new Delay(duration, OnComplete);
+		// duration before calling this. It steps on that stepper only (autoStep off).
+		timer = new Delay(duration, OnComplete, false);
         _stepper.Add(timer);
 
         // Player death finishes the timer, which ends the effect early through OnComplete.

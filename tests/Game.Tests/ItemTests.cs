@@ -1,0 +1,118 @@
+using System;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    // Items and buffs of the host's skill trees, bought in the save (CharacterStats) and used in a run of the first
+    // level, whose start has an enemy ahead on the right and then a coin in the middle.
+    public class ItemTests : GameTest
+    {
+        static Player Run(Character c, Action<CharacterStats> buy)
+        {
+            Program.Start(null);
+            Engine.Run(6f);
+            Save save = Storage.instance.save;
+            save.AddCharacter(c);
+            save.SetCurrentCharacter(c);
+            save.completedTutorial = true;
+            buy(save.GetCurrentCharacter());
+            SceneManager.LoadScene(2);
+            Engine.Run(2f);
+            return Object.FindObjectOfType<Player>();
+        }
+
+        static void Press(KeyCode key, float seconds = 0.6f)
+        {
+            Input.PressKey(key);
+            Engine.Run(seconds);
+        }
+
+        // The first hop starts the charge bar; then it is filled for the special.
+        static void Charge(Player player)
+        {
+            Press(KeyCode.F);
+            player.chargeBar.AdjustCharges(3);
+        }
+
+        [Fact]
+        public void LeapHopsTwoRows()
+        {
+            Player player = Run(Character.Hero, s => s.IncrementPrimaryAbility());
+            Press(KeyCode.Space);
+            Assert.Equal(new Index2(0, 2), player.index);
+        }
+
+        [Fact]
+        public void SpearKillsAnEnemyInItsLane()
+        {
+            Player player = Run(Character.Amazon, s => { });
+            Piece enemy = Object.FindObjectOfType<GameBoardView>().environments[0].pieces.Find(p => p.cellType == Cell.Type.Enemy);
+            Object.Instantiate(enemy, Object.FindObjectOfType<GameBoard>().GetCellPosition(new Index2(0, 3)), Quaternion.identity);
+            Press(KeyCode.Space, 1f);
+            Assert.Equal(1, player.killCount);
+            Assert.Equal(new Index2(0, 0), player.index);
+        }
+
+        // Time slows for the item's whole duration (5 s, with 0.5 s fades), then comes back.
+        [Fact]
+        public void SlowTimeHalvesTheTimeScaleForItsDuration()
+        {
+            Player player = Run(Character.Wizard, s => { });
+            Charge(player);
+            Press(KeyCode.R, 4.5f);
+            Assert.Equal(0.5f, Time.timeScale, 2);
+            Engine.Run(1.5f);
+            Assert.Equal(1f, Time.timeScale, 2);
+        }
+
+        // Fired from the left lane, the missiles home in on the enemies ahead.
+        [Fact]
+        public void MissilesKillTheEnemiesAhead()
+        {
+            Player player = Run(Character.Wizard, s => s.IncrementSpecialAbility());
+            Charge(player);
+            Press(KeyCode.R, 3f);
+            Assert.True(player.killCount > 0);
+            Assert.Equal(new Index2(-1, 1), player.index);
+        }
+
+        // After a kill the lifebar drains slower for a while.
+        [Fact]
+        public void LifebarBuffSlowsTheDrainAfterAKill()
+        {
+            Player player = Run(Character.Hero, s => s.AddBuff(0, 1));
+            player.lifebar.AddAmount(-0.5f);
+            Press(KeyCode.J);
+            float life = player.lifebar.progress, rate = player.lifebar.rate;
+            Engine.Run(0.3f);
+            Assert.True(life - player.lifebar.progress < -rate * 0.3f * 0.8f);
+        }
+
+        [Fact]
+        public void BigCoinsDoubleTheCoin()
+        {
+            Run(Character.Sumo, s => s.AddBuff(0, 0));
+            Press(KeyCode.J);
+            Press(KeyCode.F);
+            Assert.Equal(2, Storage.instance.save.currency);
+        }
+
+        [Theory, InlineData(true), InlineData(false)]
+        public void ShieldBlocksAHit(bool shield)
+        {
+            Player player = Run(Character.Monk, s => { if (shield) s.AddBuff(0, 0); });
+            var hit = new GameObject("hit") { layer = Layers.ENEMY };
+            hit.AddComponent<HealthEffector>().healthEffect = -1;
+            hit.AddComponent<SphereCollider>().isTrigger = true;
+            hit.transform.position = player.transform.position;
+            Engine.Run(0.1f);
+            Assert.Equal(!shield, player.hasHealth.killed);
+            Assert.Null(player.HasBuff<DamageShield>());
+        }
+    }
+}
