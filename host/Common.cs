@@ -17,7 +17,7 @@ namespace Host
     {
         // Every sound the game plays by name (PlaySound/GetSoundEffect in src), plus the prefabs' own sound names.
         static readonly string[] sounds = {
-            "charge complete3", "bat swarm", "big sword hit", "bubble pop", "button click", "chest notification tick",
+            "charge complete3", "arrow shoot", "bat swarm", "big sword hit", "bubble pop", "button click", "chest notification tick",
             "chest open", "click", "cloth", "coin crit", "coins animated", "coins", "credit check fail", "fire missile fire",
             "gremlin", "heart pop", "hit", "key", "lvl up", "rope snap", "shield hit", "shop door close", "shop door open",
             "step", "stuck jump", "sword grab", "time dilation reverse", "upgrade purchase", "upgrade view", "whip loud",
