@@ -99,17 +99,23 @@ namespace Host
                 var lifebarGo = B.Obj("lifebar", h);
                 var heartBeat = lifebarGo.AddComponent<AudioSource>();
                 heartBeat.clip = B.Sound("heart beat");
+                heartBeat.playOnAwake = false;
                 var highlight = B.Image("highlight", lifebarGo.transform);
                 highlight.gameObject.SetActive(false);
                 var warning = new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.3f, 0), new Keyframe(1, 0));
+                // The heart's looping beat clip (standing in for its animator's state) sends its beat events to its HeartAnimationTrigger,
+                // and the lifebar sounds the heartbeat on them while its life is low.
+                var heart = Anim("heart", lifebarGo.transform);
+                Loop(heart.gameObject, "heart_beat", (0f, "OnBeat"), (0.5f, "OnBeatDown"));
                 var lifebarAudio = B.Add<LifebarAudio>(lifebarGo, ("mainMixer", B.Mixer()), ("heartBeat", heartBeat));
                 var lifebar = B.Add<Lifebar>(lifebarGo, ("progressBar", Bar("life", lifebarGo.transform, 1f)), ("poisonedBackground", B.Image("poisoned", lifebarGo.transform)),
                     ("lifebarAudio", lifebarAudio), ("warningFlashGradient", new Gradient()), ("foreground", B.Image("foreground", lifebarGo.transform)),
-                    ("heartAnimator", Anim("heart", lifebarGo.transform)), ("warningFlashAnimator", Anim("warning flash", lifebarGo.transform, false)),
+                    ("heartAnimator", heart), ("warningFlashAnimator", Anim("warning flash", lifebarGo.transform, false)),
                     ("warningFlashImage", B.Image("warning flash image", lifebarGo.transform)), ("heartPopAnimator", Anim("heart pop", lifebarGo.transform, false)),
                     ("highlight", highlight), ("kickback", Clips(B.Obj("kickback", lifebarGo.transform), ("lifebar_kickback", 0.2f))),
                     ("amountPerKillCurve", AnimationCurve.Linear(0, 0.3f, 1, 0.15f)), ("amountPerKillDifficultyMax", 10f), ("warningCurve", warning));
                 B.Set(lifebarAudio, "lifebar", lifebar);
+                B.Add<HeartAnimationTrigger>(heart.gameObject, ("lifebar", lifebar));
 
                 var chargeGo = B.Obj("charge bar", h);
                 var bars = new ProgressBar[3];

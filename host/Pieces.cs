@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.UI;
@@ -28,14 +29,32 @@ namespace Host
             anim.clip = anim.GetClip(name);
             return anim;
         }
+        static Animation Loop(GameObject go, string name, params (float, string)[] events)
+        {
+            var anim = Clip(go, name, 1f, events);
+            anim.wrapMode = WrapMode.Loop;
+            anim.playAutomatically = true;
+            return anim;
+        }
 
-        // Voxel bursts: a dying piece releases them toward its killer's direction.
-        static VoxelParticles Voxels(string name, Transform parent)
+        // Voxel bursts: a dying piece releases them toward its killer's direction, coloured from the palette (or from the
+        // given texture); they emit only their voxels, which fall and slow under their particle forces.
+        static VoxelParticles Voxels(string name, Transform parent, Texture2D texture = null)
         {
             var go = Go(name, parent);
-            return B.Add<VoxelParticles>(go, ("particles", go.AddComponent<ParticleSystem>()), ("minVelocity", 1f), ("maxVelocity", 2f),
+            var ps = go.AddComponent<ParticleSystem>();
+            var main = ps.main;
+            main.playOnAwake = false;
+            main.duration = 1f;
+            main.startLifetime = 1.5f;
+            var emission = ps.emission;
+            emission.enabled = false;
+            B.Add<ParticleForces>(go, ("forces", new ParticleForces.ParticleForce[] { B.Add<ParticleForceGravity>(go, ("accelerationY", -9.8f)), B.Add<ParticleForceDrag>(go, ("drag", 1f)) }));
+            return B.Add<VoxelParticles>(go, ("particles", ps), ("minVelocity", 1f), ("maxVelocity", 2f), ("texture", texture),
                 ("voxelParticles", new List<VoxelParticles.VoxelParticle> { new VoxelParticles.VoxelParticle { color = 1 }, new VoxelParticles.VoxelParticle { position = Vector3.up * 0.2f, color = 2 } }));
         }
+        // A moving piece's blob shadow, drawn by the singletons' BlobShadowRenderer where the piece stands.
+        static BlobShadow Shadow(GameObject go) { return B.Add<BlobShadow>(Go("shadow", go.transform), ("dynamicPosition", true), ("size", 0.8f)); }
 
         // A piece on its layer with a "view" model.
         static T Piece<T>(string name, Cell.Type type, string layer, params (string, object)[] fields) where T : Piece
@@ -46,11 +65,16 @@ namespace Host
             p.cellType = type;
             return p;
         }
-        static T Foe<T>(string name, Cell.Type type, int health, params (string, object)[] fields) where T : Enemy
+        // An enemy of a kind (its Killable category, which kill challenges count); its idle clip starts at a random point.
+        static T Foe<T>(string name, Cell.Type type, int health, string kind, params (string, object)[] fields) where T : Enemy
         {
             var e = Piece<T>(name, type, "enemy", ("visionRange", 3), ("turnRate", 5f));
             foreach (var f in fields) B.Set(e, f.Item1, f.Item2);
-            B.Add<HasHealth>(e.gameObject, ("maxHealth", health), ("killedParticles", Voxels("death particles", e.transform)));
+            var view = e.transform.Find("view").gameObject;
+            Loop(view, "idle");
+            view.AddComponent<AnimationRandomStart>();
+            Shadow(e.gameObject);
+            B.Add<HasHealth>(e.gameObject, ("maxHealth", health), ("killedParticles", Voxels("death particles", e.transform)), ("categories", new[] { kind }));
             B.Add<Points>(e.gameObject, ("points", 5));
             Trigger(e.gameObject, 0.25f);
             return e;
@@ -119,8 +143,16 @@ namespace Host
 
             var row = Go("environment row");
             var envRow = B.Add<EnvironmentRow>(row, ("groundRow1", Ground(row.transform, -0.5f)), ("groundRow2", Ground(row.transform, 0.5f)), ("flippable", false));
-
-            var enemy = Foe<Enemy>("enemy", Cell.Type.Enemy, 1);
+            // The castle's row: a torch on its mirrorable wall, whose light flickers; a mirrored row takes the torch's flame out
+            // from under the mirror.
+            var castle = Go("castle row");
+            var mirrorable = Go("walls", castle.transform);
+            var torch = At(Go("torch", mirrorable.transform), -2.5f, 1, 0);
+            torch.AddComponent<Light>();
+            B.Add<FlickerLight>(torch, ("intensity", 0.6f), ("frequency", 2f));
+            Particles("flame", torch.transform);
+            var castleRow = B.Add<CastleEnvironmentRow>(castle, ("groundRow1", Ground(castle.transform, -0.5f)), ("groundRow2", Ground(castle.transform, 0.5f)),
+                ("mirrorable", mirrorable.transform), ("flippable", false));
 
             var coin = Piece<Coin>("coin", Cell.Type.Coin, "interactable");
             var buffedView = B.Model("buffed view", coin.transform);
@@ -133,22 +165,15 @@ namespace Host
             B.Add<Killable>(coin.gameObject, ("destroyAfterTime", 0f));
             Trigger(coin.gameObject, 0.25f);
 
-            // Killing it releases the poison it carries onto the player's lifebar.
             var cloud = Go("poison cloud");
             B.Add<Lifetime>(cloud, ("seconds", 1f));
-            var poison = B.Add<LifebarPoison>(Go("poison"), ("animationPrefab", cloud.AddComponent<Animator>()), ("autoDecrement", true), ("autoDecrementTime", 3f), ("_icon", B.Sprite("poison")));
-            poison.enabled = false;
-            var poisoner = Foe<Enemy>("poison enemy", Cell.Type.DebuffEnemy, 1, ("buff", poison));
-            poison.transform.SetParent(poisoner.transform, false);
-
-            // Throws a rock at the cell the player hops into when it lies 2 to 4 rows below in its lane.
+            var cloudAnimator = cloud.AddComponent<Animator>();
             var indicator = Go("target indicator");
             B.Add<Lifetime>(indicator, ("seconds", 1f));
             B.Add<SpriteRenderer>(Go("sprite", indicator.transform), ("sprite", B.Sprite("indicator")), ("sharedMaterial", B.Material("indicator")));
-            var thrower = Foe<ThrowerEnemy>("thrower", Cell.Type.ProjectileEnemy, 1, ("visionRange", 4), ("throwSound", "whip loud"), ("projectilePrefab", Shot("rock", "enemy")),
-                ("targetIndicatorPrefab", indicator), ("indicatorFrom", Color.red), ("indicatorTo", Color.clear), ("startPosition", Vector3.up));
+            var rock = Shot("rock", "enemy");
 
-            // Casts a lightning bolt back toward the player; its touch hexes the player into a frog for a while.
+            // The hexer's bolt: its touch hexes the player into a frog for a while.
             var frog = Go("frog view");
             GameObject M(string n) { return B.Model(n, frog.transform); }
             var frogDeath = M("death");
@@ -163,23 +188,46 @@ namespace Host
             boltLife.enabled = false;
             B.Add<HexerLightning>(bolt, ("castSound", "fire missile fire"), ("particles", Particles("bolt", bolt.transform)), ("collider", Box(bolt, 0.3f, 1, 1)),
                 ("noiseCurve", AnimationCurve.Linear(0, 1, 1, 1)), ("lifetime", boltLife), ("hexPrefab", hex));
-            var caster = Foe<CasterEnemy>("hexer", Cell.Type.HexerEnemy, 1, ("visionRange", 2), ("attackCooldown", 3f), ("spellPrefab", bolt.GetComponent<HexerLightning>()));
-            B.Set(caster, "castPosition", At(Go("cast position", caster.transform), 0, 0.5f, 0).transform);
-            Clip(caster.gameObject, "cast", 1f, (0.1f, "PauseTurning"), (0.5f, "Cast"), (0.9f, "UnpauseTurning"));
 
-            // Two hits: the first is bounced back by the shield's wall, which then drops; the second kills.
-            var shield = Foe<ShieldEnemy>("shield enemy", Cell.Type.ShieldEnemy, 2, ("shieldHitSound", "shield hit"));
-            B.Set(shield, "moveEffector", shield.gameObject.AddComponent<MoveEffectorWall>());
-            B.Set(shield, "healthParticles", new[] { null, Voxels("shield particles", shield.transform) });
+            // An environment's enemies, of the kind its kill challenges name (Challenges.cs): forest bandits, castle skeletons,
+            // cemetery zombies, desert lizardmen and cavemen (a cell picks one of its type's pieces at random).
+            List<Piece> Foes(params string[] kinds)
+            {
+                string kind = kinds[0];
+                var foes = new List<Piece>(System.Array.ConvertAll(kinds, k => Foe<Enemy>(k, Cell.Type.Enemy, 1, k)));
+                // Killing it releases the poison it carries onto the player's lifebar.
+                var poison = B.Add<LifebarPoison>(Go("poison"), ("animationPrefab", cloudAnimator), ("autoDecrement", true), ("autoDecrementTime", 3f), ("_icon", B.Sprite("poison")));
+                poison.enabled = false;
+                var poisoner = Foe<Enemy>("poison enemy", Cell.Type.DebuffEnemy, 1, kind, ("buff", poison));
+                poison.transform.SetParent(poisoner.transform, false);
+                // Throws a rock at the cell the player hops into when it lies 2 to 4 rows below in its lane.
+                var thrower = Foe<ThrowerEnemy>("thrower", Cell.Type.ProjectileEnemy, 1, kind, ("visionRange", 4), ("throwSound", "whip loud"), ("projectilePrefab", rock),
+                    ("targetIndicatorPrefab", indicator), ("indicatorFrom", Color.red), ("indicatorTo", Color.clear), ("startPosition", Vector3.up));
+                // Casts the bolt back toward the player.
+                var caster = Foe<CasterEnemy>("hexer", Cell.Type.HexerEnemy, 1, kind, ("visionRange", 2), ("attackCooldown", 3f), ("spellPrefab", bolt.GetComponent<HexerLightning>()));
+                B.Set(caster, "castPosition", At(Go("cast position", caster.transform), 0, 0.5f, 0).transform);
+                Clip(caster.gameObject, "cast", 1f, (0.1f, "PauseTurning"), (0.5f, "Cast"), (0.9f, "UnpauseTurning"));
+                // Two hits: the first is bounced back by the shield's wall, which then drops; the second kills.
+                var shield = Foe<ShieldEnemy>("shield enemy", Cell.Type.ShieldEnemy, 2, kind, ("shieldHitSound", "shield hit"));
+                B.Set(shield, "moveEffector", shield.gameObject.AddComponent<MoveEffectorWall>());
+                B.Set(shield, "healthParticles", new[] { null, Voxels("shield particles", shield.transform) });
+                foes.AddRange(new Piece[] { poisoner, thrower, caster, shield });
+                return foes;
+            }
 
-            // Breaking the gravestone frees a ghost that chases the player once it leaves the grave.
+            // Breaking the gravestone (a "gravestone" kill) frees a ghost that chases the player once it leaves the grave; the
+            // stone bursts in its texture's greys.
             var grave = Piece<ChaserTrap>("grave", Cell.Type.ChaserTrap, null);
             var stone = Go("gravestone", grave.transform, "enemy");
-            B.Add<Killable>(stone, ("killedSound", "hit"), ("killedParticles", Voxels("stone particles", stone.transform)), ("piece", grave));
+            var greys = B.Texture("stone", 16);
+            greys.SetPixel(7, 0, Color.gray);
+            greys.SetPixel(15, 0, Color.white * 0.3f);
+            B.Add<Killable>(stone, ("killedSound", "hit"), ("killedParticles", Voxels("stone particles", stone.transform, greys)), ("piece", grave), ("categories", new[] { "gravestone" }));
             B.Add<Points>(stone, ("points", 2));
             Trigger(stone, 0.25f);
             var ghost = Go("ghost", null, "enemy");
             B.Model("view", ghost.transform);
+            Shadow(ghost);
             Trigger(ghost, 0.25f);
             B.Add<Lifetime>(ghost, ("seconds", 6f));
             B.Add<HealthEffector>(ghost, ("healthEffect", -1));
@@ -240,8 +288,7 @@ namespace Host
             var target = Piece<Piece>("empty target", Cell.Type.EmptyTarget, null);
             B.Add<EmptyTarget>(target.gameObject, ("view", target.transform.Find("view").gameObject));
 
-            var pieces = new List<Piece> { enemy, coin, poisoner, thrower, caster, shield, grave, sticky, timed, rhythm, hole, pickup, heal, chest, target };
-            List<Piece> With(Piece slope) { return new List<Piece>(pieces) { slope }; }
+            var pieces = new List<Piece> { coin, grave, sticky, timed, rhythm, hole, pickup, heal, chest, target };
 
             // Transitions. Forest: a refill across the way out, and a gremlin that runs down the lanes; the wooden gate in.
             var gremlin = Go("gremlin");
@@ -303,17 +350,19 @@ namespace Host
 
             var wall = Slope<MoveEffectorWall>("wall");
             wall.direction = MoveEffectorWall.Direction.Z;
-            GameBoardView.Environment Env(string name, Piece slope, TransitionRow inRow, TransitionRow outRow, Color fog, float reverb)
+            GameBoardView.Environment Env(string name, List<Piece> foes, Piece slope, TransitionRow inRow, TransitionRow outRow, Color fog, float reverb, EnvironmentRow envRow)
             {
-                return new GameBoardView.Environment { name = name, rows = new[] { envRow }, pieces = With(slope), transitionIn = inRow, transitionOut = outRow,
+                foes.AddRange(pieces);
+                foes.Add(slope);
+                return new GameBoardView.Environment { name = name, rows = new[] { envRow }, pieces = foes, transitionIn = inRow, transitionOut = outRow,
                     fogColor = fog, sunIntensity = 1f, ambientIntensity = 1f, reverb = reverb };
             }
             return new List<GameBoardView.Environment> {
-                Env("forest", Slope<MoveEffectorSlope>("slope"), Transition("forest entry", forestGate), forestOut, Color.gray, 0.2f),
-                Env("castle", wall, Transition("castle entry", castleGate), Transition("castle way out", castleExit), Color.black, 0.8f),
-                Env("cemetery", Slope<MoveEffectorSlope>("slope"), Transition("cemetery entry", cemeteryGate), Transition("cemetery exit", swarm), Color.blue, 0.5f),
-                Env("desert", Slope<ShopEntrance>("shop entrance"), Transition("desert entry", desertGate),
-                    Transition("desert exit", Piece<TransitionPiece>("cub den", Cell.Type.Enemy, null, ("prefab", cub))), Color.yellow, 0f) };
+                Env("forest", Foes("bandit"), Slope<MoveEffectorSlope>("slope"), Transition("forest entry", forestGate), forestOut, Color.gray, 0.2f, envRow),
+                Env("castle", Foes("skeleton"), wall, Transition("castle entry", castleGate), Transition("castle way out", castleExit), Color.black, 0.8f, castleRow),
+                Env("cemetery", Foes("zombie"), Slope<MoveEffectorSlope>("slope"), Transition("cemetery entry", cemeteryGate), Transition("cemetery exit", swarm), Color.blue, 0.5f, envRow),
+                Env("desert", Foes("lizardman", "caveman"), Slope<ShopEntrance>("shop entrance"), Transition("desert entry", desertGate),
+                    Transition("desert exit", Piece<TransitionPiece>("cub den", Cell.Type.Enemy, null, ("prefab", cub))), Color.yellow, 0f, envRow) };
         }
 
         // The scene's own piece objects: the reverb, the piece spawner, the destroyer behind the camera, the portal
@@ -341,19 +390,29 @@ namespace Host
             B.Add<PieceLog>(root("piece log", null), ("mixer", mixer));
             // Whisps rise on empty target cells ahead and hop away from the player until caught or gone.
             var whisp = Piece<Whisp>("whisp", Cell.Type.EmptyTarget, "interactable", ("moveDuration", 0.3f), ("runTriggerDistance", 3), ("moveWaitCurve", AnimationCurve.Linear(0, 0.4f, 1, 0.8f)));
-            B.Set(whisp, "trailParticles", Particles("trail", whisp.transform));
+            // Its trail is a ribbon drawn through the trail's particles, left behind in the world as it hops.
+            var trail = Particles("trail", whisp.transform);
+            var trailMain = trail.main;
+            trailMain.simulationSpace = ParticleSystemSimulationSpace.World;
+            trailMain.startSpeed = 0f;
+            trailMain.startLifetime = 0.5f;
+            trailMain.maxParticles = 30;
+            trail.gameObject.AddComponent<ParticleLineRenderer>().thickness = 0.2f;
+            trail.GetComponent<MeshRenderer>().sharedMaterial = B.Material("whisp trail");
+            B.Set(whisp, "trailParticles", trail);
             B.Set(whisp, "deathParticles", Particles("sparks", whisp.transform));
+            Shadow(whisp.gameObject);
             B.Add<Lifetime>(whisp.gameObject, ("seconds", 6f)).enabled = false;
-            B.Add<Killable>(whisp.gameObject, ("killedSound", "bubble pop"));
+            B.Add<Killable>(whisp.gameObject, ("killedSound", "bubble pop"), ("categories", new[] { "whisp" }));
             B.Add<Points>(whisp.gameObject, ("points", 10));
             Trigger(whisp.gameObject, 0.3f);
             return B.Add<WhispGenerator>(root("whisps", null), ("probabilityPerMove", 0.1f), ("rowsAhead", 6), ("whispPrefab", whisp), ("startCellTypes", new List<Cell.Type> { Cell.Type.EmptyTarget }));
         }
     }
 
-    // Host only: writes what the pieces do to the log as [pieces] lines: objects that appear or go at the root, sounds
-    // (not the player's steps and whips, heart beats or music), kills, buffs, the player's moves (life, reverb, pieces on
-    // the board) and its death.
+    // Host only: writes what the pieces do to the log as [pieces] lines: objects that appear or go at the root (a voxel
+    // burst with its voxels, again 1 s on), sounds (not the player's steps and whips, heart beats after the first, or music),
+    // kills with their kind, buffs, the player's moves (life, reverb, pieces on the board, the placed effects) and its death.
     public class PieceLog : MonoBehaviour
     {
         public AudioMixer mixer;
@@ -361,9 +420,27 @@ namespace Host
         Player player;
         readonly Dictionary<Transform, (string name, Vector3 at)> roots = new Dictionary<Transform, (string, Vector3)>();
         readonly Dictionary<AudioSource, AudioClip> playing = new Dictionary<AudioSource, AudioClip>();
+        readonly Dictionary<VoxelParticles, float> bursts = new Dictionary<VoxelParticles, float>();
+        bool beat;
 
         static void Log(string s) { Debug.Log("[pieces] " + s); }
         string Cell(Vector3 p) { return board.GetPositionCell(p).ToString(); }
+        static string Burst(VoxelParticles v)
+        {
+            var p = new ParticleSystem.Particle[v.particles.particleCount];
+            v.particles.GetParticles(p);
+            return p.Length == 0 ? " (no voxels)" : " (" + p.Length + " voxels, " + (v.texture ? "texture " : "palette ") + (Color)p[0].startColor + ", first moving " + p[0].velocity + ")";
+        }
+        // Blob shadows drawn, the enemies' idle clips (each from a random point), the castle torches' lights, the whisps' trail ribbons.
+        static string Fx()
+        {
+            return "fx: " + (BlobShadowRenderer.instance.shadows?.Count ?? 0) + " blob shadows; idle clips at " +
+                string.Join(" ", FindObjectsOfType<AnimationRandomStart>().Take(4).Select(a => (a.GetComponent<Animation>()["idle"].normalizedTime % 1).ToString("0.00"))) +
+                "; torches " + string.Join(", ", FindObjectsOfType<FlickerLight>().Take(3).Select(f => f.GetComponent<Light>().intensity.ToString("0.00") +
+                    (f.transform.lossyScale.x < 0 ? " mirrored" : "") + (f.transform.childCount == 0 ? " (flame moved to the row)" : ""))) +
+                "; whisp trails " + string.Join(", ", FindObjectsOfType<ParticleLineRenderer>().Select(r => Ribbon(r.GetComponent<MeshFilter>().sharedMesh.triangles) + " triangles through " + r.particleSystem.particleCount + " particles"));
+        }
+        static int Ribbon(int[] t) { return Enumerable.Range(0, t.Length / 3).Count(k => t[3 * k] != t[3 * k + 1]); }
 
         void Start()
         {
@@ -371,7 +448,7 @@ namespace Host
             player = FindObjectOfType<global::MainScene>().player;
             Transform pieces = FindObjectOfType<GameBoardView>().transform;
             Killable.onAnyKilled += Killed;
-            player.onMoveEnd += () => { mixer.GetFloat("reverb volume", out float reverb); Log("player at " + player.index + " life " + player.lifebar.progress.ToString("0.00") + " reverb " + reverb.ToString("0") + " pieces " + pieces.childCount); };
+            player.onMoveEnd += () => { mixer.GetFloat("reverb volume", out float reverb); Log("player at " + player.index + " life " + player.lifebar.progress.ToString("0.00") + " reverb " + reverb.ToString("0") + " pieces " + pieces.childCount); Log(Fx()); };
             player.onBuffAdded += b => Log("buff " + b.name);
             player.hasHealth.onKilled += e => Log("player killed by " + (e != null ? e.name : "its lifebar"));
             foreach (var t in FindObjectsOfType<Transform>()) if (t.parent == null) roots[t] = (t.name, t.position);
@@ -379,7 +456,11 @@ namespace Host
 
         void OnDestroy() { Killable.onAnyKilled -= Killed; }
 
-        void Killed(Killable k, HealthEffector e) { Log(k.name + " killed at " + Cell(k.transform.position) + (e != null ? " by " + e.name : "")); }
+        void Killed(Killable k, HealthEffector e)
+        {
+            var kinds = (string[])B.Get(k, "categories");
+            Log(k.name + " killed at " + Cell(k.transform.position) + (e != null ? " by " + e.name : "") + (kinds.Length > 0 ? " (a " + string.Join(", ", kinds) + ")" : ""));
+        }
 
         void LateUpdate()
         {
@@ -387,7 +468,15 @@ namespace Host
                 if (r.Key == null || r.Key.parent != null) { if (r.Key == null) Log("- " + r.Value.name + " at " + Cell(r.Value.at)); roots.Remove(r.Key); }
                 else roots[r.Key] = (r.Key.name, r.Key.position);
             foreach (var t in FindObjectsOfType<Transform>())
-                if (t.parent == null && !roots.ContainsKey(t)) { roots[t] = (t.name, t.position); Log("+ " + t.name + " at " + Cell(t.position)); }
+                if (t.parent == null && !roots.ContainsKey(t))
+                {
+                    roots[t] = (t.name, t.position);
+                    var v = t.GetComponent<VoxelParticles>();
+                    if (v) bursts[v] = Time.time;
+                    Log("+ " + t.name + (v ? Burst(v) : "") + " at " + Cell(t.position));
+                }
+            foreach (var b in bursts.ToList())
+                if (!b.Key || Time.time - b.Value >= 1f) { if (b.Key) Log(b.Key.name + " 1 s on" + Burst(b.Key)); bursts.Remove(b.Key); }
             foreach (var a in FindObjectsOfType<AudioSource>())
             {
                 if (!a.isPlaying || a.clip == null) { playing.Remove(a); continue; }
@@ -395,7 +484,7 @@ namespace Host
                 playing[a] = a.clip;
                 string n = a.clip.name;
                 bool mine = player != null && (player.transform.position - a.transform.position).magnitude < 0.5f && (n == "step" || n == "whip");
-                if (!mine && !n.StartsWith("music") && n != "heart beat") Log("sound " + n + " at " + Cell(a.transform.position));
+                if (!mine && !n.StartsWith("music") && (n != "heart beat" || !beat && (beat = true))) Log("sound " + n + " at " + Cell(a.transform.position));
             }
         }
     }

@@ -189,5 +189,26 @@ namespace Game.Tests
             Assert.Single((List<MeshBatcher>)Build.Get(manager, "activeBatchers"));
             Assert.Equal(3, manager.GetComponentInChildren<MeshBatcher>().vertCount);
         }
+
+        // In a run, the lifebar heart's beat events reach the lifebar through its HeartAnimationTrigger: the heartbeat
+        // sounds once the life runs low, and not before.
+        [Fact]
+        public void HeartBeatsThroughItsTriggerOnceTheLifeRunsLow()
+        {
+            Program.Start(null);
+            Engine.Run(6f);
+            Save save = Storage.instance.save;
+            save.AddCharacter(Character.Hero);
+            save.SetCurrentCharacter(Character.Hero);
+            save.completedTutorial = true;
+            UnityEngine.SceneManagement.SceneManager.LoadScene(2);
+            Engine.Run(2f);
+            var lifebar = Object.FindObjectOfType<Lifebar>();
+            var heartBeat = lifebar.GetComponent<AudioSource>();
+            bool Beats() { bool played = false; for (int i = 0; i < 60; i++) { Engine.Frame(); played |= heartBeat.isPlaying; } return played; }
+            Assert.False(Beats());
+            lifebar.AddAmount(-0.8f);
+            Assert.True(Beats());
+        }
     }
 }
