@@ -88,7 +88,7 @@ namespace Host
                 var ambienceAnimation = Clips(ambienceGo, ("fog_start", 1f), ("fog_start_slow", 2f));
 
                 // HUD.
-                var hud = Root("hud");
+                var hud = Root("hud", "ui canvas");
                 hud.AddComponent<RectTransform>();
                 hud.AddComponent<Canvas>();
                 var uiAnimation = Clips(hud, ("scene_ui_off", 0.1f), ("main_scene_ui_slide_in", 0.5f), ("main_scene_ui_top_slide_in", 0.5f),
@@ -134,7 +134,7 @@ namespace Host
                 }
                 var weaponButton = MakeButton("weapon button");
                 var specialButton = MakeButton("special button");
-                var inventoryPanel = Add<InventoryPanel>("inventory", h, ("weaponButton", weaponButton), ("specialButton", specialButton), ("chargeBar", chargeBar));
+                var inventoryPanel = Add<InventoryPanel>("inventory panel", B.Obj("level ui", h).transform, ("weaponButton", weaponButton), ("specialButton", specialButton), ("chargeBar", chargeBar));
 
                 var buffTemplate = B.Obj("buff view");
                 var buffImages = Images(buffTemplate.transform, "foreground", "background");
