@@ -15,16 +15,7 @@ namespace Game.Tests
         // the first level's enemy, one left onto its coin, and the lifebar runs out.
         static Player Run(Action<Save> setup)
         {
-            Program.Start(null);
-            Engine.Run(6f);
-            Save save = Storage.instance.save;
-            save.AddCharacter(Character.Hero);
-            save.SetCurrentCharacter(Character.Hero);
-            save.completedTutorial = true;
-            setup(save);
-            SceneManager.LoadScene(2);
-            Engine.Run(2f);
-            Player player = Object.FindObjectOfType<Player>();
+            Player player = StartRun(setup: setup);
             foreach (KeyCode key in new[] { KeyCode.J, KeyCode.F })
             {
                 Input.PressKey(key);

@@ -195,14 +195,7 @@ namespace Game.Tests
         [Fact]
         public void HeartBeatsThroughItsTriggerOnceTheLifeRunsLow()
         {
-            Program.Start(null);
-            Engine.Run(6f);
-            Save save = Storage.instance.save;
-            save.AddCharacter(Character.Hero);
-            save.SetCurrentCharacter(Character.Hero);
-            save.completedTutorial = true;
-            UnityEngine.SceneManagement.SceneManager.LoadScene(2);
-            Engine.Run(2f);
+            StartRun();
             var lifebar = Object.FindObjectOfType<Lifebar>();
             var heartBeat = lifebar.GetComponent<AudioSource>();
             bool Beats() { bool played = false; for (int i = 0; i < 60; i++) { Engine.Frame(); played |= heartBeat.isPlaying; } return played; }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
+using Object = UnityEngine.Object;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -28,6 +29,22 @@ namespace Game.Tests
             typeof(Noodle.Gdpr.Gdpr).GetProperty("IsInitialized").SetValue(null, false);
             typeof(RealtimeStepper).GetField("applicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             try { Directory.Delete(dataDir, true); } catch (IOException) { }
+        }
+
+        // From the host's start to character select, then a run (scene 2) with a save that owns the character and that
+        // setup prepares.
+        protected static Player StartRun(Character character = Character.Hero, bool completedTutorial = true, Action<Save> setup = null)
+        {
+            Host.Program.Start(null);
+            Engine.Run(6f);
+            Save save = Storage.instance.save;
+            save.AddCharacter(character);
+            save.SetCurrentCharacter(character);
+            save.completedTutorial = completedTutorial;
+            setup?.Invoke(save);
+            UnityEngine.SceneManagement.SceneManager.LoadScene(2);
+            Engine.Run(2f);
+            return Object.FindObjectOfType<Player>();
         }
 
         protected static GameObject DefaultStepper()

@@ -14,16 +14,7 @@ namespace Game.Tests
     {
         static Player Run(Character c, Action<CharacterStats> buy)
         {
-            Program.Start(null);
-            Engine.Run(6f);
-            Save save = Storage.instance.save;
-            save.AddCharacter(c);
-            save.SetCurrentCharacter(c);
-            save.completedTutorial = true;
-            buy(save.GetCurrentCharacter());
-            SceneManager.LoadScene(2);
-            Engine.Run(2f);
-            return Object.FindObjectOfType<Player>();
+            return StartRun(c, setup: save => buy(save.GetCurrentCharacter()));
         }
 
         static void Press(KeyCode key, float seconds = 0.6f)

@@ -13,20 +13,14 @@ namespace Game.Tests
         // from the editor sections folder as the settings' "use editor sections" makes the game do.
         static Player Run(int environment, params (int x, int y, Cell cell)[] cells)
         {
-            Program.Start(null);
-            Engine.Run(6f);
-            Save save = Storage.instance.save;
-            save.AddCharacter(Character.Hero);
-            save.SetCurrentCharacter(Character.Hero);
-            save.completedTutorial = true;
-            var level = new LevelV2("test", 20, environment) { startSection = new BoardSectionV2("start", 16) { canShiftX = false } };
-            foreach (var c in cells) level.startSection[new Index2(c.x + 1, c.y)] = c.cell;
-            level.sections.Add(new BoardSectionV2("empty", 4));
-            level.Save(Path.Combine(Application.persistentDataPath, "sections"));
-            PlayerPrefs.SetInt("use_editor_sections", 1);
-            SceneManager.LoadScene(2);
-            Engine.Run(2f);
-            return Object.FindObjectOfType<Player>();
+            return StartRun(setup: save =>
+            {
+                var level = new LevelV2("test", 20, environment) { startSection = new BoardSectionV2("start", 16) { canShiftX = false } };
+                foreach (var c in cells) level.startSection[new Index2(c.x + 1, c.y)] = c.cell;
+                level.sections.Add(new BoardSectionV2("empty", 4));
+                level.Save(Path.Combine(Application.persistentDataPath, "sections"));
+                PlayerPrefs.SetInt("use_editor_sections", 1);
+            });
         }
 
         // Pieces built with the first rows miss the player's move events (it is found in their Start), so the thrower

@@ -11,20 +11,6 @@ namespace Game.Tests
 {
     public class RunTests : GameTest
     {
-        // From the host's start to character select, then a run in the Main scene with the Hero.
-        static Player StartRun(bool completedTutorial = true)
-        {
-            Program.Start(null);
-            Engine.Run(6f);
-            Save save = Storage.instance.save;
-            save.AddCharacter(Character.Hero);
-            save.SetCurrentCharacter(Character.Hero);
-            save.completedTutorial = completedTutorial;
-            SceneManager.LoadScene(2);
-            Engine.Run(2f);
-            return Object.FindObjectOfType<Player>();
-        }
-
         static void Hop(KeyCode key)
         {
             Input.PressKey(key);
@@ -56,7 +42,7 @@ namespace Game.Tests
         [Fact]
         public void FirstRunIsTheTutorialAndFinishingItHandsTheControlsBack()
         {
-            Player player = StartRun(false);
+            Player player = StartRun(completedTutorial: false);
             // A hop the prompt does not ask for is refused; the tutorial level's enemies lie on its three hops and its weapon move.
             foreach (KeyCode key in new[] { KeyCode.F, KeyCode.J, KeyCode.F, KeyCode.J, KeyCode.Space })
                 Hop(key);
