@@ -107,7 +107,7 @@ namespace Host
                 // and the lifebar sounds the heartbeat on them while its life is low.
                 var heart = Anim("heart", lifebarGo.transform);
                 Loop(heart.gameObject, "heart_beat", (0f, "OnBeat"), (0.5f, "OnBeatDown"));
-                var lifebarAudio = B.Add<LifebarAudio>(lifebarGo, ("mainMixer", B.Mixer()), ("heartBeat", heartBeat));
+                var lifebarAudio = B.Add<LifebarAudio>(lifebarGo, ("mainMixer", Common.mixer), ("heartBeat", heartBeat));
                 var lifebar = B.Add<Lifebar>(lifebarGo, ("progressBar", Bar("life", lifebarGo.transform, 1f)), ("poisonedBackground", B.Image("poisoned", lifebarGo.transform)),
                     ("lifebarAudio", lifebarAudio), ("warningFlashGradient", new Gradient()), ("foreground", B.Image("foreground", lifebarGo.transform)),
                     ("heartAnimator", heart), ("warningFlashAnimator", Anim("warning flash", lifebarGo.transform, false)),

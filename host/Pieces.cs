@@ -369,7 +369,7 @@ namespace Host
         // destinations, the piece log and the whisp generator (its scene is set by the caller).
         static WhispGenerator ScenePieces(System.Func<string, string, GameObject> root, GameBoardView view, Transform rig, Transform destinations, Portal portal)
         {
-            var mixer = B.Mixer();
+            var mixer = Common.mixer;
             B.Add<EnvironmentReverb>(root("reverb", null), ("boardView", view), ("mixer", mixer));
             Piece Of(Cell.Type t) { return view.environments[0].pieces.Find(p => p.cellType == t); }
             B.Add<PieceSpawner>(root("piece spawner", null), ("enemies", new[] { Of(Cell.Type.Enemy), Of(Cell.Type.ProjectileEnemy) }), ("trap", Of(Cell.Type.RhythmTrap)),

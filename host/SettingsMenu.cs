@@ -12,7 +12,7 @@ namespace Host
     public static partial class Common
     {
         // The game's one mixer: the master volume (VolumeSlider), and the scenes' music and sound groups.
-        public static readonly AudioMixer mixer = Build.Mixer();
+        public static readonly AudioMixer mixer = new AudioMixer { name = "mixer" };
 
         static readonly (SystemLanguage language, string name)[] languages = {
             (SystemLanguage.English, "English"), (SystemLanguage.French, "Français"), (SystemLanguage.German, "Deutsch"), (SystemLanguage.Japanese, "日本語") };

@@ -57,7 +57,7 @@ namespace Host
                 part.audioSource.clip = B.Sound("shop theme", 8);
                 S("audioPlayer", part);
                 S("music", music.AddComponent<SimpleMusicStepper>());
-                S("mixer", new AudioMixerGroup { audioMixer = B.Mixer(), name = "shop" });
+                S("mixer", new AudioMixerGroup { audioMixer = Common.mixer, name = "shop" });
 
                 // The dialogue box: the shopkeeper's text typed out, and the buttons to buy (with the cost) or reset (with a check).
                 var box = Panel("dialogue box", u);
