@@ -73,6 +73,11 @@ namespace Host
                 Build.Set(boosts, "boost", Build.Add<ChestRewardBoost>(reward, ("boostType", Boost.Type.XP), ("text", Build.Text("percent", reward.transform)),
                     ("ticketImage", Build.Image("ticket", reward.transform)), ("countdownText", Build.Add<TextLocalizer>(Build.Text("countdown", reward.transform).gameObject, ("key", "challenge_time_remaining_format")))));
                 S("boostNotificationPrefab", boosts);
+                var freeChest = Common.Note<FreeChestNotification>("free chest notification");
+                Build.Add<TextLocalizer>(freeChest.text.gameObject, ("key", "notification_free_chest_available"));
+                // Its ok also closes it (its Close logs that it was clicked).
+                Build.OnClick(freeChest.transform.Find("ok").GetComponent<Button>().onClick, freeChest, "Close");
+                S("freeChestNotification", freeChest);
                 S("trailPrefab", Characters.Trail);
                 S("iconMaterial", Build.Material("icon"));
                 S("iconMaterialBlack", Build.Material("icon black"));

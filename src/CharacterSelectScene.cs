@@ -42,6 +42,7 @@ public class CharacterSelectScene : BaseScene {
 
 	[SerializeField] private ShopButton shopButton;
 	[SerializeField] private Notification boostNotificationPrefab;
+	[SerializeField] private FreeChestNotification freeChestNotification;
 
 	private SimpleMusicStepper music;
 	private List<Player> characters;
@@ -163,6 +164,11 @@ public class CharacterSelectScene : BaseScene {
 
 		if (save.dailyChallenge.complete) {
 			NotificationPanel.instance.ShowDailyChallengeComplete();
+		}
+
+		// Once per ready free chest, until the shop's chests are seen.
+		if (save.freeChestReady && !save.notifiedOfFreeChest) {
+			NotificationPanel.instance.QueueNotification(Instantiate(freeChestNotification));
 		}
 
 		if (currentScene == Scene.Splash) {

@@ -435,6 +435,10 @@ public class MainScene : BaseScene {
         if (uiAnimation != null) {
             uiAnimation.Play("death_ui_buttons_slide_in");
 		}
+		// The chests found in the run are offered for an advert.
+		if (player.chestsCollected > 0) {
+			ChestManager.instance.PromptToUnlockChests(player.chestsCollected, null);
+		}
 	}
 
 	void OnScoreReported(bool result) {

@@ -55,38 +55,40 @@ namespace Game.Tests
             Assert.InRange(counts[2] / (float)counts[1], 2.6f, 3.4f);
         }
 
-        // The found-chests offer (no game code calls it yet): remove-ads is declined and grants nothing, not even on a later
-        // purchase once the offer is closed; the watched ad unlocks the chests and shows the first.
+        // Chests found in a run are offered at its end: remove-ads is declined and grants nothing; the watched ad unlocks
+        // them and shows the first; a later remove-ads purchase grants nothing more.
         [Fact]
-        public void UnlockOfferGrantsChestsForTheAdOnly()
+        public void FoundChestsAreOfferedAtTheRunsEndForTheAdOnly()
         {
-            Program.Start(null);
-            Engine.Run(6);
+            Player player = StartRun();
+            player.chestsCollected = 2;
+            Input.PressKey(KeyCode.J);
+            Engine.Run(45);
             Save save = Storage.instance.save;
-            ChestManager.instance.PromptToUnlockChests(2, null);
-            Engine.Run(1);
-            Commands.Click("unlock chests notification(Clone)/remove ads");
+            Assert.StartsWith("clicked", Commands.Click("unlock chests notification(Clone)/remove ads"));
             Assert.NotNull(Commands.Find("error notification(Clone)"));
-            Commands.Click("unlock chests notification(Clone)/close");
-            UnityPurchasing.TestApprovePurchase(IAPManager.instance, IAPManager.REMOVE_ADS.id);
             Assert.Equal(0, save.brownChests);
-            ChestManager.instance.PromptToUnlockChests(2, null);
-            Engine.Run(2);
             Commands.Click("unlock chests notification(Clone)/ok");
             Assert.Equal(2, save.brownChests);
             Assert.NotNull(Commands.Find("brown chest notification(Clone)"));
+            UnityPurchasing.TestApprovePurchase(IAPManager.instance, IAPManager.REMOVE_ADS.id);
+            Assert.Equal(2, save.brownChests);
         }
 
-        // The free chest notification (no game code shows it yet) marks the save notified, and its action opens the shop.
+        // A ready free chest is announced on entering character select; the notification marks the save notified, and its
+        // ok opens the shop.
         [Fact]
         public void FreeChestNotificationTakesThePlayerToTheShop()
         {
             Program.Start(null);
             Engine.Run(6);
-            Storage.instance.save.AddCharacter(Character.Hero);
-            NotificationPanel.instance.AddNotification(Common.Note<FreeChestNotification>("free chest notification"));
-            Assert.True(Storage.instance.save.notifiedOfFreeChest);
-            Commands.Click("free chest notification/ok");
+            Save save = Storage.instance.save;
+            save.AddCharacter(Character.Hero);
+            Build.Set(save, "previousFreeChestTime", System.DateTime.Now.AddMinutes(-7));
+            SceneManager.LoadScene(1);
+            Engine.Run(2);
+            Assert.True(save.notifiedOfFreeChest);
+            Assert.StartsWith("clicked", Commands.Click("free chest notification(Clone)/ok"));
             Engine.Run(3);
             Assert.Equal(BaseScene.Scene.Shop, BaseScene.currentScene);
         }
