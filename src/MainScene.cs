@@ -265,7 +265,8 @@ public class MainScene : BaseScene {
 	}
 
 	void OnCollectCurrency(int amount, Vector3 position, bool crit) {
-		save.Deposit(amount, false, crit);
+		// Coin boosts add to the gold as XP boosts add to the XP: the amount times their summed multipliers, rounded up.
+		save.Deposit(amount + Mathf.CeilToInt(amount * Boost.GetMultiplierTotal(save.GetActiveBoosts(Boost.Type.Coin))), false, crit);
 	}
 
 	void Update() {

@@ -64,17 +64,23 @@ namespace Game.Tests
             Assert.Equal(new[] { "[Analytics] challenge_complete {type=CharacterLvlChallenge}", "[Analytics] character_revealed {character=Monk}" }, events);
         }
 
-        // An active XP boost (x1) doubles the run's XP; one that has run out adds nothing.
+        // Active XP and coin boosts (x1 each) double the run's XP and gold; ones that have run out add nothing.
         [Fact]
-        public void ActiveXpBoostMultipliesTheRunsXpUntilItRunsOut()
+        public void ActiveBoostsMultiplyTheRunsXpAndGoldUntilTheyRunOut()
         {
+            int gold = 0;
             Player player = Run(save =>
             {
-                save.AddBoost(new Boost(Boost.Type.XP, TimeSpan.FromHours(1), 1f));
-                save.AddBoost(new Boost(Boost.Type.XP, TimeSpan.Zero, 5f));
+                gold = save.currency;
+                foreach (Boost.Type type in new[] { Boost.Type.XP, Boost.Type.Coin })
+                {
+                    save.AddBoost(new Boost(type, TimeSpan.FromHours(1), 1f));
+                    save.AddBoost(new Boost(type, TimeSpan.Zero, 5f));
+                }
             });
-            Assert.True(player.points > 0);
+            Assert.True(player.points > 0 && player.coins > 0);
             Assert.Equal(2 * player.points, Storage.instance.save.GetCurrentCharacter().xp);
+            Assert.Equal(gold + 2 * player.coins, Storage.instance.save.currency);
         }
     }
 }
