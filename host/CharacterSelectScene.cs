@@ -75,8 +75,6 @@ namespace Host
                 S("boostNotificationPrefab", boosts);
                 var freeChest = Common.Note<FreeChestNotification>("free chest notification");
                 Build.Add<TextLocalizer>(freeChest.text.gameObject, ("key", "notification_free_chest_available"));
-                // Its ok also closes it (its Close logs that it was clicked).
-                Build.OnClick(freeChest.transform.Find("ok").GetComponent<Button>().onClick, freeChest, "Close");
                 S("freeChestNotification", freeChest);
                 S("trailPrefab", Characters.Trail);
                 S("iconMaterial", Build.Material("icon"));

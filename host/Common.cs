@@ -100,12 +100,14 @@ namespace Host
             }
         }
 
-        // A notification prefab: its text, an action button (Click) and a close button (CloseClick).
+        // A notification prefab: its text, an action button (Click, then Close) and a close button (CloseClick).
         public static T Note<T>(string name) where T : Notification
         {
             var go = Build.Obj(name);
             var n = Build.Add<T>(go, ("text", Build.Text("text", go.transform)));
-            Build.Button("ok", go.transform, n, "Click", "OK");
+            var ok = Build.Button("ok", go.transform, n, "Click", "OK");
+            // Ok answers a message and closes it; a chest's ok spins it instead.
+            if (!(n is ChestNotification)) Build.OnClick(ok.onClick, n, "Close");
             Build.Button("close", go.transform, n, "CloseClick", "X");
             return n;
         }
