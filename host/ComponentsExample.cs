@@ -124,7 +124,7 @@ namespace Host
                 custom.AddComponent<MeshRenderer>().sharedMaterial = Build.Material();
                 Build.Add<CustomLineRenderer>(custom, ("closeLoop", true), ("width", 0.2f));
                 for (int i = 0; i < 4; i++) O("point " + i, i % 2, i / 2, custom.transform);
-                Line("CustomLineRenderer", () => $"mesh {custom.GetComponent<MeshFilter>().sharedMesh.vertexCount} vertices through {custom.transform.childCount} points (its GenerateSegment adds none)");
+                Line("CustomLineRenderer", () => { var m = custom.GetComponent<MeshFilter>().sharedMesh; return $"mesh {m.vertexCount} vertices, {m.triangles.Length / 3} triangles through {custom.transform.childCount} points (a closed loop, one quad a segment)"; });
                 var pair = O("TransformsLineRenderer", 10, 0);
                 pair.AddComponent<LineRenderer>().sharedMaterial = Build.Material();
                 var pairLine = Build.Add<TransformsLineRenderer>(pair, ("gameObjects", new List<Transform> { pair.transform, mover }));
@@ -240,10 +240,11 @@ namespace Host
                 O("post 2d", 3, -23.4f).AddComponent<BoxCollider2D>().size = new Vector2(1, 0.4f);
                 Line("CircleCheck2d", () => { int n = circle.Check(); return $"{n} hit(s){(n > 0 ? $", first {circle.firstHit.collider.name} {F(circle.firstHit.distance)} ahead" : "")} (a bare ray along its row misses it)"; });
 
-                // Triggers: the visitor sweeps x from -2 to 6 and back, 4 units a second, through each zone.
+                // Triggers: the visitor, a body without gravity, sweeps x from -2 to 6 and back, 4 units a second, through
+                // each zone and past the solid ColliderList (touching it from 0.75 s to 1 s and from 3 s to 3.25 s).
                 var visitor = O("visitor", -2, -30);
                 visitor.AddComponent<SphereCollider>().radius = 0.25f;
-                visitor.AddComponent<Rigidbody>().isKinematic = true;
+                visitor.AddComponent<Rigidbody>().useGravity = false;
                 readout.update += () => visitor.transform.position = new Vector3(Mathf.PingPong(4 * Time.time, 8) - 2, -30, 0);
                 Func<string, float, float, GameObject> zone = (name, x, size) => { var z = O(name, x, -30); var b = z.AddComponent<BoxCollider>(); b.isTrigger = true; b.size = Vector3.one * size; return z; };
                 var events = zone("CollisionEvents", 0, 1.5f).AddComponent<CollisionEvents>();
@@ -259,7 +260,7 @@ namespace Host
                 var solid = O("ColliderList", 1.5f, -30);
                 solid.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
                 var colliders = solid.AddComponent<ColliderList>();
-                Line("ColliderList", () => $"{colliders.count} colliders touching (the stand-in physics sends no collision messages)");
+                Line("ColliderList", () => $"{colliders.count} colliders touching: {string.Join(", ", colliders.current.Select(c => c.name))}");
 
                 // Watchers, animation and small game parts.
                 var watched = O("watched light", 0, 0).AddComponent<Light>();
@@ -318,6 +319,16 @@ namespace Host
                 var castleRow = Build.Add<CastleEnvironmentRow>(castle, ("mirrorable", castle.transform.GetChild(0)), ("flippable", false));
                 readout.start += () => castleRow.Initialize(new Vector3(40, -5, 0), null);
                 Line("CastleEnvironmentRow", () => $"row {(castle.transform.GetChild(0).localScale.x < 0 ? "mirrored, its sparks moved under the row" : "not mirrored, its sparks stay under mirrorable")}: sparks parent {sparks.transform.parent.name}, scale {sparks.transform.localScale.ToString("F0")}");
+                var runner = O("player", 60, 0);
+                runner.tag = "Player";
+                runner.AddComponent<HasHealth>();
+                var runnerCollider = runner.AddComponent<SphereCollider>();
+                runnerCollider.isTrigger = true;
+                Build.Add<Player>(runner, ("collider", runnerCollider));
+                var forward = O("FastFoward", 60, 0).AddComponent<FastFoward>();
+                readout.start += () => forward.speed = 4;
+                At(1, () => forward.speed = 0);
+                Line("FastFoward", () => $"speed {F(forward.speed)}: player at z {F(runner.transform.position.z)}, its collider {(runnerCollider.enabled ? "on" : "off")} (speed 4 until 1 s, then 0)");
                 O("QuitOnEscape", 0, 0).AddComponent<QuitOnEscape>();
                 Line("QuitOnEscape", () => $"quit requested {Engine.quitRequested} (`key Escape` quits)");
                 var fps = Build.Text("FpsHud", null).gameObject;

@@ -56,8 +56,16 @@ public class CustomLineRenderer : MonoBehaviour
         UpdateMesh(mesh, vertices, triangles);
     }
 
+    // One camera-facing quad of the given width per segment, its corners in this object's local space.
     private void GenerateSegment(Vector3 start, Vector3 end)
     {
+        Matrix4x4 worldToLocal = transform.worldToLocalMatrix;
+        Vector3 side = Vector3.Cross(start - end, Camera.main.transform.position - start).normalized * (width * .5f);
+        int index = vertices.Count;
+
+        vertices.AddMany(worldToLocal.MultiplyPoint(start + side), worldToLocal.MultiplyPoint(end + side),
+            worldToLocal.MultiplyPoint(start - side), worldToLocal.MultiplyPoint(end - side));
+        triangles.AddMany(index + 0, index + 3, index + 1, index + 2, index + 3, index + 0);
     }
 
     private void UpdateMesh(Mesh mesh, List<Vector3> vertices, List<int> triangles, List<Color32> colors = null, List<Vector2> uvs = null)

@@ -52,7 +52,7 @@ namespace Game.Tests
         [Fact]
         public void LineRenderersBuildMeshesThroughTheirPoints()
         {
-            GameObject cam, pair, multi, better;
+            GameObject cam, pair, multi, better, custom;
             Transform b;
             using (Engine.Prefabs())
             {
@@ -70,8 +70,12 @@ namespace Game.Tests
                 better = At("better", 0, 0);
                 better.AddComponent<MeshFilter>();
                 Build.Add<BetterLineRenderer>(better, ("shapeX", AnimationCurve.Linear(0, 0, 1, 0)), ("shapeY", AnimationCurve.Linear(0, 0, 1, 2)), ("alpha", AnimationCurve.Linear(0, 1, 1, 1)));
+                custom = At("custom", 0, 0);
+                Build.Add<CustomLineRenderer>(custom, ("width", 0.2f));
+                Build.Obj("start", custom);
+                Build.Obj("end", custom).transform.position = new Vector3(2, 0, 0);
             }
-            Engine.Awaken(cam, pair, b.gameObject, multi, better);
+            Engine.Awaken(cam, pair, b.gameObject, multi, better, custom);
             b.position = new Vector3(3, 0, 0);
 
             Engine.Run(0.1f);
@@ -83,6 +87,9 @@ namespace Game.Tests
             Assert.InRange(Vector3.Distance(quads.vertices[1], b.position), 0.09f, 0.11f);
             Assert.Equal(22, ribbon.vertexCount);
             Assert.InRange(Vector3.Distance((ribbon.vertices[20] + ribbon.vertices[21]) / 2, new Vector3(0, 2, 10)), 0f, 0.01f);
+            Mesh line = custom.GetComponent<MeshFilter>().sharedMesh;
+            Assert.Equal(new[] { 0, 3, 1, 2, 3, 0 }, line.triangles);
+            Assert.InRange(Vector3.Distance(line.vertices[1], new Vector3(2, -0.1f, 0)), 0f, 0.001f);
         }
 
         [Fact]
@@ -123,7 +130,7 @@ namespace Game.Tests
         [Fact]
         public void TriggerAndRayChecksSeeWhatIsThere()
         {
-            GameObject zone, visitor, ray, wall, ray2d, circle, post;
+            GameObject zone, visitor, solid, ray, wall, ray2d, circle, post;
             LayerMask all = ~0;
             using (Engine.Prefabs())
             {
@@ -133,6 +140,10 @@ namespace Game.Tests
                 zone.AddComponent<TriggerEventProvider>();
                 visitor = At("visitor", 5, -10);
                 visitor.AddComponent<SphereCollider>().radius = 0.25f;
+                visitor.AddComponent<Rigidbody>();
+                solid = At("solid", 2, -10);
+                solid.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
+                solid.AddComponent<ColliderList>();
                 ray = At("ray", 0, 0);
                 Build.Add<RayCheck>(ray, ("distance", 5f), ("layerMask", all));
                 wall = At("wall", 3, 0);
@@ -144,7 +155,7 @@ namespace Game.Tests
                 post = At("post", 3, 4.6f);
                 post.AddComponent<BoxCollider2D>().size = new Vector2(1, 0.4f);
             }
-            Engine.Awaken(zone, visitor, ray, wall, ray2d, circle, post);
+            Engine.Awaken(zone, visitor, solid, ray, wall, ray2d, circle, post);
             var list = zone.GetComponent<TriggerList>();
             var seen = new List<string>();
             zone.GetComponent<TriggerEventProvider>().onTriggerEnter = c => seen.Add("enter " + c.name);
@@ -154,10 +165,15 @@ namespace Game.Tests
             Engine.Run(0.1f);
             Assert.Equal(1, list.count);
             Assert.True(list.HasTrigger(visitor.GetComponent<Collider>()));
+            // A solid collider touched by a non-kinematic body hears the collision, and its end.
+            visitor.transform.position = new Vector3(2, -10, 0);
+            Engine.Run(0.1f);
+            Assert.Equal(1, solid.GetComponent<ColliderList>().count);
             visitor.transform.position = new Vector3(5, -10, 0);
             Engine.Run(0.1f);
 
             Assert.Equal(0, list.count);
+            Assert.Equal(0, solid.GetComponent<ColliderList>().count);
             Assert.Equal(new[] { "enter visitor", "exit visitor" }, seen);
             Assert.True(ray.GetComponent<RayCheck>().Check(out RaycastHit hit));
             Assert.Equal(2.5f, hit.distance, 3);

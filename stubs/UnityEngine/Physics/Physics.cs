@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Physics and RaycastHit (engine stand-in: ray and overlap queries on collider shapes, trigger messages; no dynamics).
+// Stand-in for Unity's UnityEngine.Physics and RaycastHit (engine stand-in: ray and overlap queries on collider shapes, trigger and collision messages; no dynamics).
 using System;
 using System.Collections.Generic;
 
@@ -39,6 +39,7 @@ namespace UnityEngine
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (s_IgnoredLayers[layer1] & (1u << layer2)) != 0; }
 
         static bool Live(Collider c) { return c != null && c.enabled && c.gameObject.activeInHierarchy; }
+        static bool Dynamic(Rigidbody body) { return body != null && !body.isKinematic; }
 
         static List<Collider> LiveColliders()
         {
@@ -159,7 +160,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     Collider a = cols[i], b = cols[j];
-                    if (!a.isTrigger && !b.isTrigger) continue;
+                    // Two solid colliders touch only where one of them moves with a non-kinematic body.
+                    if (!a.isTrigger && !b.isTrigger && !Dynamic(bodies[i]) && !Dynamic(bodies[j])) continue;
                     if (ReferenceEquals(a.gameObject, b.gameObject)) continue;
                     if (bodies[i] != null && ReferenceEquals(bodies[i], bodies[j])) continue;
                     if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
@@ -173,14 +175,14 @@ namespace UnityEngine
             foreach (var p in previous)
             {
                 if (current.Contains(p)) continue;
-                Send(p.a, p.b, "OnTriggerExit");
-                Send(p.b, p.a, "OnTriggerExit");
+                Send(p.a, p.b, "Exit");
+                Send(p.b, p.a, "Exit");
             }
             var enter = new List<Pair>();
             var stay = new List<Pair>();
             foreach (var p in current) (previous.Contains(p) ? stay : enter).Add(p);
-            foreach (var p in enter) SendLive(p, "OnTriggerEnter");
-            foreach (var p in stay) SendLive(p, "OnTriggerStay");
+            foreach (var p in enter) SendLive(p, "Enter");
+            foreach (var p in stay) SendLive(p, "Stay");
         }
 
         static void SendLive(Pair p, string message)
@@ -190,13 +192,17 @@ namespace UnityEngine
             if (Live(p.a) && Live(p.b)) Send(p.b, p.a, message);
         }
 
-        static void Send(Collider self, Collider other, string message)
+        // Sends OnTrigger<phase> with the other collider when either is a trigger, else OnCollision<phase> with a Collision.
+        static void Send(Collider self, Collider other, string phase)
         {
             if (self == null || !self.gameObject.activeInHierarchy) return;
             var go = self.gameObject;
-            go.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+            bool trigger = self.isTrigger || other.isTrigger;
+            string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
+            object value = trigger ? (object)other : new Collision { collider = other };
+            go.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
             var body = self == null ? null : self.attachedRigidbody;
-            if (body != null && !ReferenceEquals(body.gameObject, go) && body.gameObject.activeInHierarchy) body.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+            if (body != null && !ReferenceEquals(body.gameObject, go) && body.gameObject.activeInHierarchy) body.gameObject.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
         }
 
         internal static Bounds TransformBounds(Bounds local, Matrix4x4 m)
