@@ -7,14 +7,15 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    // The voxel set's example scene: a chunk manager with its pool, a terrain, a brush and the main camera.
+    // The voxel set's example scene: a chunk manager with its pool, a terrain, a brush, saved chunks under a multi view
+    // and the main camera.
     public static class VoxelExample
     {
         public static void Register()
         {
             SceneManager.RegisterScene(0, "voxel", () =>
             {
-                GameObject camera, manager, terrain, brush, canvas;
+                GameObject camera, manager, terrain, brush, saved, canvas;
                 using (Engine.Prefabs())
                 {
                     camera = Build.Obj("Main Camera", (Transform)null, "MainCamera");
@@ -27,22 +28,23 @@ namespace Host
                         ("valueWeighting", AnimationCurve.Linear(0, 0, 1, 1)), ("noiseScale", 0.15f));
                     brush = Build.Obj("brush");
                     Build.Add<VoxelBrush>(brush, ("voxelManager", manager));
+                    saved = Saved();
                     canvas = Build.Canvas("canvas");
                     Build.Text("stats", canvas.transform).gameObject.AddComponent<VoxelStats>();
                 }
-                Engine.Awaken(camera, manager, terrain, brush, canvas);
+                Engine.Awaken(camera, manager, terrain, brush, saved, canvas);
             });
         }
 
-        // A manager of 2x1x2 chunks of 16x4x16 cells. Its pool's chunk prefab carries the three views: the multi view
-        // on the chunk itself (it meshes the chunks under it), the plain view with the brush's collider and the greedy
-        // view on children.
+        static Material Palette() { return new Material(Shader.Find("Standard")) { name = "voxels", mainTexture = Build.Texture("palette", 128) }; }
+
+        // A manager of 2x1x2 chunks of 16x4x16 cells. Its pool's chunk prefab carries the plain view with the brush's
+        // collider and the greedy view on children.
         public static VoxelChunkManager Manager()
         {
-            var material = new Material(Shader.Find("Standard")) { name = "voxels", mainTexture = Build.Texture("palette", 128) };
+            var material = Palette();
             var chunk = Build.Obj("chunk");
             Build.Add<VoxelChunk>(chunk);
-            Build.Add<VoxelChunkViewMulti>(chunk, ("meshFilter", chunk));
             var plain = Build.Obj("plain", chunk);
             plain.AddComponent<MeshCollider>();
             Build.Add<VoxelChunkView>(plain, ("chunk", chunk), ("meshFilter", plain));
@@ -57,14 +59,30 @@ namespace Host
                 ("removeEmptyChunks", true), ("removeOutOfBoundsChunks", true), ("fillBoundsWithChunks", true));
         }
 
-        // Writes the chunk count and each view kind's vertex and triangle counts into its Text for `show`. The multi
-        // view only meshes in Awake, so it is rebuilt here as an editor script would.
+        // Two 8x2x8 chunks saved in the scene beside the manager's, their cells as the scene holds them (a floor with
+        // every other column two high), under the multi view that meshes them when it wakes.
+        static GameObject Saved()
+        {
+            var go = Build.Obj("saved chunks");
+            VoxelChunk left = null;
+            for (int i = 0; i < 2; i++)
+            {
+                var chunk = Build.Add<VoxelChunk>(Build.Obj("saved chunk " + i, go), ("numCells", new Index3(8, 2, 8)), ("cellSize", 1f));
+                chunk.transform.position = new Vector3(-16 + 8 * i, 0, 0);
+                for (int x = 0; x < 8; x++) for (int z = 0; z < 8; z++) for (int y = 0; y <= (x + z) % 2; y++) chunk[x, y, z] = (uint)(1 + y);
+                if (left != null) { left.neighborRight = chunk; chunk.neighborLeft = left; }
+                left = chunk;
+            }
+            Build.Add<VoxelChunkViewMulti>(go, ("meshFilter", go)).GetComponent<MeshRenderer>().sharedMaterial = Palette();
+            return go;
+        }
+
+        // Writes the chunk count and each view kind's vertex and triangle counts into its Text for `show`.
         class VoxelStats : MonoBehaviour
         {
             void LateUpdate()
             {
                 var multis = FindObjectsOfType<VoxelChunkViewMulti>();
-                foreach (var multi in multis) multi.GenerateMesh();
                 var views = FindObjectsOfType<VoxelChunkView>();
                 GetComponent<Text>().text = "chunks " + FindObjectsOfType<VoxelChunk>().Length + " (" + FindObjectOfType<VoxelChunkPool>().count + " in pool)"
                     + Count("plain", views.Where(v => !(v is VoxelChunkViewGreedy))) + Count("greedy", views.OfType<VoxelChunkViewGreedy>()) + Count("multi", multis);
