@@ -21,7 +21,7 @@ namespace Host
                 void S(string field, object value) { Build.Set(scene, field, value); }
                 board = Build.Obj("board", (Transform)null, "board");
                 S("board", Build.Add<GameBoardEmpty>(board, ("width", 3), ("cellSize", 1f)));
-                cam = Build.Obj("camera");
+                cam = Common.MainCamera("camera");
                 S("cameraAnimation", Build.Animation(cam, Build.Clip("char_select_camera_start", 3f)));
                 S("soundPosition", cam.transform);
                 ui = Build.Canvas("ui");

@@ -93,11 +93,17 @@ namespace Host
                 music.AddComponent<SimpleMusicStepper>();
                 for (int i = 0; i < 19; i++)
                     Build.Add<AudioPlayer>(Build.Obj("part " + i, music.transform), ("loops", 1)).audioSource.clip = Build.Sound("music " + i, 8);
-                var cam = Build.Obj("main camera", r, "MainCamera");
-                cam.AddComponent<Camera>();
-                cam.AddComponent<AudioListener>();
                 return root;
             }
+        }
+
+        // A scene's own main camera (tagged MainCamera, with the audio listener), as each Unity scene holds one.
+        public static GameObject MainCamera(string name, Transform parent = null)
+        {
+            var go = Build.Obj(name, parent, "MainCamera");
+            go.AddComponent<Camera>();
+            go.AddComponent<AudioListener>();
+            return go;
         }
 
         // A notification prefab: its text, an action button (Click, then Close) and a close button (CloseClick).

@@ -155,11 +155,10 @@ namespace Host
                 var target = Root("camera target");
                 target.transform.position = new Vector3(0, 0, 5.5f);
                 var cameraHolder = B.Obj("camera holder", target).transform;
-                var cam = B.Obj("camera", cameraHolder);
+                var cam = Common.MainCamera("camera", cameraHolder);
                 cam.transform.localRotation = Quaternion.Euler(90, 0, 0);
                 B.Add<CameraControls>(cam, ("zoomedInPosition", new Vector3(0, 12, 0)), ("zoomedOutPosition", new Vector3(0, 30, 0)), ("zoomCurve", AnimationCurve.Linear(0, 0, 1, 1)),
                     ("cameraHolder", cameraHolder), ("followTarget", target.transform), ("board", board), ("editorCanvas", ui.GetComponent<Canvas>()), ("levelEditor", editor));
-                cam.AddComponent<MainCameraMount>();
                 B.Add<EditorView>(ui, ("editor", editor), ("panel", panel), ("brushes", holder), ("view", view), ("probability", probabilitySlider), ("status", B.Text("status", ui.transform)));
 
                 // The root wakes after the rest, then the brush selector (its Start shows the brushes for the level the root's Start
@@ -187,18 +186,6 @@ namespace Host
                     ExecuteEvents.ExecuteHierarchy(hit.collider.gameObject, new PointerEventData(EventSystem.current) { button = (PointerEventData.InputButton)b, position = Input.mousePosition },
                         ExecuteEvents.pointerUpHandler);
         }
-    }
-
-    // Stands in for this scene's own main camera: Camera.main is the singletons' camera, so it takes this object's
-    // place while the scene is open, and its own back when the scene closes.
-    public class MainCameraMount : MonoBehaviour
-    {
-        Vector3 position;
-        Quaternion rotation;
-
-        void Start() { position = Camera.main.transform.position; rotation = Camera.main.transform.rotation; LateUpdate(); }
-        void LateUpdate() { Camera.main.transform.SetPositionAndRotation(transform.position, transform.rotation); }
-        void OnDestroy() { if (Camera.main) Camera.main.transform.SetPositionAndRotation(position, rotation); }
     }
 
     // Stands in for the keyboard: types a text into the field (if it takes input) and presses Return, ending the edit.

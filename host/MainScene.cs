@@ -68,10 +68,10 @@ namespace Host
                 var follow = B.Add<FollowMulti>(rig, ("targets", new List<Transform>()), ("smooth", true), ("smoothForce", 5f), ("followX", false));
                 var kickback = B.Add<Kickback>(rig, ("duration", 0.2f));
                 var cameraAnimation = Clips(rig, ("camera_start", 1f), ("camera_start_tutorial", 1f), ("camera_tutorial_end", 1f), ("camera_end", 1f));
-                var camGo = B.Obj("Main Camera", rig.transform, "MainCamera");
+                var camGo = Common.MainCamera("Main Camera", rig.transform);
                 camGo.transform.localPosition = new Vector3(0, 7, -5);
                 camGo.transform.localRotation = Quaternion.Euler(50, 0, 0);
-                var cam = camGo.AddComponent<Camera>();
+                var cam = camGo.GetComponent<Camera>();
                 var shaker = B.Add<Shaker>(camGo, ("randomMotion", 0f));
                 var cameraController = B.Add<MainSceneCamera>(rig, ("cam", cam), ("follow", follow));
 

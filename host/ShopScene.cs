@@ -41,6 +41,7 @@ namespace Host
                 GameObject Start(string name, float x) { var t = B.Obj(name, shopGo); t.transform.localPosition = new Vector3(x, 0, 0); t.transform.localRotation = Quaternion.Euler(0, 90, 0); return t; }
                 var cam = Root("camera holder");
                 cam.transform.position = new Vector3(0, 3, -6);
+                Common.MainCamera("camera", cam.transform);
                 S("cameraAnimation", B.Animation(cam, B.Clip("shop_camera_tv_zoom", 1.5f), B.Clip("shop_camera_tv_zoom_out", 1.5f)));
                 S("shop", B.Add<Shop>(shopGo, ("canvasAnimation", fades), ("playerStartPositionWide", Start("start wide", 0)),
                     ("playerStartPositionSlim", Start("start slim", -0.5f)), ("scene", scene), ("cameraHolder", cam.transform)));
