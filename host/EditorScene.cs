@@ -146,7 +146,6 @@ namespace Host
                     ("levelEditor", editor), ("mask", mask), ("probabilitySlider", probabilitySlider), ("brushSettingsUI", brushSettings), ("editorCanvas", ui.GetComponent<Canvas>()));
                 UnityEventTools.AddVoidPersistentListener(p.Find("refresh").GetComponent<Button>().onClick, selector.ActivateAvailableBrushes);
                 UnityEventTools.AddVoidPersistentListener(levels.onValueChanged, selector.ActivateAvailableBrushes);
-                UnityEventTools.AddVoidPersistentListener(types.onValueChanged, selector.ActivateAvailableBrushes);
                 var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerUp };
                 UnityEventTools.AddVoidPersistentListener(entry.callback, selector.OnClickBoard);
                 surface.AddComponent<EventTrigger>().triggers.Add(entry);

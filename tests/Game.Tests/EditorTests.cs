@@ -4,24 +4,28 @@ using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
     public class EditorTests : GameTest
     {
-        // The host's editor opens a shipped level copied to the sections folder; a left click over an empty cell paints it
-        // with the selected (enemy) brush, and Save writes a file that loads back with the enemy there.
+        // The host's editor opens a shipped level of another environment (02) copied to the sections folder, its start section
+        // in the fields; a left click over an empty cell paints it with the selected (enemy) brush, and Save writes a file that
+        // loads back with the enemy there.
         [Fact]
         public void PaintedEnemyIsSavedAndLoadsBack()
         {
             Program.Start(null);
             Engine.Run(6f);
-            string dir = SettingsPanel.GetEditorSectionsPath(), file = Path.Combine(dir, "01.txt");
+            string dir = SettingsPanel.GetEditorSectionsPath(), file = Path.Combine(dir, "02.txt");
             Directory.CreateDirectory(dir);
-            File.Copy(Path.Combine(AppContext.BaseDirectory, "Resources/levels/01.txt"), file);
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "Resources/levels/02.txt"), file);
             SceneManager.LoadScene(4);
             Engine.Run(0.5f);
+            InputField sectionName = GameObject.Find("editor/panel/inputs/name").GetComponent<InputField>();
+            Assert.Equal("start", sectionName.text);
             Assert.Null(LevelV2.Load(file).startSection[0, 3]);
 
             var board = GameObject.FindWithTag("board").GetComponent<GameBoard>();
