@@ -294,11 +294,12 @@ public class LevelEditor : MonoBehaviour
         string lastName = sectionsDropdown.options[sectionsDropdown.options.Count - 1].text;
         int lastId = -1;
         int.TryParse(lastName, out lastId);
-        level.sections.Add(new BoardSectionV2((lastId + 1).ToString(), (int)lengthSlider.value));
+        BoardSectionV2 newSection = new BoardSectionV2((lastId + 1).ToString(), (int)lengthSlider.value);
+        level.sections.Add(newSection);
         level.Save(directory);
-        // The old option count is the index the new section will have after it is added to the
-        // list.
-        UpdateSectionsList(sectionsDropdown.options.Count); // load to the newly created section
+        // The list is re-sorted, so the new section is found after it; +1 for the start section.
+        UpdateSectionsList();
+        sectionsDropdown.value = level.sections.IndexOf(newSection) + 1; // load to the newly created section
     }
     public void DeleteSection()
     {

@@ -13,7 +13,7 @@ namespace Game.Tests
     {
         // The host's editor opens a shipped level of another environment (02) copied to the sections folder, its start section
         // in the fields; a left click over an empty cell paints it with the selected (enemy) brush, and Save writes a file that
-        // loads back with the enemy there.
+        // loads back with the enemy there. A new section ("1", sorted first) is the one then shown.
         [Fact]
         public void PaintedEnemyIsSavedAndLoadsBack()
         {
@@ -40,6 +40,8 @@ namespace Game.Tests
             Cell cell = LevelV2.Load(file).startSection[0, 3];
             Assert.IsType<EnemyCell>(cell);
             Assert.Equal(1f, cell.probability);
+            Assert.Equal("clicked new section", Commands.Click("new section"));
+            Assert.Equal("1", sectionName.text);
         }
     }
 }
