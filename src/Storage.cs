@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using GooglePlayGames;
+using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 
@@ -30,21 +31,14 @@ public class Storage : Singleton<Storage> {
 	public void Write () {
 		_save.OnPersist();
 		byte[] data;
-		try {
-			using (var stream = new MemoryStream()) {
-				new BinaryFormatter().Serialize(stream, _save);
-				data = stream.ToArray();
-			}
-			// Written beside the old file first, so a failed write never leaves half a save.
-			File.WriteAllBytes(path + ".tmp", data);
-			File.Move(path + ".tmp", path, true);
-		} catch (Exception e) {
-			Debug.LogError("[Storage] Unable to write the save to " + path + ": " + e);
-			_save.MarkSignificantChange();
-			return;
+		using (var stream = new MemoryStream()) {
+			new BinaryFormatter().Serialize(stream, _save);
+			data = stream.ToArray();
 		}
+		File.WriteAllBytes(path, data);
 		if (Social.localUser.authenticated) {
-			CloudSaveStore.Write(CLOUD_SAVE_NAME, data, new SaveMeta(SAVE_VERSION, _save).description);
+			var update = new SavedGameMetadataUpdate.Builder().WithUpdatedDescription(new SaveMeta(SAVE_VERSION, _save).description).Build();
+			OpenCloudSave(meta => PlayGamesPlatform.Instance.SavedGame.CommitUpdate(meta, update, data, delegate { }));
 		}
 	}
 
@@ -59,9 +53,11 @@ public class Storage : Singleton<Storage> {
 		if (!Social.localUser.authenticated) {
 			return;
 		}
-		byte[] data;
-		ISavedGameMetadata meta;
-		Save cloudSave = CloudSaveStore.TryRead(CLOUD_SAVE_NAME, out data, out meta) ? Deserialize(data) : null;
+		OpenCloudSave(meta => PlayGamesPlatform.Instance.SavedGame.ReadBinaryData(meta, (status, data) =>
+			Restore(status == SavedGameRequestStatus.Success && data.Length > 0 ? Deserialize(data) : null, meta)));
+	}
+
+	private void Restore (Save cloudSave, ISavedGameMetadata meta) {
 		// Save.CompareTo ranks adsRemoved first, which the cloud description does not carry; on a
 		// tie the description's version decides.
 		int result = cloudSave == null ? -1 : cloudSave.CompareTo(_save);
@@ -76,6 +72,16 @@ public class Storage : Singleton<Storage> {
 		if (result != 0) {
 			Write();
 		}
+	}
+
+	// Opens the player's cloud saved game and hands it on; one that does not open is left alone.
+	private static void OpenCloudSave (Action<ISavedGameMetadata> opened) {
+		PlayGamesPlatform.Instance.SavedGame.OpenWithAutomaticConflictResolution(CLOUD_SAVE_NAME, DataSource.ReadCacheOrNetwork,
+			ConflictResolutionStrategy.UseMostRecentlySaved, (status, meta) => {
+				if (status == SavedGameRequestStatus.Success) {
+					opened(meta);
+				}
+			});
 	}
 
 	private static Save Deserialize (byte[] data) {

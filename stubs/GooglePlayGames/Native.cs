@@ -1,11 +1,10 @@
 // Stand-in for Google Play Games' native bridge (BaseReferenceHolder, NativeVideoCapabilities, Cwrapper.VideoManager/Types/CommonErrorStatus): no native library, so video capture reports no capabilities.
 using System;
 using System.Runtime.InteropServices;
-using GooglePlayGames.Native.Cwrapper;
 
 namespace GooglePlayGames.Native.PInvoke
 {
-    public abstract class BaseReferenceHolder : IDisposable
+    public abstract class BaseReferenceHolder
     {
         HandleRef mSelfPointer;
 
@@ -16,23 +15,10 @@ namespace GooglePlayGames.Native.PInvoke
 
         protected HandleRef SelfPtr()
         {
-            if (mSelfPointer.Handle == IntPtr.Zero)
-            {
-                throw new InvalidOperationException("Attempted to use object after it was cleaned up");
-            }
             return mSelfPointer;
         }
 
         protected abstract void CallDispose(HandleRef selfPointer);
-
-        public void Dispose()
-        {
-            if (mSelfPointer.Handle != IntPtr.Zero)
-            {
-                CallDispose(mSelfPointer);
-                mSelfPointer = new HandleRef(this, IntPtr.Zero);
-            }
-        }
     }
 
     public class NativeVideoCapabilities : BaseReferenceHolder
@@ -60,15 +46,9 @@ namespace GooglePlayGames.Native.Cwrapper
 
     public static class CommonErrorStatus
     {
+        // Read only for its sign, above zero a success; the stand-in answers zero.
         public enum ResponseStatus
         {
-            VALID = 1,
-            VALID_BUT_STALE = 2,
-            ERROR_LICENSE_CHECK_FAILED = -1,
-            ERROR_INTERNAL = -2,
-            ERROR_NOT_AUTHORIZED = -3,
-            ERROR_VERSION_UPDATE_REQUIRED = -4,
-            ERROR_TIMEOUT = -5,
         }
     }
 
@@ -80,7 +60,7 @@ namespace GooglePlayGames.Native.Cwrapper
 
         public static CommonErrorStatus.ResponseStatus VideoManager_GetCaptureCapabilitiesResponse_GetStatus(HandleRef self)
         {
-            return CommonErrorStatus.ResponseStatus.ERROR_INTERNAL;
+            return 0;
         }
 
         public static IntPtr VideoManager_GetCaptureCapabilitiesResponse_GetVideocapabilities(HandleRef self)

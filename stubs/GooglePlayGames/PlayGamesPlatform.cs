@@ -1,6 +1,8 @@
-// Stand-in for Google Play Games' GooglePlayGames.PlayGamesPlatform (sign-in goes through UnityEngine.Social's local player).
+// Stand-in for Google Play Games' GooglePlayGames.PlayGamesPlatform (sign-in goes through UnityEngine.Social's local player)
+// with its saved-game client.
 using UnityEngine;
 using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
 
 namespace GooglePlayGames
 {
@@ -27,13 +29,10 @@ namespace GooglePlayGames
             }
         }
 
+        public SavedGameClient SavedGame { get; } = new SavedGameClient();
+
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
-            if (sInstance != null)
-            {
-                Debug.LogWarning("[Play Games] PlayGamesPlatform already initialized. Ignoring this call.");
-                return;
-            }
             sInstance = new PlayGamesPlatform(configuration);
             Debug.Log("[Play Games] InitializeInstance (saved games " + (configuration.EnableSavedGames ? "enabled" : "disabled") + ")");
         }

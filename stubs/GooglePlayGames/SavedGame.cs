@@ -1,20 +1,50 @@
-// Stand-in for Google Play Games' saved games: ISavedGameMetadata, and CloudSaveStore (stand-in API) keeping each saved game as files under $GAME_DATA_DIR/cloud.
+// Stand-in for Google Play Games' saved games: the client that PlayGamesPlatform.Instance.SavedGame gives (the plugin's
+// ISavedGameClient) and the types its calls take. A saved game is kept as files under $GAME_DATA_DIR/cloud, NAME.data
+// for its bytes and NAME.meta for its description; every request succeeds and answers at once, and a saved game not
+// yet written opens with no data.
+using System;
 using System.IO;
 using UnityEngine;
-using GooglePlayGames.BasicApi.SavedGame;
+
+namespace GooglePlayGames.BasicApi
+{
+    public enum DataSource { ReadCacheOrNetwork }
+}
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
+    public enum ConflictResolutionStrategy { UseMostRecentlySaved }
+
+    public enum SavedGameRequestStatus { Success }
+
     public interface ISavedGameMetadata
     {
         string Filename { get; }
         string Description { get; }
     }
-}
 
-namespace GooglePlayGames
-{
-    public static class CloudSaveStore
+    public struct SavedGameMetadataUpdate
+    {
+        internal string description;
+
+        public class Builder
+        {
+            SavedGameMetadataUpdate update;
+
+            public Builder WithUpdatedDescription(string description)
+            {
+                update.description = description;
+                return this;
+            }
+
+            public SavedGameMetadataUpdate Build()
+            {
+                return update;
+            }
+        }
+    }
+
+    public class SavedGameClient
     {
         class Metadata : ISavedGameMetadata
         {
@@ -22,32 +52,38 @@ namespace GooglePlayGames
             public string Description { get; set; }
         }
 
-        static string Folder { get { return Path.Combine(Application.dataDirectory, "cloud"); } }
-
-        public static bool TryRead(string name, out byte[] data, out ISavedGameMetadata meta)
+        static string PathOf(string filename, string extension)
         {
-            string path = Path.Combine(Folder, name + ".data");
-            if (!File.Exists(path))
-            {
-                data = null;
-                meta = null;
-                return false;
-            }
-            data = File.ReadAllBytes(path);
-            string descriptionPath = Path.Combine(Folder, name + ".meta");
-            meta = new Metadata { Filename = name, Description = File.Exists(descriptionPath) ? File.ReadAllText(descriptionPath) : null };
-            Debug.Log("[Play Games] Read saved game " + name + " (" + data.Length + " bytes, " + meta.Description + ")");
-            return true;
+            return Path.Combine(Application.dataDirectory, "cloud", filename + extension);
         }
 
-        public static void Write(string name, byte[] data, string description)
+        public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy strategy,
+            Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
-            Directory.CreateDirectory(Folder);
-            string path = Path.Combine(Folder, name + ".data");
-            File.WriteAllBytes(path + ".tmp", data);
-            File.Move(path + ".tmp", path, true);
-            File.WriteAllText(Path.Combine(Folder, name + ".meta"), description ?? string.Empty);
-            Debug.Log("[Play Games] Wrote saved game " + name + " (" + data.Length + " bytes, " + description + ")");
+            string descriptionPath = PathOf(filename, ".meta");
+            callback(SavedGameRequestStatus.Success, new Metadata { Filename = filename, Description = File.Exists(descriptionPath) ? File.ReadAllText(descriptionPath) : null });
+        }
+
+        public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> callback)
+        {
+            string path = PathOf(metadata.Filename, ".data");
+            byte[] data = new byte[0];
+            if (File.Exists(path))
+            {
+                data = File.ReadAllBytes(path);
+                Debug.Log("[Play Games] Read saved game " + metadata.Filename + " (" + data.Length + " bytes, " + metadata.Description + ")");
+            }
+            callback(SavedGameRequestStatus.Success, data);
+        }
+
+        public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate update, byte[] data, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+        {
+            string path = PathOf(metadata.Filename, ".data");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, data);
+            File.WriteAllText(PathOf(metadata.Filename, ".meta"), update.description ?? string.Empty);
+            Debug.Log("[Play Games] Wrote saved game " + metadata.Filename + " (" + data.Length + " bytes, " + update.description + ")");
+            callback(SavedGameRequestStatus.Success, new Metadata { Filename = metadata.Filename, Description = update.description });
         }
     }
 }
