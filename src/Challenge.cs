@@ -92,6 +92,10 @@ public abstract class Challenge : IEquatable<Challenge> {
             onComplete(this);
         }
 
+        if(reward is CharacterReward) {
+            Analytics.LogCharacterUnlocked(((CharacterReward) reward).character);
+        }
+
         Analytics.LogChallengeComplete(this);
     }
 

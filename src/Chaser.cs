@@ -38,7 +38,7 @@ public class Chaser : MonoBehaviour
             if( toggled ) {
                 if( lifetime != null ) lifetime.enabled = false;
                 UpdateRandomDirection();
-                wanderDelay = new BelriNia.Delay( 1, 4, UpdateRandomDirection, BelriNia.LoopType.Loop, -1, true );
+                wanderDelay = new BelriNia.Delay( 1, 4, UpdateRandomDirection, BelriNia.LoopType.Loop, -1 );
             } else {
                 wanderDelay.Stop( true );
             }

@@ -48,7 +48,7 @@ namespace Game.Tests
         }
 
         // A run that takes the Hero to level 10 meets the Monk's starting challenge: the Monk is revealed (not unlocked),
-        // and analytics log the challenge and the reveal only.
+        // and analytics log the character reward, the challenge and the reveal.
         [Fact]
         public void RunReachingAStartingChallengesGoalRevealsItsCharacter()
         {
@@ -61,7 +61,8 @@ namespace Game.Tests
             Assert.True(s.IsCharacterRevealed(Character.Monk));
             Assert.False(s.HasCharacter(Character.Monk));
             Assert.False(s.IsCharacterRevealed(Character.Sumo));
-            Assert.Equal(new[] { "[Analytics] challenge_complete {type=CharacterLvlChallenge}", "[Analytics] character_revealed {character=Monk}" }, events);
+            Assert.Equal(new[] { "[Analytics] character_unlocked {character=Monk}", "[Analytics] challenge_complete {type=CharacterLvlChallenge}",
+                "[Analytics] character_revealed {character=Monk}" }, events);
         }
 
         // Active XP and coin boosts (x1 each) double the run's XP and gold; ones that have run out add nothing.
