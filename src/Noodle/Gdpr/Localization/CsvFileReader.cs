@@ -8,13 +8,11 @@ namespace Noodle.Gdpr.Localization
     public class CsvFileReader : CsvFileCommon, IDisposable
     {
         private StreamReader reader;
-        private EmptyLineBehavior emptyLineBehavior;
         private StringBuilder column = new StringBuilder();
 
-        public CsvFileReader(Stream stream, EmptyLineBehavior emptyLineBehavior = EmptyLineBehavior.NoColumns)
+        public CsvFileReader(Stream stream, EmptyLineBehavior emptyLineBehavior)
         {
             reader = new StreamReader(stream);
-            this.emptyLineBehavior = emptyLineBehavior;
         }
 
         public void ReadAll(List<List<string>> rows)
@@ -27,8 +25,8 @@ namespace Noodle.Gdpr.Localization
             }
         }
 
-        // Reads one record into columns. A quoted field may hold delimiters, line breaks and doubled
-        // quotes. Returns false at the end of the input.
+        // Reads one record into columns, past any empty lines. A quoted field may hold delimiters,
+        // line breaks and doubled quotes. Returns false at the end of the input.
         public bool ReadRow(List<string> columns)
         {
             if (columns == null)
@@ -47,18 +45,6 @@ namespace Noodle.Gdpr.Localization
                 if (line.Length > 0)
                 {
                     break;
-                }
-                switch (emptyLineBehavior)
-                {
-                    case EmptyLineBehavior.NoColumns:
-                        columns.Clear();
-                        return true;
-                    case EmptyLineBehavior.EmptyColumn:
-                        columns.Clear();
-                        columns.Add(string.Empty);
-                        return true;
-                    case EmptyLineBehavior.EndOfFile:
-                        return false;
                 }
             }
 

@@ -2,9 +2,6 @@ namespace Noodle.Gdpr.Localization
 {
     public enum EmptyLineBehavior
     {
-        NoColumns,
-        EmptyColumn,
-        Ignore,
-        EndOfFile
+        Ignore
     }
 }
