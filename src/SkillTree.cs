@@ -36,9 +36,6 @@ public class SkillTree : MonoBehaviour {
 		this.save = save;
 		this.player = player;
 		stats = save.GetCharacter(player.type);
-		if (confirmation == null) {
-			confirmation = FindObjectOfType<SkillTreeConfirmation>();
-		}
 
 		foreach (var node in nodes) {
 			Destroy(node.button.gameObject);
@@ -50,7 +47,7 @@ public class SkillTree : MonoBehaviour {
 		AddColumn(SPECIALS, tree.specials, specialColumn);
 		if (tree.buffLists != null) {
 			for (int i = 0; i < tree.buffLists.Count; i++) {
-				AddColumn(i, tree.buffLists[i].buffs, buffColumns != null && i < buffColumns.Length ? buffColumns[i] : null);
+				AddColumn(i, tree.buffLists[i].buffs, buffColumns[i]);
 			}
 		}
 		Refresh();
@@ -58,14 +55,11 @@ public class SkillTree : MonoBehaviour {
 
 	private void AddColumn<T> (int column, List<T> purchasables, Transform parent) where T : Purchasable {
 		if (purchasables == null) return;
-		if (parent == null) parent = transform;
 		for (int i = 0; i < purchasables.Count; i++) {
 			var node = new Node { button = Instantiate(buttonPrefab, parent, false), purchasable = purchasables[i], column = column, index = i };
 			node.button.SetIcons(node.purchasable.GetIcon(), node.purchasable.GetGrayscaleIcon());
 			node.button.SetBranchLineActive(i > 0);
-			var button = node.button.GetComponent<Button>();
-			if (button == null) button = node.button.gameObject.AddComponent<Button>();
-			button.onClick.AddListener(() => OnClick(node));
+			node.button.GetComponent<Button>().onClick.AddListener(() => OnClick(node));
 			nodes.Add(node);
 		}
 	}
@@ -92,7 +86,7 @@ public class SkillTree : MonoBehaviour {
 			if (state == SkillTreeButton.State.LockedIn) {
 				node.button.SetText(string.Empty);
 			} else if (stats.GetLevel() < node.purchasable.requiredLevel) {
-				node.button.SetText(string.Format("LVL {0}", node.purchasable.requiredLevel));
+				node.button.SetText(i18n.GetString("label_character_level") + " " + node.purchasable.requiredLevel);
 			} else {
 				node.button.SetText(node.purchasable.purchaseCost.ToString());
 			}
