@@ -7,7 +7,7 @@ namespace Host
 {
     public static partial class Scenes
     {
-        // Scene 1 (scenes.md §2, §8 (d)): the board the characters stand on, the camera and UI animations, the UI
+        // Scene 1: the board the characters stand on, the camera and UI animations, the UI
         // whose buttons and screen taps call the scene's actions, the tutorial, and the scene root with its controls.
         static void CharacterSelect()
         {

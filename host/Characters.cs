@@ -4,7 +4,7 @@ using UnityEngine.StandIn;
 
 namespace Host
 {
-    // The character prefabs, one Player per Character value (scenes.md §8 "Character prefab"): health, trigger collider,
+    // The character prefabs, one Player per Character value: health, trigger collider,
     // inventory with its skill tree (host/Items.cs), a PlayerView child with models and icon, and the "trail" child.
     public static class Characters
     {

@@ -87,7 +87,7 @@ namespace Host
             GameObject go = Find(path);
             if (go == null) return "no active object at " + path;
             var data = new PointerEventData(EventSystem.current);
-            if (go.GetComponent<Toggle>() is Toggle toggle && toggle.interactable) { toggle.isOn = !toggle.isOn; return "toggled " + path + " to " + toggle.isOn; }
+            if (go.GetComponent<Toggle>() is Toggle toggle && toggle.IsInteractable()) { toggle.isOn = !toggle.isOn; return "toggled " + path + " to " + toggle.isOn; }
             if (go.GetComponent<Button>() is Button button) { if (!button.IsInteractable()) return path + " is not interactable"; button.onClick.Invoke(); return "clicked " + path; }
             if (go.GetComponent<EventTrigger>() is EventTrigger trigger)
             {

@@ -6,7 +6,7 @@ using W = Item.Type;
 
 namespace Host
 {
-    // Each character's shop (scenes.md §8): a CharacterSkillTree of weapons, specials and buff lists, each entry with its
+    // Each character's shop: a CharacterSkillTree of weapons, specials and buff lists, each entry with its
     // cost and required level, and the prefabs its items and buffs use. Between them the characters carry every item and
     // buff class; the potions come in the pickup a landed weapon leaves (WeaponPickupCharge), and the debuffs (hex, stuck,
     // poison) from the board's pieces. Built inside the character prefab's Engine.Prefabs() scope.

@@ -7,7 +7,7 @@ using B = Host.Build;
 
 namespace Host
 {
-    // Scene 3 (scenes.md §4, §8 (c)): the shop the character walks into (start points facing the door's way in), the
+    // Scene 3: the shop the character walks into (start points facing the door's way in), the
     // camera and the shopkeeper, the TV, the shop's own music, the UI canvas with its fade clips (skill tree, dialogue
     // box, get-gold popup and buttons), the overlay for the advert, and the ShopScene root last.
     public static class ShopScene

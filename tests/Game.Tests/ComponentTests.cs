@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The components that no scene root names, on plain objects (issue 16).
+    // The components that no scene root names, on plain objects.
     public class ComponentTests : GameTest
     {
         static ParticleSystem Forced<T>(params (string, object)[] fields) where T : ParticleForces.ParticleForce
