@@ -20,10 +20,7 @@ namespace Game.Tests
         [Fact]
         public void OpeningTheOneBrownChestAppliesOneRewardAndEmptiesTheCount()
         {
-            Program.Start(null);
-            Engine.Run(6);
-            Save save = Storage.instance.save;
-            save.AddCharacter(Character.Hero);
+            Save save = StartGame();
             save.AddBrownChests(1);
             int gold = save.currency, boosts = Boosts(save), skins = save.GetCharacter(Character.Hero).GetSkinCount();
             float[] weightings = Resources.LoadAll<ChestRewardData>("brown chest rewards").Select(d => d.weighting).ToArray();
@@ -80,10 +77,7 @@ namespace Game.Tests
         [Fact]
         public void FreeChestNotificationTakesThePlayerToTheShop()
         {
-            Program.Start(null);
-            Engine.Run(6);
-            Save save = Storage.instance.save;
-            save.AddCharacter(Character.Hero);
+            Save save = StartGame();
             Build.Set(save, "previousFreeChestTime", System.DateTime.Now.AddMinutes(-7));
             SceneManager.LoadScene(1);
             Engine.Run(2);

@@ -15,8 +15,7 @@ namespace Game.Tests
         [Fact]
         public void PaintedEnemyIsSavedAndLoadsBack()
         {
-            Program.Start(null);
-            Engine.Run(6f);
+            StartGame();
             string dir = SettingsPanel.GetEditorSectionsPath(), file = Path.Combine(dir, "01.txt");
             Directory.CreateDirectory(dir);
             File.Copy(Path.Combine(AppContext.BaseDirectory, "Resources/levels/01.txt"), file);

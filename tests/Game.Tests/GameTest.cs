@@ -31,15 +31,23 @@ namespace Game.Tests
             try { Directory.Delete(dataDir, true); } catch (IOException) { }
         }
 
-        // From the host's start to character select, then a run (scene 2) with a save that owns the character and that
-        // setup prepares.
-        protected static Player StartRun(Character character = Character.Hero, bool completedTutorial = true, Action<Save> setup = null)
+        // From the host's start, with no consent to ask (GDPR found not applicable), to character select, with a save
+        // that owns the character as its current one.
+        protected static Save StartGame(Character character = Character.Hero)
         {
+            Noodle.Gdpr.Gdpr.IsGdprApplicable = false;
             Host.Program.Start(null);
             Engine.Run(6f);
             Save save = Storage.instance.save;
             save.AddCharacter(character);
             save.SetCurrentCharacter(character);
+            return save;
+        }
+
+        // Then a run (scene 2) with a save that setup prepares.
+        protected static Player StartRun(Character character = Character.Hero, bool completedTutorial = true, Action<Save> setup = null)
+        {
+            Save save = StartGame(character);
             save.completedTutorial = completedTutorial;
             setup?.Invoke(save);
             UnityEngine.SceneManagement.SceneManager.LoadScene(2);

@@ -1,6 +1,5 @@
 using System.Reflection;
 using Host;
-using Noodle.Gdpr;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -15,8 +14,7 @@ namespace Game.Tests
 
         static void Start()
         {
-            Program.Start(null);
-            Engine.Run(6);
+            StartGame();
             Assert.StartsWith("toggled", Commands.Click("settings/menu"));
             Engine.Frame();
         }
@@ -26,7 +24,6 @@ namespace Game.Tests
         [Fact]
         public void LanguageAndMusicAreRememberedAfterARestart()
         {
-            Gdpr.IsGdprApplicable = false;
             Start();
             Assert.Equal("Settings", Label("settings/panel/title").text);
             Assert.NotNull(Music());

@@ -13,11 +13,7 @@ namespace Game.Tests
         public void BuyingTheNextWeaponTakesItsCostOnlyWhenAffordable(int spare, int bought)
         {
             int cost = Characters.Prefab(Character.Hero).inventory.skillTree.weapons[1].purchaseCost;
-            Program.Start(null);
-            Engine.Run(6f);
-            Save save = Storage.instance.save;
-            save.AddCharacter(Character.Hero);
-            save.SetCurrentCharacter(Character.Hero);
+            Save save = StartGame();
             save.Deposit(cost + spare, true, false);
             save.GetCurrentCharacter().AddXp(300);
             SceneManager.LoadScene(3);
