@@ -17,8 +17,7 @@ namespace Game.Tests
         [Fact]
         public void PaintedEnemyIsSavedAndLoadsBack()
         {
-            Program.Start(null);
-            Engine.Run(6f);
+            StartGame();
             string dir = SettingsPanel.GetEditorSectionsPath(), file = Path.Combine(dir, "02.txt");
             Directory.CreateDirectory(dir);
             File.Copy(Path.Combine(AppContext.BaseDirectory, "Resources/levels/02.txt"), file);
