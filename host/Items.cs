@@ -24,21 +24,22 @@ namespace Host
                     new[] { L(Skill<LifebarBuff>("lifebar 1", 100, 2, "skill_description_lifebar_buff1"),
                         Skill<LifebarBuff>("lifebar 2", 200, 3, "skill_description_lifebar_buff2", ("ratePercentIncrease", 0.4f))),
                         L(Skill<SpecialCostBuff>("retain charge", 150, 2, "skill_description_special_retain_charge", ("reduction", 1))) })
-                : c == Character.Amazon ? (new[] { Spear("spear", 0, 0), Three() }, new[] { back, Shots() },
-                    new[] { L(Skill<CollectorWeapons>("collector", 150, 2)), L(Skill<WeaponPickupCharge>("weapon pickup", 250, 3, ("pickupPrefab", Drop()))) })
-                : c == Character.Wizard ? (new[] { hop }, new[] { Use<TimeDilationItem>("slow time", W.Special, 0, 0, ("duration", 5f), ("fadeDuration", 0.5f), ("overlaySprite", B.Sprite("slow time tint"))), Missiles() },
-                    new[] { L(Skill<ChargebarBuff>("fast charge", 150, 2, ("rate", 0.1f))), L(Skill<PoisonImmunity>("antidote", 200, 3)) })
-                : c == Character.Monk ? (new[] { hop, Spear("shuriken", 300, 2) }, new[] { back, Teleport() },
-                    new[] { L(Skill<DamageShield>("shield", 150, 2, ("shieldAnimationPrefab", Anim("shield"))), Skill<ShieldStacks>("shield stacks", 300, 4, ("_stacksIncrease", 2),
+                : c == Character.Amazon ? (new[] { Spear("spear", 0, 0, 0, ("descriptionKey", "item_description_spear_b"), ("descriptionParameters", new[] { "4" })), Three() }, new[] { back, Shots() },
+                    new[] { L(Skill<CollectorWeapons>("collector", 150, 2, "skill_description_collector_weapons")), L(Skill<WeaponPickupCharge>("weapon pickup", 250, 3, "skill_description_weapon_pickup_charge", ("pickupPrefab", Drop()), ("descriptionParameters", new[] { "1" }))) })
+                : c == Character.Wizard ? (new[] { hop }, new[] { Use<TimeDilationItem>("slow time", W.Special, 0, 0, ("duration", 5f), ("fadeDuration", 0.5f), ("overlaySprite", B.Sprite("slow time tint")),
+                    ("descriptionKey", "skill_description_time_dilation"), ("descriptionParameters", new[] { "5" })), Missiles() },
+                    new[] { L(Skill<ChargebarBuff>("fast charge", 150, 2, "skill_description_chargebar_buff", ("rate", 0.1f), ("descriptionParameters", new[] { "100%" }))), L(Skill<PoisonImmunity>("antidote", 200, 3, "skill_description_poison_immunity")) })
+                : c == Character.Monk ? (new[] { hop, Spear("shuriken", 300, 2, 0, ("descriptionKey", "item_description_shurikens_b"), ("descriptionParameters", new[] { "4" })) }, new[] { back, Teleport() },
+                    new[] { L(Skill<DamageShield>("shield", 150, 2, "skill_description_shield_a", ("shieldAnimationPrefab", Anim("shield"))), Skill<ShieldStacks>("shield stacks", 300, 4, "skill_description_shield_stacks", ("_stacksIncrease", 2), ("descriptionParameters", new[] { "3" }),
                         ("shieldBuffPrefab", Skill<DamageShield>("shields", 0, 0, ("shieldAnimationPrefab", Anim("shield")), ("_count", 3))))),
-                        L(Skill<Helmet>("helmet", 200, 3), Skill<Helmet>("helmet 2", 350, 5, ("returnToSender", true))) })
+                        L(Skill<Helmet>("helmet", 200, 3, "skill_description_helmet1"), Skill<Helmet>("helmet 2", 350, 5, "skill_description_helmet2", ("returnToSender", true))) })
                 : c == Character.Sumo ? (new[] { hop }, new[] { back, Grab() },
-                    new[] { L(Skill<BigCoinBuff>("big coins", 200, 2)), L(Skill<PickPocket>("pickpocket", 250, 3, ("probability", 0.5f), ("trippleProbability", 0.1f),
+                    new[] { L(Skill<BigCoinBuff>("big coins", 200, 2)), L(Skill<PickPocket>("pickpocket", 250, 3, "skill_description_pickpocket_a", ("descriptionParameters", new[] { "50%" }), ("probability", 0.5f), ("trippleProbability", 0.1f),
                         ("quadrupleProbability", 0.05f), ("coinPrefab", B.Add<Currency>(B.Obj("stolen coin"), ("amountMin", 1), ("amountMax", 1))))) })
                 : c == Character.Werewolf ? (new[] { hop }, new[] { Use<ChickenCluck>("cluck", W.Special, 0, 0, ("duration", 2f)), Berserk() },
                     new[] { L(Skill<PointCrit>("crit", 150, 2, ("probabilityPerCount", 0.3f))), L(Skill<CoinCrit>("coin crit", 200, 3, ("probabilityPerCount", 0.3f))) })
                 : (new[] { hop, GremlinBomb() }, new[] { Cub(), Gremlins() },
-                    new[] { L(Skill<GhostAmulet>("ghost amulet", 150, 2), Skill<GhostAmulet>("ghost amulet 2", 300, 4, ("lvl2", true))) });
+                    new[] { L(Skill<GhostAmulet>("ghost amulet", 150, 2, "skill_description_ghost_amulet1"), Skill<GhostAmulet>("ghost amulet 2", 300, 4, ("lvl2", true))) });
             t.weapons = tree.w.ToList();
             t.specials = tree.s.ToList();
             t.buffLists = tree.b.Select(l => new CharacterSkillTree.BuffList { buffs = l }).ToList();
@@ -105,11 +106,11 @@ namespace Host
             anim.clip = anim.GetClip(clips[0]);
             return B.Add<Projectile>(go, ("distance", distance), ("duration", duration), ("trail", Fx("trail", go)), ("hitParticles", Fx("hit", go)));
         }
-        static ThrowItem Spear(string name, int cost, int level, float x = 0)
+        static ThrowItem Spear(string name, int cost, int level, float x = 0, params (string, object)[] fields)
         {
             var go = Go(name);
             Shot(go, new Vector3(x, 0, 4), 0.5f, "throw");
-            return Use<ThrowItem>(go, W.Weapon, cost, level, ("throwStart", Vector3.up * 0.25f));
+            return Use<ThrowItem>(go, W.Weapon, cost, level, fields.Append(("throwStart", Vector3.up * 0.25f)).ToArray());
         }
         static Item Three()
         {
@@ -125,7 +126,7 @@ namespace Host
             p.destroyOnComplete = true;
             Use<ThrowItem>(arrow, W.Weapon, 0, 0);
             return Use<QuickShotItem>("quick shot", W.Special, 400, 3, ("projectilePrefab", p), ("projectileSpeed", 8f), ("throwTargetTypes", foes.ToList()),
-                ("ticks", 3), ("autoTick", false));
+                ("ticks", 3), ("autoTick", false), ("descriptionKey", "skill_description_quick_shot"), ("descriptionParameters", new[] { "2" }));
         }
 
         static Item Dash(string name, int cost, int level)
@@ -133,7 +134,7 @@ namespace Host
             var go = B.Obj(name);
             Hurts(go, 0.4f);
             return Use<DashAttackItem>(go, W.Special, cost, level, ("distance", 3), ("duration", 0.6f), ("cancelTypes", new[] { Cell.Type.Hole, Cell.Type.Trap }),
-                ("particles", Fx("dust", go)), ("canBeHurt", false));
+                ("particles", Fx("dust", go)), ("canBeHurt", false), ("descriptionKey", "skill_description_dash"), ("descriptionParameters", new[] { "3" }));
         }
 
         static Item Missiles()
@@ -144,7 +145,8 @@ namespace Host
             var missile = B.Add<HomingProjectile>(go, ("startSpeed", 3f), ("maxSpeed", 10f), ("acceleration", 8f), ("startRotationSpeed", 0.1f), ("rotationAcceleration", 1f),
                 ("rotationSmoothing", 4f), ("trail", Fx("trail", go)), ("hitParticles", Fx("hit", go)), ("fireSoundEffect", "fire missile fire"),
                 ("shaker", go.transform.Find("view").gameObject.AddComponent<Shaker>()), ("shakeByDistanceCurve", AnimationCurve.Linear(0, 0.1f, 1, 0)));
-            return Use<HomingMissilesItem>("missiles", W.Special, 500, 3, ("prefab", missile), ("cellTypes", foes), ("ticks", 3), ("autoTickCooldown", 0.3f));
+            return Use<HomingMissilesItem>("missiles", W.Special, 500, 3, ("prefab", missile), ("cellTypes", foes), ("ticks", 3), ("autoTickCooldown", 0.3f),
+                ("descriptionKey", "skill_description_homing_missiles"), ("descriptionParameters", new[] { "3" }));
         }
 
         // Hops onto the next foes in turn, then throws shurikens at the ones beyond.
@@ -154,7 +156,8 @@ namespace Host
             var shuriken = Spear("shuriken", 0, 0);
             shuriken.GetComponent<Projectile>().destroyOnComplete = true;
             return Use<TeleportAttackItem>(go, W.Special, 500, 3, ("cellTypes", foes), ("cancelTypes", new[] { Cell.Type.Coin }), ("particles", Fx("smoke", go)),
-                ("ticks", 3), ("autoTickCooldown", 0.5f), ("throwShurikensOnComplete", 2), ("shurikenPrefab", shuriken), ("shurikenTargetTypes", foes.ToList()), ("canBeHurt", false));
+                ("ticks", 3), ("autoTickCooldown", 0.5f), ("throwShurikensOnComplete", 2), ("shurikenPrefab", shuriken), ("shurikenTargetTypes", foes.ToList()), ("canBeHurt", false),
+                ("descriptionKey", "skill_description_teleport"), ("descriptionParameters", new[] { "3" }));
         }
 
         // Foes that walk into the sumo are thrown down the board at the ones beyond.
@@ -162,7 +165,7 @@ namespace Host
         {
             var go = B.Obj("sumo throw");
             go.AddComponent<SphereCollider>().isTrigger = true;
-            return Use<ThrowEnemiesItem>(go, W.Special, 400, 3, ("duration", 8f), ("projectileSpeed", 4f), ("throwTargetTypes", foes.ToList()));
+            return Use<ThrowEnemiesItem>(go, W.Special, 400, 3, ("duration", 8f), ("projectileSpeed", 4f), ("throwTargetTypes", foes.ToList()), ("descriptionKey", "skill_description_throw_enemies"), ("descriptionParameters", new[] { "8" }));
         }
 
         // For a while the special is a cheap dash and the charge bar fills fast.
@@ -178,12 +181,13 @@ namespace Host
             Hurts(go, 0.3f);
             return B.Add<Gremlin>(go, ("animator", go.AddComponent<Animator>()), ("hitParticles", Fx("hit", go)));
         }
-        static Item Gremlins() { return Use<GremlinsItem>("gremlins", W.Special, 500, 4, ("gremlinPrefab", Imp()), ("distance", 3)); }
+        static Item Gremlins() { return Use<GremlinsItem>("gremlins", W.Special, 500, 4, ("gremlinPrefab", Imp()), ("distance", 3), ("descriptionKey", "skill_description_gremlins"), ("descriptionParameters", new[] { "9" })); }
         static Item GremlinBomb()
         {
             var go = Go("gremlin bomb");
             Shot(go, new Vector3(0, 0, 3), 0.5f, "throw").destroyOnComplete = true;
-            return Use<GremlinThrowItem>(go, W.Weapon, 300, 2, ("gremlinPrefab", Imp()), ("gremlinDistances", new[] { new Vector3(-3, 0, 0), new Vector3(3, 0, 0), new Vector3(0, 0, 6) }));
+            return Use<GremlinThrowItem>(go, W.Weapon, 300, 2, ("gremlinPrefab", Imp()), ("gremlinDistances", new[] { new Vector3(-3, 0, 0), new Vector3(3, 0, 0), new Vector3(0, 0, 6) }),
+                ("descriptionKey", "item_description_fireball_c"));
         }
 
         static Item Cub()
@@ -192,7 +196,7 @@ namespace Host
             var view = cub.transform.Find("view").gameObject;
             var p = B.Add<PandaCub>(cub, ("moveDuration", 0.3f), ("idleModel", B.Model("idle", view.transform)), ("jumpModel", B.Model("jump", view.transform)),
                 ("animator", view.AddComponent<Animator>()), ("view", view.transform), ("collider", Hurts(cub, 0.3f)), ("cellTypes", foes.ToList()));
-            return Use<PandaCubItem>("panda cub", W.Special, 0, 0, ("duration", 10f), ("pandaDuration", 8f), ("pandaCubPrefab", p));
+            return Use<PandaCubItem>("panda cub", W.Special, 0, 0, ("duration", 10f), ("pandaDuration", 8f), ("pandaCubPrefab", p), ("descriptionKey", "skill_description_panda_cub"), ("descriptionParameters", new[] { "8" }));
         }
 
         // What a landed weapon leaves: a pickup holding a charge or a heal potion.
