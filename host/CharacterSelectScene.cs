@@ -37,6 +37,7 @@ namespace Host
                 // The gold counter (the game's CurrencyView), which the unlock costs are paid from.
                 var gold = Build.Text("gold", u);
                 Build.Add<CurrencyView>(gold.gameObject, ("text", gold), ("scene", scene));
+                S("currencyPulser", Build.Add<TransformPulser>(gold.gameObject, ("amount", 1.3f), ("duration", 0.3f)));
                 Tap("left", u, scene, "Left");
                 Tap("right", u, scene, "Right");
                 var panel = Build.Obj("character panel", u);

@@ -116,9 +116,10 @@ namespace Host
                 S("getGoldButton", B.Add<AnimatorShows>(getGold.gameObject, ("parameter", "shining"), ("on", new[] { shine })).GetComponent<Animator>());
                 S("resetButton", Btn("reset", u, scene, "ResetCharacter").gameObject);
                 Btn("exit", u, scene, "Exit");
-                // The gold counter (the game's CurrencyView): it counts purchases down and sounds a failed credit check.
+                // The gold counter (the game's CurrencyView): it counts purchases down, and sounds and pulses a failed credit check.
                 var goldText = B.Text("gold", u);
                 B.Add<CurrencyView>(goldText.gameObject, ("text", goldText), ("scene", scene));
+                B.Add<TransformPulser>(goldText.gameObject, ("amount", 1.3f), ("duration", 0.3f));
 
                 S("overlay", Off(Root("overlay").AddComponent<CanvasGroup>()));
                 S("ratingPromptPrefab", Common.Note<Notification>("rating prompt"));

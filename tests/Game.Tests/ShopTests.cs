@@ -8,7 +8,8 @@ namespace Game.Tests
     public class ShopTests : GameTest
     {
         // From the host's start, the Hero at level 2 (one skill slot) walks into the host's Shop scene and buys
-        // the next weapon: with enough gold the cost is taken and the weapon level rises; with too little nothing changes.
+        // the next weapon: with enough gold the cost is taken and the weapon level rises; with too little nothing changes
+        // but the gold counter pulses.
         [Theory, InlineData(0, 1), InlineData(-1, 0)]
         public void BuyingTheNextWeaponTakesItsCostOnlyWhenAffordable(int spare, int bought)
         {
@@ -26,6 +27,8 @@ namespace Game.Tests
             Commands.Click("dialogue box/buttons/confirm");
             Assert.Equal(bought, save.GetCurrentCharacter().primaryAbility);
             Assert.Equal(cost + spare - bought * cost, save.currency);
+            Engine.Frame();
+            Assert.Equal(bought == 0, Commands.Find("ui/gold").transform.localScale.x > 1f);
         }
     }
 }
