@@ -122,7 +122,9 @@ namespace Host
                 B.Add<TransformPulser>(goldText.gameObject, ("amount", 1.3f), ("duration", 0.3f));
 
                 S("overlay", Off(Root("overlay").AddComponent<CanvasGroup>()));
-                S("ratingPromptPrefab", Common.Note<Notification>("rating prompt"));
+                var rating = Common.Note<Notification>("rating prompt");
+                B.Add<TextLocalizer>(rating.text.gameObject, ("key", "prompt_for_rating"));
+                S("ratingPromptPrefab", rating);
                 S("getGoldPopup", gold);
                 S("quickReturnCutoff", 60f);
                 roots.Add(root);
