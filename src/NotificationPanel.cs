@@ -104,7 +104,7 @@ public class NotificationPanel : Singleton<NotificationPanel> {
             canvasGroup.interactable = true;
             fade = new Tween(new FloatValueUpdater((alpha) => {
                 canvasGroup.alpha = alpha;
-            }), fadeInDuration);
+            }), fadeInDuration, null, null, false);
             RealtimeStepper.instance.Add(fade);
             // Set after Add so the fade survives scene loads, matching the panel outliving scenes.
             fade.dontRemoveOnLoad = true;
@@ -202,7 +202,7 @@ public class NotificationPanel : Singleton<NotificationPanel> {
                 Destroy(notification.gameObject);
             }
             this.gameObject.Deactivate();
-        });
+        }, false);
         RealtimeStepper.instance.Add(fade);
         fade.dontRemoveOnLoad = true;
     }

@@ -114,7 +114,7 @@ public class SettingsPanel : Singleton<SettingsPanel> {
         SetLanguage((SystemLanguage)PlayerPrefs.GetInt(languagePref, (int)Singleton<i18n>.instance.language));
         SetUseEditorSections(PlayerPrefs.GetInt(useEditorSectionsPref, -1));
 
-        adTestTimer = new Delay(5.0f);
+        adTestTimer = new Delay(5.0f, false);
         realtimeStepper.Add(adTestTimer);
         // Retained so the timer can be reset and reused by SetMusic.
         realtimeStepper.RetainAfterComplete(adTestTimer);
