@@ -271,9 +271,13 @@ public class Player : HasHealthPiece, Controllable
     int taken = currency.Take();
     // Captured before the event fires so listeners see the buff state at pickup time.
     bool hasCoinBuff = this.hasCoinBuff;
+    // Coin crits are looked up apart from point crits; a successful one doubles the coins taken.
+    var buffIndex = FindBuff(typeof(CoinCrit));
+    bool crit = buffIndex > -1 && (buffs[buffIndex] as CoinCrit).Proc();
+    taken = crit ? taken * 2 : taken;
     coins += taken;
     if (taken > 0 && onCollectCurrecy != null) {
-      onCollectCurrecy(taken, currency.transform.position, hasCoinBuff);
+      onCollectCurrecy(taken, currency.transform.position, hasCoinBuff || crit);
     }
     // The currency object is destroyed even when Take returned zero; the event is skipped in that
     // case.

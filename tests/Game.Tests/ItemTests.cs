@@ -84,10 +84,12 @@ namespace Game.Tests
             Assert.True(life - player.lifebar.progress < -rate * 0.3f * 0.8f);
         }
 
-        [Fact]
-        public void BigCoinsDoubleTheCoin()
+        // The Sumo's big coins, and the Werewolf's coin crit (here sure to proc), each double the coin.
+        [Theory, InlineData(Character.Sumo, 0), InlineData(Character.Werewolf, 1)]
+        public void BigCoinsDoubleTheCoin(Character c, int buffList)
         {
-            Run(Character.Sumo, s => s.AddBuff(0, 0));
+            Player player = Run(c, s => s.AddBuff(buffList, 0));
+            if (player.HasBuff<CoinCrit>() is CoinCrit crit) Build.Set(crit, "probabilityPerCount", 1f);
             Press(KeyCode.J);
             Press(KeyCode.F);
             Assert.Equal(2, Storage.instance.save.currency);
