@@ -436,9 +436,9 @@ public class MainScene : BaseScene {
         if (uiAnimation != null) {
             uiAnimation.Play("death_ui_buttons_slide_in");
 		}
-		// The chests found in the run are offered for an advert.
-		if (player.chestsCollected > 0) {
-			ChestManager.instance.PromptToUnlockChests(player.chestsCollected, null);
+		// The brown chests found in the run are offered for an advert; legend chests are already in the save.
+		if (player.brownChestsCollected > 0) {
+			ChestManager.instance.PromptToUnlockChests(player.brownChestsCollected, null);
 		}
 	}
 

@@ -77,6 +77,7 @@ public class Player : HasHealthPiece, Controllable
   public bool hasCoinBuff { get; set; }
 
   public int chestsCollected { get; set; }
+  public int brownChestsCollected { get; set; }
 
   public LevelGenerator levelGenerator { get; set; }
 
@@ -289,6 +290,7 @@ public class Player : HasHealthPiece, Controllable
     chestsCollected += collected;
     switch (chest.type) {
       case Chest.Type.Brown:
+        brownChestsCollected += collected;
         break;
       case Chest.Type.Legend:
         Storage.instance.save.AddLegendChests(collected);

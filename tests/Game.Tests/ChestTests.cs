@@ -55,13 +55,20 @@ namespace Game.Tests
             Assert.InRange(counts[2] / (float)counts[1], 2.6f, 3.4f);
         }
 
-        // Chests found in a run are offered at its end: remove-ads is declined and grants nothing; the watched ad unlocks
-        // them and shows the first; a later remove-ads purchase grants nothing more.
+        // The brown chests found in a run (two; the legend one goes to the save) are offered at its end: remove-ads is
+        // declined and grants nothing; the watched ad unlocks them and shows the first; a later remove-ads purchase grants
+        // nothing more.
         [Fact]
         public void FoundChestsAreOfferedAtTheRunsEndForTheAdOnly()
         {
             Player player = StartRun();
-            player.chestsCollected = 2;
+            Piece piece = Object.FindObjectOfType<GameBoardView>().environments[0].pieces.Find(p => p.cellType == Cell.Type.Chest);
+            foreach (Chest.Type type in new[] { Chest.Type.Brown, Chest.Type.Legend, Chest.Type.Brown })
+            {
+                var chest = Object.Instantiate(piece).GetComponent<Chest>();
+                Build.Set(chest, "_type", type);
+                player.CollectChest(chest);
+            }
             Input.PressKey(KeyCode.J);
             Engine.Run(45);
             Save save = Storage.instance.save;
