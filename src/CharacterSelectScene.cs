@@ -166,6 +166,14 @@ public class CharacterSelectScene : BaseScene {
 			NotificationPanel.instance.ShowDailyChallengeComplete();
 		}
 
+		// Each completed starting challenge tells its reward (a revealed hero) once, and is cleared.
+		foreach (Challenge challenge in save.ClearCompleteChallenges()) {
+			string description = challenge.reward.GetDescriptionString();
+			if (description != null) {
+				NotificationPanel.instance.ShowMessage(null).text.text = description;
+			}
+		}
+
 		// Once per ready free chest, until the shop's chests are seen.
 		if (save.freeChestReady && !save.notifiedOfFreeChest) {
 			NotificationPanel.instance.QueueNotification(Instantiate(freeChestNotification));

@@ -310,7 +310,9 @@ public class Save : IComparable<Save>
 		};
 
 		var completeChallenges = _challenges.FindAll(predicate);
-		_challenges.RemoveAll (predicate);
+		if (_challenges.RemoveAll (predicate) > 0) {
+			hasSignificantChanges = true;
+		}
 		return completeChallenges;
 	}
 

@@ -60,6 +60,12 @@ namespace Game.Tests
             Save s = Storage.instance.save;
             Assert.True(s.IsCharacterRevealed(Character.Monk));
             Assert.False(s.HasCharacter(Character.Monk));
+            // Character select tells of the reveal, and the challenge is cleared from the written save, so it is told once.
+            SceneManager.LoadScene(1);
+            Engine.Run(6f);
+            Assert.Contains("notification(Clone)/text: \"New hero revealed: <color='#44ee44'>Monk</color>!\"", Commands.Show());
+            using (var file = System.IO.File.OpenRead(System.IO.Path.Combine(Application.persistentDataPath, "save.dat")))
+                Assert.Null(((Save)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(file)).GetCharacterRevealChallenge((int)Character.Monk));
             Assert.False(s.IsCharacterRevealed(Character.Sumo));
             Assert.Equal(new[] { "[Analytics] challenge_complete {type=CharacterLvlChallenge}", "[Analytics] character_revealed {character=Monk}" }, events);
         }
