@@ -91,6 +91,7 @@ public class SettingsPanel : Singleton<SettingsPanel> {
         });
 
         CharacterSelectScene.onHasCharacterCheck += OnHasCharacterCheck;
+        Storage.onSaveRestoreComplete += OnSaveRestoreComplete;
 
         // The reminders toggle is always hidden, though its saved value still applies in Start.
         notificationsToggle.gameObject.SetActive(false);
@@ -122,6 +123,7 @@ public class SettingsPanel : Singleton<SettingsPanel> {
 
     void OnDestroy() {
         CharacterSelectScene.onHasCharacterCheck -= OnHasCharacterCheck;
+        Storage.onSaveRestoreComplete -= OnSaveRestoreComplete;
     }
 
     void Update() {
@@ -183,7 +185,10 @@ public class SettingsPanel : Singleton<SettingsPanel> {
     #region Event Handlers
 
     private void OnSaveRestoreComplete() {
-        App.LoadScene(1);
+        // The splash goes on to load character select, which reads the restored save.
+        if (BaseScene.currentScene != BaseScene.Scene.Splash) {
+            App.LoadScene(1);
+        }
     }
 
     private void OnHasCharacterCheck(bool hasACharacter) {

@@ -15,6 +15,7 @@ public class Storage : Singleton<Storage> {
 
 	private Save _save;
 	public Save save { get { return _save; } }
+	public static event Action onSaveRestoreComplete;
 
 	private static string path { get { return Path.Combine(Application.persistentDataPath, FILE_NAME); } }
 
@@ -76,6 +77,7 @@ public class Storage : Singleton<Storage> {
 		if (result != 0) {
 			Write();
 		}
+		if (result > 0 && onSaveRestoreComplete != null) onSaveRestoreComplete();
 	}
 
 	private static Save Deserialize (byte[] data) {
