@@ -16,6 +16,7 @@ public class Storage : Singleton<Storage> {
 
 	private Save _save;
 	public Save save { get { return _save; } }
+	public static event Action onSaveRestoreComplete;
 
 	private static string path { get { return Path.Combine(Application.persistentDataPath, FILE_NAME); } }
 
@@ -72,6 +73,7 @@ public class Storage : Singleton<Storage> {
 		if (result != 0) {
 			Write();
 		}
+		if (result > 0 && onSaveRestoreComplete != null) onSaveRestoreComplete();
 	}
 
 	// Opens the player's cloud saved game and hands it on; one that does not open is left alone.
