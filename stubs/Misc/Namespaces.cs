@@ -1,4 +1,4 @@
-// Stand-in for the namespaces chmp.core and ChampapIOS.Assets.Scripts.GoogleAnalytics, which the game names in `using` lines but uses nothing from.
+// Stand-in for the namespaces chmp.core, ChampapIOS.Assets.Scripts.GoogleAnalytics and UnityEngine.Rendering, which the game names in `using` lines but uses nothing from.
 namespace chmp.core
 {
     internal static class Placeholder
@@ -7,6 +7,13 @@ namespace chmp.core
 }
 
 namespace ChampapIOS.Assets.Scripts.GoogleAnalytics
+{
+    internal static class Placeholder
+    {
+    }
+}
+
+namespace UnityEngine.Rendering
 {
     internal static class Placeholder
     {

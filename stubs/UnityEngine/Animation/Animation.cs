@@ -6,7 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 
     public class AnimationState
     {
@@ -21,15 +20,13 @@ namespace UnityEngine
         public bool enabled { get; set; }
         public float weight { get; set; }
         public float speed { get; set; } = 1f;
-        public int layer { get; set; }
-        public AnimationBlendMode blendMode { get; set; }
+        public int layer { get; }
         public float length { get { return clip != null ? clip.length : 0f; } }
-        public float time { get { return m_Time; } set { m_Time = value; fresh = false; stamp++; } }
+        public float time { set { m_Time = value; fresh = false; stamp++; } }
         public float normalizedTime { get { return length > 0f ? m_Time / length : 0f; } set { time = value * length; } }
         public WrapMode wrapMode
         {
             get { return m_WrapMode ?? (clip != null && clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode); }
-            set { m_WrapMode = value; }
         }
     }
 
@@ -43,13 +40,12 @@ namespace UnityEngine
         readonly List<AnimationState> states = new List<AnimationState>();
 
         public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
-        public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
+        public bool playAutomatically { set { m_PlayAutomatically = value; } }
         public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
 
         public AnimationState this[string name] { get { return States().Find(s => s.name == name); } }
 
         public bool isPlaying { get { return States().Exists(s => s.enabled); } }
-        public bool IsPlaying(string name) { var s = this[name]; return s != null && s.enabled; }
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -61,24 +57,6 @@ namespace UnityEngine
         }
 
         public AnimationClip GetClip(string name) { var s = this[name]; return s != null ? s.clip : null; }
-        public int GetClipCount() { return m_Animations.Count; }
-
-        public void RemoveClip(AnimationClip clip)
-        {
-            for (int i = m_Animations.Count - 1; i >= 0; i--) if (m_Animations[i] == clip) RemoveAt(i);
-        }
-        public void RemoveClip(string clipName)
-        {
-            int i = m_Names.IndexOf(clipName);
-            if (i >= 0) RemoveAt(i);
-        }
-        void RemoveAt(int i)
-        {
-            string name = m_Names[i];
-            m_Animations.RemoveAt(i);
-            m_Names.RemoveAt(i);
-            states.RemoveAll(s => s.name == name);
-        }
 
         public bool Play() { return Play(PlayMode.StopSameLayer); }
         public bool Play(PlayMode mode)
@@ -104,16 +82,7 @@ namespace UnityEngine
             return true;
         }
 
-        public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) { Play(animation, mode); }
-
         public void Stop() { foreach (var s in States()) StopState(s); }
-        public void Stop(string name) { var s = this[name]; if (s != null) StopState(s); }
-
-        public void Rewind() { foreach (var s in States()) RewindState(s); }
-        public void Rewind(string name) { var s = this[name]; if (s != null) RewindState(s); }
-
-        // No curves are held, so there is no pose to apply.
-        public void Sample() { }
 
         public IEnumerator GetEnumerator() { return States().ToArray().GetEnumerator(); }
 
@@ -140,7 +109,6 @@ namespace UnityEngine
         }
 
         static void StopState(AnimationState s) { s.enabled = false; s.m_Time = 0f; s.fresh = false; s.stamp++; }
-        static void RewindState(AnimationState s) { s.m_Time = 0f; s.fresh = s.enabled; s.stamp++; }
 
         // Advances one playing state by dt * speed, firing the events the playhead passes.
         void Step(AnimationState s, float dt)

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.AnimationClip and AnimationEvent (a clip is a name, a length and its events; no curves).
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -10,15 +9,8 @@ namespace UnityEngine
 
         // Settable here because there is no asset pipeline to give clips their length.
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
-        public WrapMode wrapMode { get; set; }
+        public WrapMode wrapMode { get; }
         public bool legacy { get; set; }
-
-        public AnimationEvent[] events
-        {
-            get { return eventList.ToArray(); }
-            set { eventList.Clear(); if (value != null) eventList.AddRange(value.OrderBy(e => e.time)); }
-        }
 
         public void AddEvent(AnimationEvent evt)
         {
@@ -32,9 +24,9 @@ namespace UnityEngine
     {
         public float time { get; set; }
         public string functionName { get; set; } = "";
-        public string stringParameter { get; set; } = "";
-        public float floatParameter { get; set; }
-        public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
+        public string stringParameter { get; } = "";
+        public float floatParameter { get; }
+        public int intParameter { get; }
+        public Object objectReferenceParameter { get; }
     }
 }

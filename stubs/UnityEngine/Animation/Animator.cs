@@ -5,12 +5,11 @@ using System.Text;
 namespace UnityEngine
 {
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
 
     public class RuntimeAnimatorController : Object
     {
         // Settable here because there is no asset pipeline to fill it.
-        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        public AnimationClip[] animationClips { get; } = new AnimationClip[0];
     }
 
     public struct AnimatorStateInfo
@@ -19,10 +18,7 @@ namespace UnityEngine
         internal float m_Time, m_Length, m_Speed;
 
         public int shortNameHash { get { return m_Name == null ? 0 : Animator.StringToHash(m_Name); } }
-        public int fullPathHash { get { return m_Name == null ? 0 : Animator.StringToHash("Base Layer." + m_Name); } }
         public float normalizedTime { get { return m_Length > 0f ? m_Time / m_Length : 0f; } }
-        public float length { get { return m_Length; } }
-        public float speed { get { return m_Speed; } }
         public bool IsName(string name) { return m_Name != null && (name == m_Name || name == "Base Layer." + m_Name); }
     }
 
@@ -30,8 +26,6 @@ namespace UnityEngine
     {
         [SerializeField] RuntimeAnimatorController m_Controller;
         [SerializeField] AnimatorUpdateMode m_UpdateMode;
-        [SerializeField] AnimatorCullingMode m_CullingMode;
-        [SerializeField] bool m_KeepAnimatorControllerStateOnDisable;
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
         string stateName;
         float stateTime;
@@ -42,28 +36,20 @@ namespace UnityEngine
             set { if (!ReferenceEquals(value, m_Controller)) { m_Controller = value; Rebind(); } }
         }
         public float speed { get; set; } = 1f;
-        public AnimatorUpdateMode updateMode { get { return m_UpdateMode; } set { m_UpdateMode = value; } }
-        public AnimatorCullingMode cullingMode { get { return m_CullingMode; } set { m_CullingMode = value; } }
-        public bool keepAnimatorControllerStateOnDisable { get { return m_KeepAnimatorControllerStateOnDisable; } set { m_KeepAnimatorControllerStateOnDisable = value; } }
-        public bool isInitialized { get { return true; } }
 
         public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
         public void SetBool(int id, bool value) { parameters[id] = value; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { return parameters.TryGetValue(id, out var v) && v is bool b && b; }
         public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
-        public void SetFloat(int id, float value) { parameters[id] = value; }
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { return parameters.TryGetValue(id, out var v) && v is float f ? f : 0f; }
         public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-        public void SetInteger(int id, int value) { parameters[id] = value; }
         public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
         public int GetInteger(int id) { return parameters.TryGetValue(id, out var v) && v is int i ? i : 0; }
         // Triggers are bool parameters; with no transitions to consume them they stay set until ResetTrigger.
         public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
-        public void SetTrigger(int id) { parameters[id] = true; }
         public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
-        public void ResetTrigger(int id) { parameters[id] = false; }
 
         // A negative-infinity normalizedTime keeps the time of a state that is already current, as in Unity.
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)

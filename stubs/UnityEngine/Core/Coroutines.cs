@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator root;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingOn;
         internal float resumeAt;
@@ -21,7 +20,7 @@ namespace UnityEngine
         internal int stepFrame = -1;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+    public sealed class WaitForSeconds : YieldInstruction { internal float seconds; }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
@@ -45,12 +44,6 @@ namespace UnityEngine
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting { get { return !predicate(); } }
     }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public class AsyncOperation : YieldInstruction
     {
@@ -59,13 +52,7 @@ namespace UnityEngine
         Action<AsyncOperation> _completed;
         public bool isDone { get { return _isDone; } }
         public float progress { get { return progressValue; } }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed
-        {
-            add { if (_isDone) value(this); else _completed += value; }
-            remove { _completed -= value; }
-        }
         // Ends the operation; its completed event runs on the main thread.
         internal void Complete()
         {

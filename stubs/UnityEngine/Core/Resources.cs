@@ -16,7 +16,6 @@ namespace UnityEngine
         internal TextAsset(byte[] bytes, string name) { data = bytes; this.name = name; }
         public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
         public byte[] bytes { get { return data; } }
-        public long dataSize { get { return data.Length; } }
         public override string ToString() { return text; }
     }
 
@@ -24,7 +23,6 @@ namespace UnityEngine
     {
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
         public static ScriptableObject CreateInstance(Type type) { var so = (ScriptableObject)Activator.CreateInstance(type, true); StandIn.Cloner.FillDefaults(so); return so; }
-        public static ScriptableObject CreateInstance(string className) { return CreateInstance(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).First(t => t != null)); }
     }
 
     public static class Resources
@@ -66,10 +64,7 @@ namespace UnityEngine
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type systemTypeInstance) { return All(path, false).Select(o => As(o, systemTypeInstance)).FirstOrDefault(o => o != null); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static Object[] LoadAll(string path, Type systemTypeInstance) { return All(path, true).Select(o => As(o, systemTypeInstance)).Where(o => o != null).Distinct().ToArray(); }
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

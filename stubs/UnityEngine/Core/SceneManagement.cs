@@ -14,15 +14,6 @@ namespace UnityEngine.SceneManagement
         internal int handle;
         public int buildIndex { get { return Scenes.Info(handle)?.index ?? -1; } }
         public string name { get { return Scenes.Info(handle)?.name; } }
-        public string path { get { return name == null ? null : "Assets/Scenes/" + name + ".unity"; } }
-        public bool isLoaded { get { return handle != 0 && (handle == Scenes.activeHandle || handle == Scenes.DontDestroyHandle); } }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-        public bool IsValid() { return handle != 0; }
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = handle;
-            return Engine.gameObjects.Where(g => g.IsLive && g.transform.parent == null && g.sceneHandle == h).ToArray();
-        }
         public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
         public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
         public override bool Equals(object o) { return o is Scene s && s.handle == handle; }
@@ -34,23 +25,15 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
-        public static int sceneCount { get { return 1; } }
-        public static int sceneCountInBuildSettings { get { return Scenes.registered.Count; } }
 
         // Stand-in hook: the host registers each scene of the build with the code that builds its objects.
         public static void RegisterScene(int buildIndex, string name, Action build) { Scenes.registered.RemoveAll(s => s.index == buildIndex); Scenes.registered.Add(new Scenes.Entry { index = buildIndex, name = name, build = build }); }
 
         public static Scene GetActiveScene() { return Scenes.Get(Scenes.activeHandle); }
-        public static Scene GetSceneByBuildIndex(int buildIndex) { return Scenes.Get(Scenes.activeHandle).buildIndex == buildIndex ? GetActiveScene() : default(Scene); }
-        public static Scene GetSceneAt(int index) { return GetActiveScene(); }
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Scenes.Request(Scenes.Find(sceneBuildIndex), null); }
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Scenes.Request(Scenes.Find(sceneName), null); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { var op = new AsyncOperation(); Scenes.Request(Scenes.Find(sceneBuildIndex), op); return op; }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { var op = new AsyncOperation(); Scenes.Request(Scenes.Find(sceneName), op); return op; }
 
         internal static void RaiseLoaded(Scene s) { sceneLoaded?.Invoke(s, LoadSceneMode.Single); }
         internal static void RaiseUnloaded(Scene s) { sceneUnloaded?.Invoke(s); }
@@ -82,10 +65,6 @@ namespace UnityEngine.StandIn
         internal static Entry Find(int index)
         {
             return registered.FirstOrDefault(e => e.index == index) ?? throw new ArgumentException("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings");
-        }
-        internal static Entry Find(string name)
-        {
-            return registered.FirstOrDefault(e => e.name == name) ?? throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
         }
         internal static void Request(Entry entry, AsyncOperation op) { pending.Add(new Pending { entry = entry, op = op }); }
 

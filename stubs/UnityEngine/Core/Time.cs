@@ -9,14 +9,8 @@ namespace UnityEngine
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : _deltaTime; } }
         public static float unscaledTime { get { return _unscaledTime; } }
         public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
-        public static float fixedTime { get { return _fixedTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
-        public static float smoothDeltaTime { get { return _deltaTime; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float realtimeSinceStartup { get { return _unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return _time - levelLoadTime; } }
-        public static bool inFixedTimeStep { get { return inFixed; } }
         public static int frameCount { get; private set; }
         public static float timeScale
         {

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         // A queued change to one input: a key or mouse button (its KeyCode), the mouse position, the scroll wheel or a finger.
         struct Pending { public int id; public Action apply; }
-        const int MousePositionId = -1, ScrollId = -2, TouchIdBase = -100;
+        const int MousePositionId = -1, TouchIdBase = -100;
 
         static readonly List<Pending> queue = new List<Pending>();
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
@@ -42,9 +42,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
-        public static bool GetButton(string buttonName) { return Array.Exists(Button(buttonName), held.Contains); }
         public static bool GetButtonDown(string buttonName) { return Array.Exists(Button(buttonName), down.Contains); }
-        public static bool GetButtonUp(string buttonName) { return Array.Exists(Button(buttonName), up.Contains); }
 
         public static float GetAxis(string axisName) { Axis(axisName); return axes.TryGetValue(axisName, out float v) ? v : 0f; }
         public static float GetAxisRaw(string axisName)
@@ -54,19 +52,12 @@ namespace UnityEngine
         }
 
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static Vector3 mousePosition { get { return mouse; } }
         public static Vector2 mouseScrollDelta { get { return scroll; } }
 
-        public static bool anyKey { get { return held.Count > 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
-
         public static int touchCount { get { return current.Count; } }
         public static Touch GetTouch(int index) { return current[index]; }
-        public static Touch[] touches { get { return current.ToArray(); } }
-        public static bool touchSupported { get { return true; } }
-        public static bool multiTouchEnabled { get; set; } = true;
 
         static KeyCode[] Button(string name)
         {
@@ -86,7 +77,6 @@ namespace UnityEngine
         public static void PressMouseButton(int button) { var k = KeyCode.Mouse0 + button; Enqueue((int)k, () => KeyDown(k)); }
         public static void ReleaseMouseButton(int button) { var k = KeyCode.Mouse0 + button; Enqueue((int)k, () => KeyUp(k)); }
         public static void SetMousePosition(Vector3 p) { Enqueue(MousePositionId, () => mouse = p); }
-        public static void QueueScroll(Vector2 delta) { Enqueue(ScrollId, () => scroll = delta); }
         public static void QueueTouch(Touch t) { Enqueue(TouchIdBase - t.fingerId, () => current.Add(t)); }
 
         // One touch per frame with finger 0: Began at from, Moved along the line, Ended at to.

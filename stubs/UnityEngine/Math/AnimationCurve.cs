@@ -14,10 +14,10 @@ namespace UnityEngine
         public Keyframe(float time, float value) { m_Time = time; m_Value = value; m_InTangent = 0F; m_OutTangent = 0F; }
         public Keyframe(float time, float value, float inTangent, float outTangent) { m_Time = time; m_Value = value; m_InTangent = inTangent; m_OutTangent = outTangent; }
 
-        public float time { get { return m_Time; } set { m_Time = value; } }
-        public float value { get { return m_Value; } set { m_Value = value; } }
-        public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
-        public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
+        public float time { get { return m_Time; } }
+        public float value { get { return m_Value; } }
+        public float inTangent { get { return m_InTangent; } }
+        public float outTangent { get { return m_OutTangent; } }
     }
 
     [Serializable]
@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public Keyframe[] keys
         {
-            get { return (Keyframe[])m_Curve.Clone(); }
             set
             {
                 var list = new List<Keyframe>(value ?? new Keyframe[0]);
@@ -50,48 +49,6 @@ namespace UnityEngine
                 sorted.Insert(i, k);
             }
             return sorted;
-        }
-
-        public Keyframe this[int index] { get { return m_Curve[index]; } }
-        public int length { get { return m_Curve.Length; } }
-        public WrapMode preWrapMode { get { return m_PreInfinity; } set { m_PreInfinity = value; } }
-        public WrapMode postWrapMode { get { return m_PostInfinity; } set { m_PostInfinity = value; } }
-
-        public int AddKey(Keyframe key)
-        {
-            foreach (var k in m_Curve) if (k.time == key.time) return -1;
-            var list = new List<Keyframe>(m_Curve);
-            int index = 0;
-            while (index < list.Count && list[index].time < key.time) index++;
-            list.Insert(index, key);
-            m_Curve = list.ToArray();
-            return index;
-        }
-
-        public int AddKey(float time, float value)
-        {
-            int index = AddKey(new Keyframe(time, value));
-            if (index >= 0) SmoothTangents(index, 0F);
-            return index;
-        }
-
-        public void SmoothTangents(int index, float weight)
-        {
-            if (m_Curve.Length < 2 || index < 0 || index >= m_Curve.Length) return;
-            Keyframe key = m_Curve[index];
-            float m;
-            if (index == 0) m = Slope(key, m_Curve[1]);
-            else if (index == m_Curve.Length - 1) m = Slope(m_Curve[index - 1], key);
-            else m = (1F + weight) * 0.5F * Slope(m_Curve[index - 1], key) + (1F - weight) * 0.5F * Slope(key, m_Curve[index + 1]);
-            key.inTangent = m;
-            key.outTangent = m;
-            m_Curve[index] = key;
-        }
-
-        static float Slope(Keyframe a, Keyframe b)
-        {
-            float dx = b.time - a.time;
-            return dx != 0F ? (b.value - a.value) / dx : 0F;
         }
 
         public float Evaluate(float time)

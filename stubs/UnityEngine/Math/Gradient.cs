@@ -31,17 +31,13 @@ namespace UnityEngine
 
         public GradientColorKey[] colorKeys
         {
-            get { return (GradientColorKey[])m_ColorKeys.Clone(); }
             set { var l = new List<GradientColorKey>(value ?? new GradientColorKey[0]); Sort(l, k => k.time); m_ColorKeys = l.ToArray(); }
         }
 
         public GradientAlphaKey[] alphaKeys
         {
-            get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
             set { var l = new List<GradientAlphaKey>(value ?? new GradientAlphaKey[0]); Sort(l, k => k.time); m_AlphaKeys = l.ToArray(); }
         }
-
-        public GradientMode mode { get { return m_Mode; } set { m_Mode = value; } }
 
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
         {

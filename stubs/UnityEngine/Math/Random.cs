@@ -23,9 +23,6 @@ namespace UnityEngine
             }
         }
 
-        [Obsolete("Deprecated. Use InitState() function or Random.state property instead.")]
-        public static int seed { get { return currentSeed; } set { InitState(value); } }
-
         static uint NextUInt()
         {
             lock (gate)
@@ -52,29 +49,6 @@ namespace UnityEngine
             if (minInclusive > maxExclusive) return (int)(minInclusive - (long)(NextUInt() % (uint)((long)minInclusive - maxExclusive)));
             return minInclusive;
         }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1F, 1F), angle = Range(0F, 2F * Mathf.PI);
-                float r = (float)Math.Sqrt(Math.Max(0F, 1F - z * z));
-                return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere { get { return onUnitSphere * (float)Math.Pow(NextFloat(), 1.0 / 3.0); } }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0F, 2F * Mathf.PI), r = (float)Math.Sqrt(NextFloat());
-                return new Vector2(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle));
-            }
-        }
-
-        public static Quaternion rotation { get { return rotationUniform; } }
 
         public static Quaternion rotationUniform
         {

@@ -60,7 +60,6 @@ namespace UnityEngine
         [SerializeField] Vector3 m_Center;
         [SerializeField] float m_Radius = 0.5f;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public float radius { get { return m_Radius; } set { m_Radius = value; } }
 
         internal Vector3 worldCenter { get { return transform.TransformPoint(m_Center); } }
@@ -122,10 +121,8 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         [SerializeField] Mesh m_SharedMesh;
-        [SerializeField] bool m_Convex;
 
-        public Mesh sharedMesh { get { return m_SharedMesh; } set { m_SharedMesh = value; } }
-        public bool convex { get { return m_Convex; } set { m_Convex = value; } }
+        public Mesh sharedMesh { set { m_SharedMesh = value; } }
 
         internal override Bounds WorldBounds()
         {

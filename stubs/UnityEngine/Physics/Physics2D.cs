@@ -14,10 +14,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public float fraction { get; set; }
         public Collider2D collider { get { return m_Collider; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
-
-        public static implicit operator bool(RaycastHit2D hit) { return hit.m_Collider != null; }
     }
 
     public class Collider2D : Component
@@ -26,13 +22,10 @@ namespace UnityEngine
         [SerializeField] bool m_IsTrigger;
         [SerializeField] Vector2 m_Offset;
 
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-        public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
-        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
-        public Bounds bounds { get { return WorldBounds(); } }
+        public bool enabled { get { return m_Enabled; } }
+        public bool isTrigger { get { return m_IsTrigger; } }
+        public Vector2 offset { get { return m_Offset; } }
 
-        internal virtual Bounds WorldBounds() { return new Bounds(transform.position, Vector3.zero); }
         internal virtual bool Cast(Vector2 origin, Vector2 direction, float radius, float maxDistance, out float distance, out Vector2 normal, out Vector2 point)
         {
             distance = 0f; normal = Vector2.zero; point = Vector2.zero;
@@ -40,47 +33,11 @@ namespace UnityEngine
         }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        [SerializeField] float m_Radius = 0.5f;
-
-        public float radius { get { return m_Radius; } set { m_Radius = value; } }
-
-        Vector2 worldCenter { get { return transform.TransformPoint(offset); } }
-        float worldRadius { get { var s = transform.lossyScale; return m_Radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y)); } }
-
-        internal override Bounds WorldBounds() { return new Bounds(worldCenter, new Vector3(2f * worldRadius, 2f * worldRadius, 0f)); }
-
-        internal override bool Cast(Vector2 origin, Vector2 direction, float radius, float maxDistance, out float distance, out Vector2 normal, out Vector2 point)
-        {
-            distance = 0f; normal = -direction; point = origin;
-            var c = worldCenter;
-            float r = worldRadius + radius;
-            var oc = origin - c;
-            float cc = Vector2.Dot(oc, oc) - r * r;
-            if (cc <= 0f) { point = oc.sqrMagnitude > 0f ? c + oc.normalized * worldRadius : c; return true; }
-            float b = Vector2.Dot(oc, direction);
-            float disc = b * b - cc;
-            if (disc < 0f) return false;
-            float t = -b - Mathf.Sqrt(disc);
-            if (t < 0f || t > maxDistance) return false;
-            distance = t;
-            normal = (origin + direction * t - c).normalized;
-            point = c + normal * worldRadius;
-            return true;
-        }
-    }
-
     public class BoxCollider2D : Collider2D
     {
         [SerializeField] Vector2 m_Size = Vector2.one;
 
-        public Vector2 size { get { return m_Size; } set { m_Size = value; } }
-
-        internal override Bounds WorldBounds()
-        {
-            return Physics.TransformBounds(new Bounds(offset, new Vector3(m_Size.x, m_Size.y, 0f)), transform.localToWorldMatrix);
-        }
+        public Vector2 size { set { m_Size = value; } }
 
         internal override bool Cast(Vector2 origin, Vector2 direction, float radius, float maxDistance, out float distance, out Vector2 normal, out Vector2 point)
         {
@@ -114,9 +71,8 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
-        public static bool queriesHitTriggers { get; set; } = true;
+        public static bool queriesHitTriggers { get; } = true;
 
         static int Cast(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance, int layerMask)
         {

@@ -13,20 +13,14 @@ namespace UnityEngine
         Vector3 m_AngularVelocity;
 
         public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
-        public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
-        public float mass { get { return m_Mass; } set { m_Mass = Mathf.Max(1e-7f, value); } }
+        public bool useGravity { set { m_UseGravity = value; } }
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-        public float maxAngularVelocity { get { return m_MaxAngularVelocity; } set { m_MaxAngularVelocity = value; } }
+        public float maxAngularVelocity { set { m_MaxAngularVelocity = value; } }
         public Vector3 angularVelocity
         {
             get { return m_AngularVelocity; }
             set { m_AngularVelocity = Vector3.ClampMagnitude(value, m_MaxAngularVelocity); }
         }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-        public void MovePosition(Vector3 position) { transform.position = position; }
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 
         Vector3 Change(Vector3 amount, ForceMode mode)
         {
@@ -37,11 +31,6 @@ namespace UnityEngine
                 case ForceMode.Impulse: return amount / m_Mass;
                 default: return amount;
             }
-        }
-
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            if (!m_IsKinematic) m_Velocity += Change(force, mode);
         }
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
@@ -60,13 +49,12 @@ namespace UnityEngine
         [SerializeField] bool m_IsKinematic;
         Vector2 m_Velocity;
 
-        public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
+        public bool isKinematic { get { return m_IsKinematic; } }
         public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
     }
 }

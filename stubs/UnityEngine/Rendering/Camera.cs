@@ -11,13 +11,10 @@ namespace UnityEngine
         [SerializeField] bool m_Orthographic;
         [SerializeField] float m_OrthographicSize = 5f;
         [SerializeField] float m_NearClipPlane = 0.3f;
-        [SerializeField] float m_FarClipPlane = 1000f;
         [SerializeField] Color m_BackgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         [SerializeField] CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
-        [SerializeField] int m_CullingMask = -1;
         [SerializeField] RenderTexture m_TargetTexture;
         [SerializeField] Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
-        [SerializeField] float m_Depth;
         [SerializeField] TransparencySortMode m_TransparencySortMode;
         float m_Aspect = -1f;
 
@@ -39,21 +36,7 @@ namespace UnityEngine
             }
         }
 
-        public static Camera current { get { return null; } }
-        public static Camera[] allCameras { get { return Live().ToArray(); } }
-        public static int allCamerasCount { get { return Live().Count; } }
-
-        public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
-        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-        public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-        public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
-        public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
-        public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
-        public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
-        public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
-        public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
-        public float depth { get { return m_Depth; } set { m_Depth = value; } }
+        public RenderTexture targetTexture { set { m_TargetTexture = value; } }
         public TransparencySortMode transparencySortMode { get { return m_TransparencySortMode; } set { m_TransparencySortMode = value; } }
 
         int targetWidth { get { return m_TargetTexture != null ? m_TargetTexture.width : Screen.width; } }
@@ -63,8 +46,6 @@ namespace UnityEngine
         {
             get { return new Rect(m_Rect.x * targetWidth, m_Rect.y * targetHeight, m_Rect.width * targetWidth, m_Rect.height * targetHeight); }
         }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
 
         public float aspect
         {
@@ -74,9 +55,7 @@ namespace UnityEngine
                 var r = pixelRect;
                 return r.height > 0f ? r.width / r.height : 1f;
             }
-            set { m_Aspect = value; }
         }
-        public void ResetAspect() { m_Aspect = -1f; }
 
         public void Render()
         {

@@ -29,8 +29,6 @@ namespace UnityEngine
             if (!s_Ids.TryGetValue(name, out id)) s_Ids[name] = id = s_Ids.Count + 1;
             return id;
         }
-
-        public int renderQueue { get { return 2000; } }
     }
 
     public class Material : Object
@@ -66,42 +64,24 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
-        public int renderQueue
-        {
-            get { return m_RenderQueue >= 0 ? m_RenderQueue : shader != null ? shader.renderQueue : 2000; }
-            set { m_RenderQueue = value; }
-        }
 
-        public Color color { get { return GetColor(s_Color); } set { SetColor(s_Color, value); } }
         public Texture mainTexture { get { return GetTexture(s_MainTex); } set { SetTexture(s_MainTex, value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset(s_MainTex); } set { SetTextureOffset(s_MainTex, value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale(s_MainTex); } set { SetTextureScale(s_MainTex, value); } }
-
-        public bool HasProperty(string name) { return HasProperty(Shader.PropertyToID(name)); }
-        public bool HasProperty(int nameID) { return nameID == s_Color || nameID == s_MainTex || m_Props.ContainsKey(nameID); }
 
         public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
         public void SetColor(int nameID, Color value) { Set(nameID, value); }
         public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
         public Color GetColor(int nameID) { return Get(nameID, nameID == s_Color ? Color.white : new Color(0f, 0f, 0f, 0f)); }
 
-        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
         public void SetFloat(int nameID, float value) { Set(nameID, value); }
         public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
         public float GetFloat(int nameID) { return Get(nameID, 0f); }
 
-        public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
         public void SetTexture(int nameID, Texture value) { Set(nameID, value); }
-        public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
         public Texture GetTexture(int nameID) { return Get<Texture>(nameID, null); }
 
-        public void SetTextureOffset(string name, Vector2 value) { SetTextureOffset(Shader.PropertyToID(name), value); }
         public void SetTextureOffset(int nameID, Vector2 value) { Set(-nameID, new Vector4(value.x, value.y, GetTextureScale(nameID).x, GetTextureScale(nameID).y)); }
-        public Vector2 GetTextureOffset(string name) { return GetTextureOffset(Shader.PropertyToID(name)); }
         public Vector2 GetTextureOffset(int nameID) { var st = Get(-nameID, new Vector4(0f, 0f, 1f, 1f)); return new Vector2(st.x, st.y); }
-        public void SetTextureScale(string name, Vector2 value) { SetTextureScale(Shader.PropertyToID(name), value); }
-        public void SetTextureScale(int nameID, Vector2 value) { var o = GetTextureOffset(nameID); Set(-nameID, new Vector4(o.x, o.y, value.x, value.y)); }
-        public Vector2 GetTextureScale(string name) { return GetTextureScale(Shader.PropertyToID(name)); }
         public Vector2 GetTextureScale(int nameID) { var st = Get(-nameID, new Vector4(0f, 0f, 1f, 1f)); return new Vector2(st.z, st.w); }
     }
 }

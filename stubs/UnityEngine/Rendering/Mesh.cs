@@ -7,7 +7,7 @@ namespace UnityEngine
     public struct CombineInstance
     {
         public Mesh mesh { get; set; }
-        public int subMeshIndex { get; set; }
+        public int subMeshIndex { get; }
         public Matrix4x4 transform { get; set; }
     }
 
@@ -48,26 +48,20 @@ namespace UnityEngine
         }
 
         public int vertexCount { get { return m_Vertices.Length; } }
-        public bool isReadable { get { return true; } }
-        public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
+        public Bounds bounds { get { return m_Bounds; } }
 
         public Vector3[] vertices
         {
             get { return Dup(m_Vertices); }
             set { m_Vertices = Dup(value); }
         }
-        public Vector3[] normals { get { return Dup(m_Normals); } set { m_Normals = Checked(value, "normals"); } }
-        public Vector4[] tangents { get { return Dup(m_Tangents); } set { m_Tangents = Checked(value, "tangents"); } }
+        public Vector3[] normals { set { m_Normals = Checked(value, "normals"); } }
         public Color[] colors { get { return Dup(m_Colors); } set { m_Colors = Checked(value, "colors"); } }
         public Color32[] colors32
         {
-            get { return m_Colors == null ? new Color32[0] : Array.ConvertAll(m_Colors, c => (Color32)c); }
             set { m_Colors = Checked(value == null ? null : Array.ConvertAll(value, c => (Color)c), "colors32"); }
         }
         public Vector2[] uv { get { return Dup(m_Uv); } set { m_Uv = Checked(value, "uv"); } }
-        public Vector2[] uv2 { get { return Dup(m_Uv2); } set { m_Uv2 = Checked(value, "uv2"); } }
-        public Vector2[] uv3 { get { return Dup(m_Uv3); } set { m_Uv3 = Checked(value, "uv3"); } }
-        public Vector2[] uv4 { get { return Dup(m_Uv4); } set { m_Uv4 = Checked(value, "uv4"); } }
 
         public int[] triangles
         {
@@ -85,18 +79,6 @@ namespace UnityEngine
             }
         }
 
-        public int subMeshCount
-        {
-            get { return m_SubMeshes.Count; }
-            set
-            {
-                var l = new List<int[]>(m_SubMeshes);
-                while (l.Count < value) l.Add(new int[0]);
-                if (value >= 0 && l.Count > value) l.RemoveRange(value, l.Count - value);
-                m_SubMeshes = l;
-            }
-        }
-
         bool ValidIndices(IList<int> indices)
         {
             if (indices == null) return true;
@@ -111,42 +93,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void SetTriangles(int[] triangles, int submesh, bool calculateBounds = true)
-        {
-            if (submesh < 0 || submesh >= m_SubMeshes.Count)
-            {
-                Debug.LogError("Failed setting triangles. Submesh index is out of bounds.");
-                return;
-            }
-            if (!ValidIndices(triangles)) return;
-            var l = new List<int[]>(m_SubMeshes);
-            l[submesh] = Dup(triangles);
-            m_SubMeshes = l;
-            if (calculateBounds) RecalculateBounds();
-        }
-        public void SetTriangles(List<int> triangles, int submesh, bool calculateBounds = true) { SetTriangles(triangles == null ? null : triangles.ToArray(), submesh, calculateBounds); }
-        public int[] GetTriangles(int submesh) { return Dup(m_SubMeshes[submesh]); }
-        public int[] GetIndices(int submesh) { return GetTriangles(submesh); }
-
-        public void SetVertices(List<Vector3> inVertices) { vertices = inVertices == null ? null : inVertices.ToArray(); }
-        public void GetVertices(List<Vector3> outVertices) { outVertices.Clear(); outVertices.AddRange(m_Vertices); }
-        public void SetNormals(List<Vector3> inNormals) { normals = inNormals == null ? null : inNormals.ToArray(); }
-        public void GetNormals(List<Vector3> outNormals) { outNormals.Clear(); if (m_Normals != null) outNormals.AddRange(m_Normals); }
-        public void SetColors(List<Color> inColors) { colors = inColors == null ? null : inColors.ToArray(); }
-        public void SetColors(List<Color32> inColors) { colors32 = inColors == null ? null : inColors.ToArray(); }
-        public void GetColors(List<Color> outColors) { outColors.Clear(); if (m_Colors != null) outColors.AddRange(m_Colors); }
-        public void SetUVs(int channel, List<Vector2> uvs)
-        {
-            var a = uvs == null ? null : uvs.ToArray();
-            switch (channel) { case 0: uv = a; break; case 1: uv2 = a; break; case 2: uv3 = a; break; case 3: uv4 = a; break; }
-        }
-        public void GetUVs(int channel, List<Vector2> uvs)
-        {
-            uvs.Clear();
-            var a = channel == 0 ? m_Uv : channel == 1 ? m_Uv2 : channel == 2 ? m_Uv3 : channel == 3 ? m_Uv4 : null;
-            if (a != null) uvs.AddRange(a);
-        }
-
         public void Clear(bool keepVertexLayout = true)
         {
             m_Vertices = new Vector3[0];
@@ -159,7 +105,6 @@ namespace UnityEngine
         }
 
         public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLongerReadable) { }
 
         public void RecalculateBounds()
         {

@@ -22,7 +22,6 @@ namespace UnityEngine
         [SerializeField] internal MinMaxCurve m_StartRotationX = 0f;
         [SerializeField] internal MinMaxCurve m_StartRotationY = 0f;
         [SerializeField] internal MinMaxCurve m_StartRotationZ = 0f;
-        [SerializeField] internal bool m_StartRotation3D;
         [SerializeField] internal MinMaxGradient m_StartColor = Color.white;
         [SerializeField] internal MinMaxCurve m_GravityModifier = 0f;
         [SerializeField] internal ParticleSystemSimulationSpace m_SimulationSpace = ParticleSystemSimulationSpace.Local;
@@ -72,11 +71,8 @@ namespace UnityEngine
         public CollisionModule collision { get { return new CollisionModule(this); } }
 
         public bool isPlaying { get { return m_State != State.Stopped && !m_Paused; } }
-        public bool isEmitting { get { return m_State == State.Playing && !m_Paused; } }
-        public bool isStopped { get { return m_State == State.Stopped && !m_Paused; } }
-        public bool isPaused { get { return m_Paused; } }
         public int particleCount { get { return m_Count; } }
-        public float time { get { return m_Time; } set { m_Time = Mathf.Clamp(value, 0f, duration); } }
+        public float time { get { return m_Time; } }
 
         List<ParticleSystem> Systems(bool withChildren)
         {
@@ -135,13 +131,6 @@ namespace UnityEngine
         public void Clear(bool withChildren = true)
         {
             foreach (var ps in Systems(withChildren)) ps.m_Count = 0;
-        }
-
-        public bool IsAlive(bool withChildren = true)
-        {
-            foreach (var ps in Systems(withChildren))
-                if (ps.m_State != State.Stopped || ps.m_Count > 0) return true;
-            return false;
         }
 
         public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)

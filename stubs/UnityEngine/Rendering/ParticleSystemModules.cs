@@ -38,16 +38,14 @@ namespace UnityEngine
             internal uint m_RandomSeed;
             internal bool m_PositionSet, m_VelocitySet, m_AxisOfRotationSet, m_StartColorSet, m_StartSizeSet, m_StartLifetimeSet, m_RotationSet, m_AngularVelocitySet, m_RandomSeedSet;
 
-            public Vector3 position { get { return m_Position; } set { m_Position = value; m_PositionSet = true; } }
-            public bool applyShapeToPosition { get; set; }
-            public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; m_VelocitySet = true; } }
-            public Vector3 axisOfRotation { get { return m_AxisOfRotation; } set { m_AxisOfRotation = value; m_AxisOfRotationSet = true; } }
-            public Color32 startColor { get { return m_StartColor; } set { m_StartColor = value; m_StartColorSet = true; } }
-            public float startSize { get { return m_StartSize; } set { m_StartSize = value; m_StartSizeSet = true; } }
-            public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; m_StartLifetimeSet = true; } }
-            public float rotation { get { return m_Rotation; } set { m_Rotation = value; m_RotationSet = true; } }
-            public float angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; m_AngularVelocitySet = true; } }
-            public uint randomSeed { get { return m_RandomSeed; } set { m_RandomSeed = value; m_RandomSeedSet = true; } }
+            public Vector3 position { set { m_Position = value; m_PositionSet = true; } }
+            public bool applyShapeToPosition { get; }
+            public Vector3 velocity { set { m_Velocity = value; m_VelocitySet = true; } }
+            public Vector3 axisOfRotation { set { m_AxisOfRotation = value; m_AxisOfRotationSet = true; } }
+            public Color32 startColor { set { m_StartColor = value; m_StartColorSet = true; } }
+            public float rotation { set { m_Rotation = value; m_RotationSet = true; } }
+            public float angularVelocity { set { m_AngularVelocity = value; m_AngularVelocitySet = true; } }
+            public uint randomSeed { set { m_RandomSeed = value; m_RandomSeedSet = true; } }
         }
 
         [Serializable]
@@ -61,20 +59,10 @@ namespace UnityEngine
             [SerializeField] float m_ConstantMax;
 
             public MinMaxCurve(float constant) : this() { m_Mode = ParticleSystemCurveMode.Constant; m_ConstantMax = constant; m_CurveMultiplier = 1f; }
-            public MinMaxCurve(float min, float max) : this() { m_Mode = ParticleSystemCurveMode.TwoConstants; m_ConstantMin = min; m_ConstantMax = max; m_CurveMultiplier = 1f; }
-            public MinMaxCurve(float multiplier, AnimationCurve curve) : this() { m_Mode = ParticleSystemCurveMode.Curve; m_CurveMultiplier = multiplier; m_CurveMax = curve; }
-            public MinMaxCurve(float multiplier, AnimationCurve min, AnimationCurve max) : this() { m_Mode = ParticleSystemCurveMode.TwoCurves; m_CurveMultiplier = multiplier; m_CurveMin = min; m_CurveMax = max; }
 
-            public ParticleSystemCurveMode mode { get { return m_Mode; } set { m_Mode = value; } }
-            public float constant { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-            public float constantMin { get { return m_ConstantMin; } set { m_ConstantMin = value; } }
-            public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-            public float curveMultiplier { get { return m_CurveMultiplier; } set { m_CurveMultiplier = value; } }
-            public AnimationCurve curve { get { return m_CurveMax; } set { m_CurveMax = value; } }
-            public AnimationCurve curveMin { get { return m_CurveMin; } set { m_CurveMin = value; } }
-            public AnimationCurve curveMax { get { return m_CurveMax; } set { m_CurveMax = value; } }
+            public float constant { get { return m_ConstantMax; } }
+            public float constantMax { get { return m_ConstantMax; } }
 
-            public float Evaluate(float time) { return Evaluate(time, 1f); }
             public float Evaluate(float time, float lerpFactor)
             {
                 switch (m_Mode)
@@ -102,20 +90,11 @@ namespace UnityEngine
 
             public MinMaxGradient(Color color) : this() { m_Mode = ParticleSystemGradientMode.Color; m_ColorMax = color; }
             public MinMaxGradient(Gradient gradient) : this() { m_Mode = ParticleSystemGradientMode.Gradient; m_GradientMax = gradient; }
-            public MinMaxGradient(Color min, Color max) : this() { m_Mode = ParticleSystemGradientMode.TwoColors; m_ColorMin = min; m_ColorMax = max; }
-            public MinMaxGradient(Gradient min, Gradient max) : this() { m_Mode = ParticleSystemGradientMode.TwoGradients; m_GradientMin = min; m_GradientMax = max; }
 
-            public ParticleSystemGradientMode mode { get { return m_Mode; } set { m_Mode = value; } }
-            public Color color { get { return m_ColorMax; } set { m_ColorMax = value; } }
-            public Color colorMin { get { return m_ColorMin; } set { m_ColorMin = value; } }
-            public Color colorMax { get { return m_ColorMax; } set { m_ColorMax = value; } }
-            public Gradient gradient { get { return m_GradientMax; } set { m_GradientMax = value; } }
-            public Gradient gradientMin { get { return m_GradientMin; } set { m_GradientMin = value; } }
-            public Gradient gradientMax { get { return m_GradientMax; } set { m_GradientMax = value; } }
+            public Color color { get { return m_ColorMax; } }
 
             static Color Eval(Gradient g, float t) { return g != null ? g.Evaluate(t) : Color.white; }
 
-            public Color Evaluate(float time) { return Evaluate(time, 1f); }
             public Color Evaluate(float time, float lerpFactor)
             {
                 switch (m_Mode)
@@ -129,7 +108,6 @@ namespace UnityEngine
             }
 
             public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
-            public static implicit operator MinMaxGradient(Gradient gradient) { return new MinMaxGradient(gradient); }
         }
 
         [Serializable]
@@ -138,11 +116,8 @@ namespace UnityEngine
             [SerializeField] float m_Time;
             [SerializeField] MinMaxCurve m_Count;
 
-            public Burst(float _time, short _count) { m_Time = _time; m_Count = _count; }
-            public Burst(float _time, MinMaxCurve _count) { m_Time = _time; m_Count = _count; }
-
-            public float time { get { return m_Time; } set { m_Time = value; } }
-            public MinMaxCurve count { get { return m_Count; } set { m_Count = value; } }
+            public float time { get { return m_Time; } }
+            public MinMaxCurve count { get { return m_Count; } }
         }
 
         public struct MainModule
@@ -151,24 +126,17 @@ namespace UnityEngine
             internal MainModule(ParticleSystem ps) { m_PS = ps; }
 
             public float duration { get { return m_PS.m_Duration; } set { m_PS.m_Duration = value; } }
-            public bool loop { get { return m_PS.m_Loop; } set { m_PS.m_Loop = value; } }
-            public MinMaxCurve startDelay { get { return m_PS.m_StartDelay; } set { m_PS.m_StartDelay = value; } }
+            public bool loop { set { m_PS.m_Loop = value; } }
             public MinMaxCurve startLifetime { get { return m_PS.m_StartLifetime; } set { m_PS.m_StartLifetime = value; } }
-            public MinMaxCurve startSpeed { get { return m_PS.m_StartSpeed; } set { m_PS.m_StartSpeed = value; } }
-            public MinMaxCurve startSize { get { return m_PS.m_StartSize; } set { m_PS.m_StartSize = value; } }
-            public bool startRotation3D { get { return m_PS.m_StartRotation3D; } set { m_PS.m_StartRotation3D = value; } }
-            public MinMaxCurve startRotation { get { return m_PS.m_StartRotationZ; } set { m_PS.m_StartRotationZ = value; } }
-            public MinMaxCurve startRotationX { get { return m_PS.m_StartRotationX; } set { m_PS.m_StartRotationX = value; } }
-            public MinMaxCurve startRotationY { get { return m_PS.m_StartRotationY; } set { m_PS.m_StartRotationY = value; } }
-            public MinMaxCurve startRotationZ { get { return m_PS.m_StartRotationZ; } set { m_PS.m_StartRotationZ = value; } }
+            public MinMaxCurve startSpeed { set { m_PS.m_StartSpeed = value; } }
+            public MinMaxCurve startSize { get { return m_PS.m_StartSize; } }
+            public MinMaxCurve startRotationX { set { m_PS.m_StartRotationX = value; } }
+            public MinMaxCurve startRotationY { set { m_PS.m_StartRotationY = value; } }
+            public MinMaxCurve startRotationZ { set { m_PS.m_StartRotationZ = value; } }
             public MinMaxGradient startColor { get { return m_PS.m_StartColor; } set { m_PS.m_StartColor = value; } }
-            public MinMaxCurve gravityModifier { get { return m_PS.m_GravityModifier; } set { m_PS.m_GravityModifier = value; } }
             public ParticleSystemSimulationSpace simulationSpace { get { return m_PS.m_SimulationSpace; } set { m_PS.m_SimulationSpace = value; } }
-            public float simulationSpeed { get { return m_PS.m_SimulationSpeed; } set { m_PS.m_SimulationSpeed = value; } }
-            public bool useUnscaledTime { get { return m_PS.m_UseUnscaledTime; } set { m_PS.m_UseUnscaledTime = value; } }
-            public bool playOnAwake { get { return m_PS.m_PlayOnAwake; } set { m_PS.m_PlayOnAwake = value; } }
+            public bool playOnAwake { set { m_PS.m_PlayOnAwake = value; } }
             public int maxParticles { get { return m_PS.m_MaxParticles; } set { m_PS.m_MaxParticles = Math.Max(0, value); } }
-            public ParticleSystemStopAction stopAction { get { return m_PS.m_StopAction; } set { m_PS.m_StopAction = value; } }
         }
 
         public struct EmissionModule
@@ -176,10 +144,8 @@ namespace UnityEngine
             readonly ParticleSystem m_PS;
             internal EmissionModule(ParticleSystem ps) { m_PS = ps; }
 
-            public bool enabled { get { return m_PS.m_EmissionEnabled; } set { m_PS.m_EmissionEnabled = value; } }
-            public MinMaxCurve rateOverTime { get { return m_PS.m_RateOverTime; } set { m_PS.m_RateOverTime = value; } }
-            public int burstCount { get { return m_PS.m_Bursts.Length; } }
-            public void SetBursts(Burst[] bursts) { m_PS.m_Bursts = bursts == null ? new Burst[0] : (Burst[])bursts.Clone(); }
+            public bool enabled { set { m_PS.m_EmissionEnabled = value; } }
+            public MinMaxCurve rateOverTime { set { m_PS.m_RateOverTime = value; } }
         }
 
         public struct ShapeModule
@@ -187,11 +153,7 @@ namespace UnityEngine
             readonly ParticleSystem m_PS;
             internal ShapeModule(ParticleSystem ps) { m_PS = ps; }
 
-            public bool enabled { get { return m_PS.m_ShapeEnabled; } set { m_PS.m_ShapeEnabled = value; } }
-            public ParticleSystemShapeType shapeType { get { return m_PS.m_ShapeType; } set { m_PS.m_ShapeType = value; } }
-            public float angle { get { return m_PS.m_ShapeAngle; } set { m_PS.m_ShapeAngle = Mathf.Clamp(value, 0f, 90f); } }
-            public float radius { get { return m_PS.m_ShapeRadius; } set { m_PS.m_ShapeRadius = value; } }
-            public Vector3 scale { get { return m_PS.m_ShapeScale; } set { m_PS.m_ShapeScale = value; } }
+            public float angle { set { m_PS.m_ShapeAngle = Mathf.Clamp(value, 0f, 90f); } }
         }
 
         public struct ColorOverLifetimeModule
@@ -199,8 +161,7 @@ namespace UnityEngine
             readonly ParticleSystem m_PS;
             internal ColorOverLifetimeModule(ParticleSystem ps) { m_PS = ps; }
 
-            public bool enabled { get { return m_PS.m_ColorOverLifetimeEnabled; } set { m_PS.m_ColorOverLifetimeEnabled = value; } }
-            public MinMaxGradient color { get { return m_PS.m_ColorOverLifetime; } set { m_PS.m_ColorOverLifetime = value; } }
+            public MinMaxGradient color { set { m_PS.m_ColorOverLifetime = value; } }
         }
 
         public struct CollisionModule
@@ -208,20 +169,9 @@ namespace UnityEngine
             readonly ParticleSystem m_PS;
             internal CollisionModule(ParticleSystem ps) { m_PS = ps; }
 
-            public bool enabled { get { return m_PS.m_CollisionEnabled; } set { m_PS.m_CollisionEnabled = value; } }
-            public MinMaxCurve bounce { get { return m_PS.m_Bounce; } set { m_PS.m_Bounce = value; } }
-            public MinMaxCurve dampen { get { return m_PS.m_Dampen; } set { m_PS.m_Dampen = value; } }
-
             public Transform GetPlane(int index)
             {
                 return index >= 0 && index < m_PS.m_Planes.Length ? m_PS.m_Planes[index] : null;
-            }
-
-            public void SetPlane(int index, Transform transform)
-            {
-                if (index < 0) return;
-                if (index >= m_PS.m_Planes.Length) Array.Resize(ref m_PS.m_Planes, index + 1);
-                m_PS.m_Planes[index] = transform;
             }
         }
     }

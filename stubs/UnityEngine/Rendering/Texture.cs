@@ -11,10 +11,9 @@ namespace UnityEngine
         internal Color32[] m_Pixels;
         object m_PixelOwner;
 
-        public virtual int width { get { return m_Width; } set { m_Width = value; } }
-        public virtual int height { get { return m_Height; } set { m_Height = value; } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
+        public virtual int width { get { return m_Width; } }
+        public virtual int height { get { return m_Height; } }
+        public TextureWrapMode wrapMode { get; }
 
         internal Color32[] Pixels
         {
@@ -55,10 +54,6 @@ namespace UnityEngine
             m_Width = width; m_Height = height; m_Format = textureFormat; m_MipChain = mipChain;
         }
 
-        public TextureFormat format { get { return m_Format; } }
-        public int mipmapCount { get { return m_MipChain ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(m_Width, m_Height)), 2)) : 1; } }
-        public bool isReadable { get { return true; } }
-
         bool hasAlpha { get { return m_Format != TextureFormat.RGB24 && m_Format != TextureFormat.RGB565 && m_Format != TextureFormat.DXT1 && m_Format != TextureFormat.R8 && m_Format != TextureFormat.R16 && m_Format != TextureFormat.RHalf && m_Format != TextureFormat.RFloat && m_Format != TextureFormat.RGHalf && m_Format != TextureFormat.RGFloat; } }
 
         int Wrap(int v, int size)
@@ -90,34 +85,7 @@ namespace UnityEngine
             WritablePixels[y * m_Width + x] = Store(color);
         }
 
-        public Color[] GetPixels() { return GetPixels(0, 0, m_Width, m_Height); }
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var result = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    result[j * blockWidth + i] = GetPixel(x + i, y + j);
-            return result;
-        }
-
-        public void SetPixels(Color[] colors) { SetPixels(0, 0, m_Width, m_Height, colors); }
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            if (colors == null || colors.Length < blockWidth * blockHeight)
-                throw new ArgumentException("Array size must be at least width*height");
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-        }
-
         public Color32[] GetPixels32() { return (Color32[])Pixels.Clone(); }
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors == null || colors.Length < m_Width * m_Height)
-                throw new ArgumentException("Array size must be at least width*height");
-            var p = WritablePixels;
-            for (int i = 0; i < p.Length; i++) p[i] = Store(colors[i]);
-        }
 
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
 
@@ -201,21 +169,6 @@ namespace UnityEngine
         public int antiAliasing { get; set; } = 1;
         public bool autoGenerateMips { get; set; } = true;
         public bool useMipMap { get; set; }
-
-        public bool Create() { m_Created = true; return true; }
-        public void Release() { m_Created = false; m_Pixels = null; }
-        public bool IsCreated() { return m_Created; }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
-        {
-            return new RenderTexture(width, height, depthBuffer, format);
-        }
-        public static void ReleaseTemporary(RenderTexture temp)
-        {
-            if (temp == null) return;
-            if (active == temp) active = null;
-            temp.Release();
-        }
 
         internal void Fill(Color color)
         {

@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
+    public class Dropdown : Selectable
     {
         [Serializable]
         public class OptionData
@@ -16,19 +16,17 @@ namespace UnityEngine.UI
             [SerializeField] Sprite m_Image;
 
             public string text { get { return m_Text; } set { m_Text = value; } }
-            public Sprite image { get { return m_Image; } set { m_Image = value; } }
+            public Sprite image { get { return m_Image; } }
 
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
         }
 
         [Serializable]
         public class OptionDataList
         {
             [SerializeField] List<OptionData> m_Options = new List<OptionData>();
-            public List<OptionData> options { get { return m_Options; } set { m_Options = value; } }
+            public List<OptionData> options { get { return m_Options; } }
         }
 
         [Serializable]
@@ -37,8 +35,6 @@ namespace UnityEngine.UI
         [SerializeField] RectTransform m_Template;
         [SerializeField] Text m_CaptionText;
         [SerializeField] Image m_CaptionImage;
-        [SerializeField] Text m_ItemText;
-        [SerializeField] Image m_ItemImage;
         [SerializeField] int m_Value;
         [SerializeField] OptionDataList m_Options = new OptionDataList();
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
@@ -46,13 +42,9 @@ namespace UnityEngine.UI
 
         protected Dropdown() { }
 
-        public RectTransform template { get { return m_Template; } set { m_Template = value; } }
         public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public Image captionImage { get { return m_CaptionImage; } set { m_CaptionImage = value; RefreshShownValue(); } }
-        public Text itemText { get { return m_ItemText; } set { m_ItemText = value; } }
-        public Image itemImage { get { return m_ItemImage; } set { m_ItemImage = value; } }
-        public List<OptionData> options { get { return m_Options.options; } set { m_Options.options = value; RefreshShownValue(); } }
-        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public List<OptionData> options { get { return m_Options.options; } }
+        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } }
 
         public int value
         {
@@ -85,19 +77,12 @@ namespace UnityEngine.UI
 
         public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
         public void AddOptions(List<string> options) { foreach (var s in options) this.options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void AddOptions(List<Sprite> options) { foreach (var s in options) this.options.Add(new OptionData(s)); RefreshShownValue(); }
         public void ClearOptions() { options.Clear(); RefreshShownValue(); }
 
-        public void Show() { if (!IsActive() || !IsInteractable() || m_Shown) return; m_Shown = true; }
-        public void Hide() { m_Shown = false; }
-
-        public virtual void OnPointerClick(PointerEventData eventData) { Show(); }
-        public virtual void OnSubmit(BaseEventData eventData) { Show(); }
-        public virtual void OnCancel(BaseEventData eventData) { Hide(); }
         protected override void OnDisable() { m_Shown = false; base.OnDisable(); }
     }
 
-    public class InputField : Selectable, IPointerClickHandler, ISubmitHandler
+    public class InputField : Selectable
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
@@ -112,25 +97,16 @@ namespace UnityEngine.UI
         [SerializeField] ContentType m_ContentType = ContentType.Standard;
         [SerializeField] LineType m_LineType = LineType.SingleLine;
         [SerializeField] int m_CharacterLimit;
-        [SerializeField] bool m_ReadOnly;
         [SerializeField] char m_AsteriskChar = '*';
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [SerializeField] protected string m_Text = string.Empty;
         protected bool m_AllowInput;
-        string m_OriginalText = "";
 
         protected InputField() { }
 
-        public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
-        public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
-        public ContentType contentType { get { return m_ContentType; } set { m_ContentType = value; UpdateLabel(); } }
-        public LineType lineType { get { return m_LineType; } set { m_LineType = value; } }
-        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); if (m_CharacterLimit > 0 && m_Text.Length > m_CharacterLimit) text = m_Text.Substring(0, m_CharacterLimit); } }
-        public bool readOnly { get { return m_ReadOnly; } set { m_ReadOnly = value; } }
-        public char asteriskChar { get { return m_AsteriskChar; } set { m_AsteriskChar = value; UpdateLabel(); } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public Text textComponent { set { m_TextComponent = value; UpdateLabel(); } }
+        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } }
         public bool isFocused { get { return m_AllowInput; } }
 
         public string text
@@ -156,15 +132,11 @@ namespace UnityEngine.UI
         }
 
         protected override void OnEnable() { base.OnEnable(); if (m_Text == null) m_Text = string.Empty; UpdateLabel(); }
-        protected override void OnDisable() { DeactivateInputField(); base.OnDisable(); }
 
         public void ActivateInputField()
         {
             if (m_AllowInput || !IsActive() || !IsInteractable()) return;
             m_AllowInput = true;
-            m_OriginalText = m_Text;
-            if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject != gameObject && !EventSystem.current.alreadySelecting)
-                EventSystem.current.SetSelectedGameObject(gameObject);
         }
 
         public void DeactivateInputField()
@@ -174,62 +146,29 @@ namespace UnityEngine.UI
             UpdateLabel();
             if (IsInteractable()) m_OnEndEdit.Invoke(m_Text);
         }
-
-        public override void OnSelect(BaseEventData eventData) { base.OnSelect(eventData); ActivateInputField(); }
-        public override void OnDeselect(BaseEventData eventData) { DeactivateInputField(); base.OnDeselect(eventData); }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
-            ActivateInputField();
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData) { if (IsActive() && IsInteractable() && !isFocused) ActivateInputField(); }
     }
 
-    [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
-
         [Serializable]
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         [SerializeField] RectTransform m_Content;
-        [SerializeField] bool m_Horizontal = true;
-        [SerializeField] bool m_Vertical = true;
-        [SerializeField] MovementType m_MovementType = MovementType.Elastic;
-        [SerializeField] float m_Elasticity = 0.1f;
-        [SerializeField] bool m_Inertia = true;
-        [SerializeField] float m_DecelerationRate = 0.135f;
-        [SerializeField] float m_ScrollSensitivity = 1f;
         [SerializeField] RectTransform m_Viewport;
         [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
         Vector2 m_Velocity;
 
         protected ScrollRect() { }
 
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-        public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-        public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
-        public float elasticity { get { return m_Elasticity; } set { m_Elasticity = value; } }
-        public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-        public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
-        public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
-        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public void StopMovement() { m_Velocity = new Vector2(0f, 0f); }
+        public RectTransform content { set { m_Content = value; } }
 
         public Vector2 normalizedPosition
         {
             get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set { SetNormalizedPosition(value.x, 0); SetNormalizedPosition(value.y, 1); }
         }
         public float horizontalNormalizedPosition { get { return GetNormalizedPosition(0); } set { SetNormalizedPosition(value, 0); } }
-        public float verticalNormalizedPosition { get { return GetNormalizedPosition(1); } set { SetNormalizedPosition(value, 1); } }
+        public float verticalNormalizedPosition { get { return GetNormalizedPosition(1); } }
 
         RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : (RectTransform)transform; } }
 

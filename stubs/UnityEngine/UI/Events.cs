@@ -11,8 +11,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
     public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
@@ -62,19 +60,12 @@ namespace UnityEngine.Events
         internal abstract Type[] eventTypes { get; }
 
         protected void AddCall(Delegate call) { if (call != null) (m_Calls ?? (m_Calls = new List<Delegate>())).Add(call); }
-        protected void RemoveCall(Delegate call) { if (m_Calls != null && call != null) m_Calls.RemoveAll(d => d.Equals(call)); }
 
         protected Delegate[] Prepare(object[] args)
         {
             foreach (var p in persistentCalls.ToArray()) p.Invoke(eventTypes, args);
             return m_Calls == null ? new Delegate[0] : m_Calls.ToArray();
         }
-
-        public int GetPersistentEventCount() { return persistentCalls.Count; }
-        public Object GetPersistentTarget(int index) { return index >= 0 && index < persistentCalls.Count ? persistentCalls[index].m_Target : null; }
-        public string GetPersistentMethodName(int index) { return index >= 0 && index < persistentCalls.Count ? persistentCalls[index].m_MethodName : string.Empty; }
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { if (index >= 0 && index < persistentCalls.Count) persistentCalls[index].m_CallState = state; }
-        public void RemoveAllListeners() { if (m_Calls != null) m_Calls.Clear(); }
 
         public static MethodInfo GetValidMethodInfo(object obj, string functionName, Type[] argumentTypes)
         {
@@ -99,7 +90,6 @@ namespace UnityEngine.Events
     {
         internal override Type[] eventTypes { get { return Type.EmptyTypes; } }
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
         public void Invoke() { foreach (UnityAction d in Prepare(new object[0])) d(); }
     }
 
@@ -108,26 +98,7 @@ namespace UnityEngine.Events
     {
         internal override Type[] eventTypes { get { return new[] { typeof(T0) }; } }
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> d in Prepare(new object[] { arg0 })) d(arg0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        internal override Type[] eventTypes { get { return new[] { typeof(T0), typeof(T1) }; } }
-        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> d in Prepare(new object[] { arg0, arg1 })) d(arg0, arg1); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        internal override Type[] eventTypes { get { return new[] { typeof(T0), typeof(T1), typeof(T2) }; } }
-        public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> d in Prepare(new object[] { arg0, arg1, arg2 })) d(arg0, arg1, arg2); }
     }
 }
 
@@ -147,13 +118,10 @@ namespace UnityEditor.Events
         }
         public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) { Add(unityEvent, call, PersistentListenerMode.EventDefined); }
         public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) { Add(unityEvent, call, PersistentListenerMode.EventDefined); }
-        public static void AddPersistentListener<T0, T1>(UnityEvent<T0, T1> unityEvent, UnityAction<T0, T1> call) { Add(unityEvent, call, PersistentListenerMode.EventDefined); }
         public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call) { Add(unityEvent, call, PersistentListenerMode.Void); }
         public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument) { Add(unityEvent, call, PersistentListenerMode.Int, p => p.m_IntArgument = argument); }
         public static void AddFloatPersistentListener(UnityEventBase unityEvent, UnityAction<float> call, float argument) { Add(unityEvent, call, PersistentListenerMode.Float, p => p.m_FloatArgument = argument); }
         public static void AddStringPersistentListener(UnityEventBase unityEvent, UnityAction<string> call, string argument) { Add(unityEvent, call, PersistentListenerMode.String, p => p.m_StringArgument = argument); }
-        public static void AddBoolPersistentListener(UnityEventBase unityEvent, UnityAction<bool> call, bool argument) { Add(unityEvent, call, PersistentListenerMode.Bool, p => p.m_BoolArgument = argument); }
         public static void AddObjectPersistentListener<T>(UnityEventBase unityEvent, UnityAction<T> call, T argument) where T : Object { Add(unityEvent, call, PersistentListenerMode.Object, p => p.m_ObjectArgument = argument); }
-        public static void RemovePersistentListener(UnityEventBase unityEvent, int index) { unityEvent.persistentCalls.RemoveAt(index); }
     }
 }
