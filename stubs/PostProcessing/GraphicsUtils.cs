@@ -5,13 +5,7 @@ namespace UnityEngine.PostProcessing
     {
         public static void Destroy(Object obj)
         {
-            if (obj != null)
-            {
-                if (Application.isPlaying)
-                    Object.Destroy(obj);
-                else
-                    Object.DestroyImmediate(obj);
-            }
+            if (obj != null) Object.Destroy(obj);
         }
     }
 }

@@ -5,29 +5,20 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-
     public class AnimationState
     {
-        internal Animation owner;
         internal float m_Time;
         internal bool fresh;   // just started: events at the start time fire on the next step
         internal int stamp;    // bumped by every play, stop, rewind and seek, so a step interrupted by an event gives way
-        WrapMode? m_WrapMode;
 
         public string name { get; set; }
         public AnimationClip clip { get; internal set; }
         public bool enabled { get; set; }
         public float weight { get; set; }
         public float speed { get; set; } = 1f;
-        public int layer { get; }
         public float length { get { return clip != null ? clip.length : 0f; } }
         public float time { set { m_Time = value; fresh = false; stamp++; } }
         public float normalizedTime { get { return length > 0f ? m_Time / length : 0f; } set { time = value * length; } }
-        public WrapMode wrapMode
-        {
-            get { return m_WrapMode ?? (clip != null && clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode); }
-        }
     }
 
     public class Animation : Behaviour, IEnumerable
@@ -41,7 +32,7 @@ namespace UnityEngine
 
         public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
         public bool playAutomatically { set { m_PlayAutomatically = value; } }
-        public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
+        public WrapMode wrapMode { set { m_WrapMode = value; } }
 
         public AnimationState this[string name] { get { return States().Find(s => s.name == name); } }
 
@@ -58,25 +49,24 @@ namespace UnityEngine
 
         public AnimationClip GetClip(string name) { var s = this[name]; return s != null ? s.clip : null; }
 
-        public bool Play() { return Play(PlayMode.StopSameLayer); }
-        public bool Play(PlayMode mode)
+        public bool Play()
         {
             if (m_Animation == null) return false;
             if (this[m_Animation.name] == null) AddClip(m_Animation, m_Animation.name);
-            return Play(m_Animation.name, mode);
+            return Play(m_Animation.name);
         }
         // As in Unity: a state that is already playing goes on without rewinding; the others are stopped.
-        public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
+        public bool Play(string animation)
         {
             var state = this[animation];
             if (state == null)
             {
-                Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!\nPlease attach an animation clip with the name '" + animation + "' or call this function only for existing animations.");
+                Debug.LogWarning("Animation.Play: " + name + " has no clip named " + animation);
                 return false;
             }
             if (!gameObject.activeInHierarchy) return false;
             foreach (var s in states)
-                if (s != state && (mode == PlayMode.StopAll || s.layer == state.layer)) StopState(s);
+                if (s != state) StopState(s);
             if (!state.enabled) { state.enabled = true; state.fresh = state.m_Time == 0f; state.stamp++; }
             state.weight = 1f;
             return true;
@@ -104,7 +94,7 @@ namespace UnityEngine
         {
             for (int i = 0; i < m_Names.Count; i++)
                 if (states.Find(s => s.name == m_Names[i]) == null)
-                    states.Add(new AnimationState { owner = this, name = m_Names[i], clip = m_Animations[i] });
+                    states.Add(new AnimationState { name = m_Names[i], clip = m_Animations[i] });
             return states;
         }
 
@@ -117,7 +107,7 @@ namespace UnityEngine
             int stamp = s.stamp;
             bool fresh = s.fresh;
             s.fresh = false;
-            WrapMode w = s.wrapMode;
+            WrapMode w = m_WrapMode;
             if ((w == WrapMode.Loop || w == WrapMode.PingPong) && len > 0f)
             {
                 if (Walk(s, t0, t1, len, w == WrapMode.PingPong, fresh, stamp)) s.m_Time = t1;
@@ -171,14 +161,6 @@ namespace UnityEngine
             return true;
         }
 
-        void Send(AnimationEvent e)
-        {
-            object p = e.objectReferenceParameter != null ? e.objectReferenceParameter
-                : !string.IsNullOrEmpty(e.stringParameter) ? e.stringParameter
-                : e.floatParameter != 0f ? e.floatParameter
-                : e.intParameter != 0 ? (object)e.intParameter : null;
-            if (p == null) gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
-            else gameObject.SendMessage(e.functionName, p, SendMessageOptions.DontRequireReceiver);
-        }
+        void Send(AnimationEvent e) { gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver); }
     }
 }

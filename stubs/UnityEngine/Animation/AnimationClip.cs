@@ -9,7 +9,6 @@ namespace UnityEngine
 
         // Settable here because there is no asset pipeline to give clips their length.
         public float length { get; set; }
-        public WrapMode wrapMode { get; }
         public bool legacy { get; set; }
 
         public void AddEvent(AnimationEvent evt)
@@ -24,9 +23,5 @@ namespace UnityEngine
     {
         public float time { get; set; }
         public string functionName { get; set; } = "";
-        public string stringParameter { get; } = "";
-        public float floatParameter { get; }
-        public int intParameter { get; }
-        public Object objectReferenceParameter { get; }
     }
 }

@@ -1,31 +1,26 @@
-// Stand-in for Unity's UnityEngine.Animator (parameters are stored and read back; the state last played runs over time; no state machine).
+// Stand-in for Unity's UnityEngine.Animator (parameters are stored and read back; the state last played runs over time, 1 s long; no state machine).
 using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-
     public class RuntimeAnimatorController : Object
     {
-        // Settable here because there is no asset pipeline to fill it.
-        public AnimationClip[] animationClips { get; } = new AnimationClip[0];
     }
 
     public struct AnimatorStateInfo
     {
         internal string m_Name;
-        internal float m_Time, m_Length, m_Speed;
+        internal float m_Time;
 
         public int shortNameHash { get { return m_Name == null ? 0 : Animator.StringToHash(m_Name); } }
-        public float normalizedTime { get { return m_Length > 0f ? m_Time / m_Length : 0f; } }
+        public float normalizedTime { get { return m_Time; } }
         public bool IsName(string name) { return m_Name != null && (name == m_Name || name == "Base Layer." + m_Name); }
     }
 
     public class Animator : Behaviour
     {
         [SerializeField] RuntimeAnimatorController m_Controller;
-        [SerializeField] AnimatorUpdateMode m_UpdateMode;
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
         string stateName;
         float stateTime;
@@ -39,14 +34,11 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
         public void SetBool(int id, bool value) { parameters[id] = value; }
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-        public bool GetBool(int id) { return parameters.TryGetValue(id, out var v) && v is bool b && b; }
+        public bool GetBool(string name) { return parameters.TryGetValue(StringToHash(name), out var v) && v is bool b && b; }
         public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-        public float GetFloat(int id) { return parameters.TryGetValue(id, out var v) && v is float f ? f : 0f; }
+        public float GetFloat(string name) { return parameters.TryGetValue(StringToHash(name), out var v) && v is float f ? f : 0f; }
         public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id) { return parameters.TryGetValue(id, out var v) && v is int i ? i : 0; }
+        public int GetInteger(string name) { return parameters.TryGetValue(StringToHash(name), out var v) && v is int i ? i : 0; }
         // Triggers are bool parameters; with no transitions to consume them they stay set until ResetTrigger.
         public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
         public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
@@ -55,13 +47,13 @@ namespace UnityEngine
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             if (float.IsNegativeInfinity(normalizedTime)) { if (stateName != this.stateName) stateTime = 0f; }
-            else stateTime = normalizedTime * StateLength(stateName);
+            else stateTime = normalizedTime;
             this.stateName = stateName;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { m_Name = stateName, m_Time = stateTime, m_Length = StateLength(stateName), m_Speed = 1f };
+            return new AnimatorStateInfo { m_Name = stateName, m_Time = stateTime };
         }
 
         // Only exits recorder playback mode in Unity; there is no recorder here.
@@ -71,17 +63,7 @@ namespace UnityEngine
 
         public void Update(float deltaTime) { stateTime += deltaTime * speed; }
 
-        void Update() { if (m_UpdateMode != AnimatorUpdateMode.AnimatePhysics) Update(m_UpdateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime); }
-        void FixedUpdate() { if (m_UpdateMode == AnimatorUpdateMode.AnimatePhysics) Update(Time.deltaTime); }
-
-        // A state lasts 1 s unless the controller holds a clip of the same name.
-        float StateLength(string name)
-        {
-            if (name != null && m_Controller != null && m_Controller.animationClips != null)
-                foreach (var clip in m_Controller.animationClips)
-                    if (clip != null && clip.name == name) return clip.length;
-            return 1f;
-        }
+        void Update() { Update(Time.deltaTime); }
 
         // CRC-32 of the UTF-8 name, as Unity's hash.
         public static int StringToHash(string name)

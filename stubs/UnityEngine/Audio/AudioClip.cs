@@ -12,9 +12,6 @@ namespace UnityEngine
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            if (channels <= 0) { Debug.LogError("Number of channels in created clip must be greater than 0"); return null; }
-            if (frequency <= 0) { Debug.LogError("Frequency in created clip must be greater than 0"); return null; }
-            if (lengthSamples <= 0) { Debug.LogError("Length of created clip must be larger than 0"); return null; }
             return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
         }
     }

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class AudioListener : Behaviour
     {
-        public static bool pause { get; }
     }
 
     public class AudioSource : Behaviour
@@ -17,8 +16,8 @@ namespace UnityEngine
         [SerializeField] float m_Pitch = 1f;
         [SerializeField] bool m_Loop;
         [SerializeField] bool m_PlayOnAwake = true;
-        bool playing, paused;
-        float playhead, delay;
+        bool playing;
+        float playhead;
 
         public AudioClip clip { get { return m_audioClip; } set { m_audioClip = value; } }
         public AudioMixerGroup outputAudioMixerGroup { get { return m_OutputAudioMixerGroup; } set { m_OutputAudioMixerGroup = value; } }
@@ -26,9 +25,8 @@ namespace UnityEngine
         public float pitch { get { return m_Pitch; } set { m_Pitch = Math.Clamp(value, -3f, 3f); } }
         public bool loop { set { m_Loop = value; } }
         public bool playOnAwake { set { m_PlayOnAwake = value; } }
-        public bool ignoreListenerPause { get; }
 
-        public bool isPlaying { get { return playing && !paused; } }
+        public bool isPlaying { get { return playing; } }
         public float time
         {
             get { return playhead; }
@@ -36,11 +34,11 @@ namespace UnityEngine
 
         public void Play()
         {
-            if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
+            if (!isActiveAndEnabled) { Debug.LogWarning("AudioSource.Play: " + name + " is disabled, so nothing plays"); return; }
             if (m_audioClip == null) return;
-            playing = true; paused = false; playhead = 0f; delay = 0f;
+            playing = true; playhead = 0f;
         }
-        public void Stop() { playing = false; paused = false; playhead = 0f; delay = 0f; }
+        public void Stop() { playing = false; playhead = 0f; }
 
         void OnEnable() { if (m_PlayOnAwake) Play(); }
         void OnDisable() { Stop(); }
@@ -48,11 +46,9 @@ namespace UnityEngine
         // Audio runs in real time whatever the time scale, at the source's pitch.
         void Update()
         {
-            if (!playing || paused || AudioListener.pause && !ignoreListenerPause) return;
-            float dt = Time.unscaledDeltaTime;
-            if (delay > 0f) { delay -= dt; if (delay > 0f) return; dt = -delay; delay = 0f; }
+            if (!playing) return;
             float len = m_audioClip != null ? m_audioClip.length : 0f;
-            playhead += dt * m_Pitch;
+            playhead += Time.unscaledDeltaTime * m_Pitch;
             if (playhead < len && playhead >= 0f) return;
             if (m_Loop && len > 0f) playhead = (playhead % len + len) % len;
             else Stop();

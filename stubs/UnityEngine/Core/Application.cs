@@ -1,13 +1,13 @@
-// Stand-in for Unity's Application, Screen, Display, QualitySettings and SystemInfo; data lives under GAME_DATA_DIR.
+// Stand-in for Unity's Application, Screen, Display, QualitySettings and Cursor; data lives under GAME_DATA_DIR.
 using System;
 using System.IO;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, tvOS = 31 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18 }
+    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, tvOS = 31 }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
+    public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German, Indonesian = 20, Italian, Japanese, Korean, Portuguese = 27, Russian = 29, Spanish = 33, ChineseSimplified = 40, ChineseTraditional }
 
     public static class Application
     {
@@ -58,8 +58,7 @@ namespace UnityEngine
         static int level = 2;
         public static string[] names { get { return new[] { "Low", "Medium", "High" }; } }
         public static int GetQualityLevel() { return level; }
-        public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, names.Length - 1); }
+        public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }
     }
 }
 

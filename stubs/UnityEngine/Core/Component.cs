@@ -53,7 +53,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (!gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("StartCoroutine: " + name + " is inactive, so the coroutine does not run");
                 return null;
             }
             return Coroutines.Start(this, routine);

@@ -12,7 +12,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingOn;
         internal float resumeAt;
@@ -22,7 +21,6 @@ namespace UnityEngine
 
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -66,12 +64,12 @@ namespace UnityEngine.StandIn
 {
     internal static class Coroutines
     {
-        internal enum Phase { Fixed, Frame, EndOfFrame }
+        internal enum Phase { Fixed, Frame }
         internal static readonly List<Coroutine> running = new List<Coroutine>();
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, root = routine };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             running.Add(c);
             Step(c);
@@ -85,7 +83,7 @@ namespace UnityEngine.StandIn
 
         static Phase PhaseOf(object w)
         {
-            return w is WaitForFixedUpdate ? Phase.Fixed : w is WaitForEndOfFrame ? Phase.EndOfFrame : Phase.Frame;
+            return w is WaitForFixedUpdate ? Phase.Fixed : Phase.Frame;
         }
 
         internal static void Resume(Phase phase)

@@ -67,7 +67,6 @@ namespace UnityEngine.StandIn
             RunInvokes();
             Coroutines.Resume(Coroutines.Phase.Frame);
             Broadcast("LateUpdate");
-            Coroutines.Resume(Coroutines.Phase.EndOfFrame);
             EndOfFrame();
         }
 
@@ -121,7 +120,7 @@ namespace UnityEngine.StandIn
                 if (inv.owner == null || !invokes.Contains(inv)) { invokes.Remove(inv); continue; }
                 if (inv.repeat > 0) inv.time += inv.repeat; else invokes.Remove(inv);
                 Messages.Invoke(inv.owner, inv.method, null, out bool found);
-                if (!found) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
+                if (!found) Debug.LogError("Invoke: " + inv.owner.GetType().Name + " has no method " + inv.method);
             }
         }
 
@@ -292,7 +291,7 @@ namespace UnityEngine.StandIn
             }
             else if (o is Component comp)
             {
-                if (comp is Transform) { Debug.LogError("Destroying the transform component is not permitted."); return; }
+                if (comp is Transform) { Debug.LogError("Destroy: a Transform goes only with its GameObject"); return; }
                 DestroyComponent(comp, comp.gameObject.activeInHierarchy);
                 comp.gameObject.components.Remove(comp);
             }

@@ -109,7 +109,7 @@ namespace UnityEngine
             foreach (var c in components.ToArray())
                 if (c is MonoBehaviour && !c.destroyed) received |= Messages.Send(c, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Debug.LogError("SendMessage: nothing on " + name + " takes " + methodName);
         }
 
         public static GameObject Find(string name)

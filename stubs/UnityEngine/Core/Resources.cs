@@ -11,8 +11,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
+        public TextAsset() { data = new byte[0]; }
         internal TextAsset(byte[] bytes, string name) { data = bytes; this.name = name; }
         public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
         public byte[] bytes { get { return data; } }
@@ -21,8 +20,7 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-        public static ScriptableObject CreateInstance(Type type) { var so = (ScriptableObject)Activator.CreateInstance(type, true); StandIn.Cloner.FillDefaults(so); return so; }
+        public static T CreateInstance<T>() where T : ScriptableObject { var so = (T)Activator.CreateInstance(typeof(T), true); StandIn.Cloner.FillDefaults(so); return so; }
     }
 
     public static class Resources

@@ -7,7 +7,7 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -30,10 +30,8 @@ namespace UnityEngine.SceneManagement
         public static void RegisterScene(int buildIndex, string name, Action build) { Scenes.registered.RemoveAll(s => s.index == buildIndex); Scenes.registered.Add(new Scenes.Entry { index = buildIndex, name = name, build = build }); }
 
         public static Scene GetActiveScene() { return Scenes.Get(Scenes.activeHandle); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Scenes.Request(Scenes.Find(sceneBuildIndex), null); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { var op = new AsyncOperation(); Scenes.Request(Scenes.Find(sceneBuildIndex), op); return op; }
+        public static void LoadScene(int sceneBuildIndex) { Scenes.Request(Scenes.Find(sceneBuildIndex), null); }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { var op = new AsyncOperation(); Scenes.Request(Scenes.Find(sceneBuildIndex), op); return op; }
 
         internal static void RaiseLoaded(Scene s) { sceneLoaded?.Invoke(s, LoadSceneMode.Single); }
         internal static void RaiseUnloaded(Scene s) { sceneUnloaded?.Invoke(s); }
@@ -64,7 +62,7 @@ namespace UnityEngine.StandIn
         internal static Scene Get(int handle) { return new Scene { handle = handle }; }
         internal static Entry Find(int index)
         {
-            return registered.FirstOrDefault(e => e.index == index) ?? throw new ArgumentException("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings");
+            return registered.FirstOrDefault(e => e.index == index) ?? throw new ArgumentException("no scene registered with build index " + index);
         }
         internal static void Request(Entry entry, AsyncOperation op) { pending.Add(new Pending { entry = entry, op = op }); }
 
@@ -96,7 +94,6 @@ namespace UnityEngine.StandIn
             int handle = nextHandle++;
             loaded[handle] = entry;
             activeHandle = handle;
-            Time.LevelLoaded();
             SceneManager.RaiseActiveChanged(old, Get(handle));
             Engine.Guard(entry.build);
             SceneManager.RaiseLoaded(Get(handle));

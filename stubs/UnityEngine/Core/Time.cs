@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float _time, _unscaledTime, _deltaTime, _unscaledDeltaTime, _fixedTime, _timeScale = 1f, levelLoadTime;
+        static float _time, _unscaledTime, _deltaTime, _unscaledDeltaTime, _fixedTime, _timeScale = 1f;
         static bool inFixed;
         public static float time { get { return inFixed ? _fixedTime : _time; } }
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : _deltaTime; } }
@@ -28,7 +28,6 @@ namespace UnityEngine
         }
         internal static void BeginFixed() { _fixedTime += fixedDeltaTime; inFixed = true; }
         internal static void EndFixed() { inFixed = false; }
-        internal static void LevelLoaded() { levelLoadTime = _time; }
-        internal static void Reset() { _time = _unscaledTime = _deltaTime = _unscaledDeltaTime = _fixedTime = levelLoadTime = 0; _timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; inFixed = false; }
+        internal static void Reset() { _time = _unscaledTime = _deltaTime = _unscaledDeltaTime = _fixedTime = 0; _timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; inFixed = false; }
     }
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public static class Input
     {
-        // A queued change to one input: a key or mouse button (its KeyCode), the mouse position, the scroll wheel or a finger.
+        // A queued change to one input: a key or mouse button (its KeyCode), the mouse position or a finger.
         struct Pending { public int id; public Action apply; }
         const int MousePositionId = -1, TouchIdBase = -100;
 
@@ -15,18 +15,13 @@ namespace UnityEngine
         static readonly List<Touch> current = new List<Touch>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static Vector3 mouse;
-        static Vector2 scroll;
 
-        // Unity's default input manager buttons, plus the game's JumpLeft/JumpRight, which this stand-in maps to
-        // gamepad shoulder buttons JoystickButton4 and JoystickButton5.
+        // The buttons the game reads: Fire1 and Fire2 on the keys and mouse buttons of Unity's default input settings,
+        // and the game's JumpLeft/JumpRight, which this stand-in maps to gamepad shoulder buttons JoystickButton4 and JoystickButton5.
         static readonly Dictionary<string, KeyCode[]> buttons = new Dictionary<string, KeyCode[]>
         {
             { "Fire1", new[] { KeyCode.LeftControl, KeyCode.Mouse0 } },
             { "Fire2", new[] { KeyCode.LeftAlt, KeyCode.Mouse1 } },
-            { "Fire3", new[] { KeyCode.LeftShift, KeyCode.Mouse2 } },
-            { "Jump", new[] { KeyCode.Space } },
-            { "Submit", new[] { KeyCode.Return, KeyCode.JoystickButton0 } },
-            { "Cancel", new[] { KeyCode.Escape, KeyCode.JoystickButton1 } },
             { "JumpLeft", new[] { KeyCode.JoystickButton4 } },
             { "JumpRight", new[] { KeyCode.JoystickButton5 } },
         };
@@ -54,7 +49,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static Vector3 mousePosition { get { return mouse; } }
-        public static Vector2 mouseScrollDelta { get { return scroll; } }
+        public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
 
         public static int touchCount { get { return current.Count; } }
         public static Touch GetTouch(int index) { return current[index]; }
@@ -62,12 +57,12 @@ namespace UnityEngine
         static KeyCode[] Button(string name)
         {
             if (name != null && buttons.TryGetValue(name, out var keys)) return keys;
-            throw new ArgumentException("Input Button " + name + " is not setup.\n To change the input settings use: Edit -> Settings -> Input");
+            throw new ArgumentException("Input: no button named " + name);
         }
         static KeyCode[][] Axis(string name)
         {
             if (name != null && axisKeys.TryGetValue(name, out var keys)) return keys;
-            throw new ArgumentException("Input Axis " + name + " is not setup.\n To change the input settings use: Edit -> Settings -> Input");
+            throw new ArgumentException("Input: no axis named " + name);
         }
 
         // Stand-in hooks for the host and tests. Each queues changes that BeginFrame applies in order; a change to
@@ -96,13 +91,13 @@ namespace UnityEngine
         public static void ResetAll()
         {
             queue.Clear(); held.Clear(); down.Clear(); up.Clear(); current.Clear(); axes.Clear();
-            mouse = Vector3.zero; scroll = Vector2.zero;
+            mouse = Vector3.zero;
         }
 
         // Called by the engine at the start of every frame: moves queued input into this frame's state.
         internal static void BeginFrame()
         {
-            down.Clear(); up.Clear(); current.Clear(); scroll = Vector2.zero;
+            down.Clear(); up.Clear(); current.Clear();
             var changed = new HashSet<int>();
             var waiting = new HashSet<int>();
             for (int i = 0; i < queue.Count; )

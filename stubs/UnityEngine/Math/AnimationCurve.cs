@@ -1,10 +1,10 @@
-// Stand-in for Unity's UnityEngine.AnimationCurve, Keyframe and WrapMode (engine stand-in, Hermite evaluation as Unity).
+// Stand-in for Unity's UnityEngine.AnimationCurve, Keyframe and WrapMode (engine stand-in, Hermite evaluation; a curve holds its end values outside its keys).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+    public enum WrapMode { Loop = 2, PingPong = 4, ClampForever = 8 }
 
     [Serializable]
     public struct Keyframe
@@ -24,8 +24,6 @@ namespace UnityEngine
     public class AnimationCurve
     {
         [SerializeField] Keyframe[] m_Curve = new Keyframe[0];
-        [SerializeField] WrapMode m_PreInfinity = WrapMode.ClampForever;
-        [SerializeField] WrapMode m_PostInfinity = WrapMode.ClampForever;
 
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
@@ -56,14 +54,8 @@ namespace UnityEngine
             int n = m_Curve.Length;
             if (n == 0) return 0F;
             if (n == 1) return m_Curve[0].value;
-            float begin = m_Curve[0].time, end = m_Curve[n - 1].time, len = end - begin;
-            if (time < begin || time > end)
-            {
-                WrapMode mode = time < begin ? m_PreInfinity : m_PostInfinity;
-                if (mode == WrapMode.Loop && len > 0F) time = Mathf.Repeat(time - begin, len) + begin;
-                else if (mode == WrapMode.PingPong && len > 0F) time = Mathf.PingPong(time - begin, len) + begin;
-                else return time < begin ? m_Curve[0].value : m_Curve[n - 1].value;
-            }
+            if (time < m_Curve[0].time) return m_Curve[0].value;
+            if (time > m_Curve[n - 1].time) return m_Curve[n - 1].value;
             int i = 0;
             while (i < n - 2 && time >= m_Curve[i + 1].time) i++;
             Keyframe lhs = m_Curve[i], rhs = m_Curve[i + 1];

@@ -1,11 +1,9 @@
-// Stand-in for Unity's UnityEngine.Gradient, GradientColorKey, GradientAlphaKey and GradientMode (engine stand-in, real blending).
+// Stand-in for Unity's UnityEngine.Gradient, GradientColorKey and GradientAlphaKey (engine stand-in, real blending).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum GradientMode { Blend = 0, Fixed = 1 }
-
     [Serializable]
     public struct GradientColorKey
     {
@@ -27,7 +25,6 @@ namespace UnityEngine
     {
         [SerializeField] GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0F), new GradientColorKey(Color.white, 1F) };
         [SerializeField] GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1F, 0F), new GradientAlphaKey(1F, 1F) };
-        [SerializeField] GradientMode m_Mode = GradientMode.Blend;
 
         public GradientColorKey[] colorKeys
         {
@@ -59,8 +56,7 @@ namespace UnityEngine
             {
                 int i = Segment(n, time, k => m_ColorKeys[k].time);
                 GradientColorKey lhs = m_ColorKeys[Math.Max(i, 0)], rhs = m_ColorKeys[Math.Min(i + 1, n - 1)];
-                Color col = m_Mode == GradientMode.Fixed ? rhs.color
-                    : Color.LerpUnclamped(lhs.color, rhs.color, Fraction(lhs.time, rhs.time, time));
+                Color col = Color.LerpUnclamped(lhs.color, rhs.color, Fraction(lhs.time, rhs.time, time));
                 c.r = col.r; c.g = col.g; c.b = col.b;
             }
             int na = m_AlphaKeys.Length;
@@ -68,8 +64,7 @@ namespace UnityEngine
             {
                 int i = Segment(na, time, k => m_AlphaKeys[k].time);
                 GradientAlphaKey lhs = m_AlphaKeys[Math.Max(i, 0)], rhs = m_AlphaKeys[Math.Min(i + 1, na - 1)];
-                c.a = m_Mode == GradientMode.Fixed ? rhs.alpha
-                    : Mathf.LerpUnclamped(lhs.alpha, rhs.alpha, Fraction(lhs.time, rhs.time, time));
+                c.a = Mathf.LerpUnclamped(lhs.alpha, rhs.alpha, Fraction(lhs.time, rhs.time, time));
             }
             return c;
         }

@@ -6,7 +6,6 @@ namespace UnityEngine
     public static class Random
     {
         static uint sx, sy, sz, sw;
-        static int currentSeed;
         static readonly object gate = new object();
 
         static Random() { InitState(Environment.TickCount ^ Guid.NewGuid().GetHashCode()); }
@@ -15,7 +14,6 @@ namespace UnityEngine
         {
             lock (gate)
             {
-                currentSeed = seed;
                 sx = (uint)seed;
                 sy = sx * 1812433253U + 1U;
                 sz = sy * 1812433253U + 1U;

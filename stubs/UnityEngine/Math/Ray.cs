@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Ray and Ray2D (engine stand-in, real math).
+// Stand-in for Unity's UnityEngine.Ray (engine stand-in, real math).
 using System;
 
 namespace UnityEngine

@@ -32,10 +32,6 @@ namespace UnityEngine.Networking
 
         public AsyncOperation Send()
         {
-            if (operation != null)
-            {
-                throw new InvalidOperationException("UnityWebRequest has already been sent; its request cannot be changed");
-            }
             operation = new AsyncOperation();
             if (timeout > 0)
             {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D physics queries and colliders (engine stand-in: ray and circle casts on box and circle shapes; no dynamics).
+// Stand-in for Unity's 2D physics queries and colliders (engine stand-in: ray and circle casts on boxes; no dynamics).
 using System;
 using System.Collections.Generic;
 
@@ -18,14 +18,6 @@ namespace UnityEngine
 
     public class Collider2D : Component
     {
-        [SerializeField] bool m_Enabled = true;
-        [SerializeField] bool m_IsTrigger;
-        [SerializeField] Vector2 m_Offset;
-
-        public bool enabled { get { return m_Enabled; } }
-        public bool isTrigger { get { return m_IsTrigger; } }
-        public Vector2 offset { get { return m_Offset; } }
-
         internal virtual bool Cast(Vector2 origin, Vector2 direction, float radius, float maxDistance, out float distance, out Vector2 normal, out Vector2 point)
         {
             distance = 0f; normal = Vector2.zero; point = Vector2.zero;
@@ -47,8 +39,8 @@ namespace UnityEngine
             var grow = new Vector2(s.x != 0f ? radius / Mathf.Abs(s.x) : 0f, s.y != 0f ? radius / Mathf.Abs(s.y) : 0f);
             var half = m_Size * 0.5f + grow;
             Vector3 o = w2l.MultiplyPoint3x4(origin), d = w2l.MultiplyVector(direction);
-            var min = new Vector3(offset.x - half.x, offset.y - half.y, float.NegativeInfinity);
-            var max = new Vector3(offset.x + half.x, offset.y + half.y, float.PositiveInfinity);
+            var min = new Vector3(-half.x, -half.y, float.NegativeInfinity);
+            var max = new Vector3(half.x, half.y, float.PositiveInfinity);
             distance = 0f; normal = -direction; point = origin;
             Vector3 ln;
             float t;
@@ -61,7 +53,7 @@ namespace UnityEngine
             }
             Vector2 centroid = origin + direction * distance;
             Vector3 lc = w2l.MultiplyPoint3x4(centroid);
-            var clamped = new Vector3(Mathf.Clamp(lc.x, offset.x - m_Size.x * 0.5f, offset.x + m_Size.x * 0.5f), Mathf.Clamp(lc.y, offset.y - m_Size.y * 0.5f, offset.y + m_Size.y * 0.5f), lc.z);
+            var clamped = new Vector3(Mathf.Clamp(lc.x, -m_Size.x * 0.5f, m_Size.x * 0.5f), Mathf.Clamp(lc.y, -m_Size.y * 0.5f, m_Size.y * 0.5f), lc.z);
             point = l2w.MultiplyPoint3x4(clamped);
             return true;
         }
@@ -72,16 +64,14 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 
-        public static bool queriesHitTriggers { get; } = true;
-
         static int Cast(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance, int layerMask)
         {
             var hits = new List<RaycastHit2D>();
             direction = direction.normalized;
             foreach (var c in Object.FindObjectsOfType<Collider2D>())
             {
-                if (c == null || !c.enabled || !c.gameObject.activeInHierarchy) continue;
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
+                if (c == null || !c.gameObject.activeInHierarchy) continue;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 float t;
                 Vector2 n, p;
                 if (!c.Cast(origin, direction, radius, distance, out t, out n, out p)) continue;

@@ -7,16 +7,10 @@ namespace UnityEngine
     {
         static readonly List<Camera> s_Enabled = new List<Camera>();
 
-        [SerializeField] float m_FieldOfView = 60f;
-        [SerializeField] bool m_Orthographic;
-        [SerializeField] float m_OrthographicSize = 5f;
-        [SerializeField] float m_NearClipPlane = 0.3f;
-        [SerializeField] Color m_BackgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-        [SerializeField] CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
+        // A perspective camera with a 60° field of view and its near plane at 0.3, drawing to the whole target.
+        const float halfFieldOfView = 30f, nearClipPlane = 0.3f;
         [SerializeField] RenderTexture m_TargetTexture;
-        [SerializeField] Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
         [SerializeField] TransparencySortMode m_TransparencySortMode;
-        float m_Aspect = -1f;
 
         void OnEnable() { if (!s_Enabled.Contains(this)) s_Enabled.Add(this); }
         void OnDisable() { s_Enabled.Remove(this); }
@@ -42,16 +36,12 @@ namespace UnityEngine
         int targetWidth { get { return m_TargetTexture != null ? m_TargetTexture.width : Screen.width; } }
         int targetHeight { get { return m_TargetTexture != null ? m_TargetTexture.height : Screen.height; } }
 
-        public Rect pixelRect
-        {
-            get { return new Rect(m_Rect.x * targetWidth, m_Rect.y * targetHeight, m_Rect.width * targetWidth, m_Rect.height * targetHeight); }
-        }
+        public Rect pixelRect { get { return new Rect(0f, 0f, targetWidth, targetHeight); } }
 
         public float aspect
         {
             get
             {
-                if (m_Aspect > 0f) return m_Aspect;
                 var r = pixelRect;
                 return r.height > 0f ? r.width / r.height : 1f;
             }
@@ -59,14 +49,10 @@ namespace UnityEngine
 
         public void Render()
         {
-            if (m_TargetTexture != null && m_ClearFlags != CameraClearFlags.Depth && m_ClearFlags != CameraClearFlags.Nothing)
-                m_TargetTexture.Fill(m_BackgroundColor);
+            if (m_TargetTexture != null) m_TargetTexture.Fill(new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f));
         }
 
-        float HalfHeightAt(float distance)
-        {
-            return m_Orthographic ? m_OrthographicSize : Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
-        }
+        float HalfHeightAt(float distance) { return Mathf.Tan(halfFieldOfView * Mathf.Deg2Rad) * distance; }
 
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
@@ -100,9 +86,8 @@ namespace UnityEngine
 
         public Ray ViewportPointToRay(Vector3 position)
         {
-            var origin = ViewportToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
-            var direction = m_Orthographic ? transform.rotation * Vector3.forward : origin - transform.position;
-            return new Ray(origin, direction.normalized);
+            var origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+            return new Ray(origin, (origin - transform.position).normalized);
         }
 
         public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }

@@ -38,7 +38,6 @@ namespace UnityEngine
 
         Dictionary<int, object> m_Props = new Dictionary<int, object>();
         object m_Owner;
-        int m_RenderQueue = -1;
 
         public Material(Shader shader) { this.shader = shader; m_Owner = this; }
 
@@ -47,7 +46,6 @@ namespace UnityEngine
             shader = source.shader;
             name = source.name;
             m_Props = new Dictionary<int, object>(source.m_Props);
-            m_RenderQueue = source.m_RenderQueue;
             m_Owner = this;
         }
 
@@ -68,14 +66,11 @@ namespace UnityEngine
         public Texture mainTexture { get { return GetTexture(s_MainTex); } set { SetTexture(s_MainTex, value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset(s_MainTex); } set { SetTextureOffset(s_MainTex, value); } }
 
-        public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
-        public void SetColor(int nameID, Color value) { Set(nameID, value); }
-        public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
-        public Color GetColor(int nameID) { return Get(nameID, nameID == s_Color ? Color.white : new Color(0f, 0f, 0f, 0f)); }
+        public void SetColor(string name, Color value) { Set(Shader.PropertyToID(name), value); }
+        public Color GetColor(string name) { int id = Shader.PropertyToID(name); return Get(id, id == s_Color ? Color.white : new Color(0f, 0f, 0f, 0f)); }
 
         public void SetFloat(int nameID, float value) { Set(nameID, value); }
-        public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
-        public float GetFloat(int nameID) { return Get(nameID, 0f); }
+        public float GetFloat(string name) { return Get(Shader.PropertyToID(name), 0f); }
 
         public void SetTexture(int nameID, Texture value) { Set(nameID, value); }
         public Texture GetTexture(int nameID) { return Get<Texture>(nameID, null); }

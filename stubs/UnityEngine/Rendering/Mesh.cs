@@ -7,7 +7,6 @@ namespace UnityEngine
     public struct CombineInstance
     {
         public Mesh mesh { get; set; }
-        public int subMeshIndex { get; }
         public Matrix4x4 transform { get; set; }
     }
 
@@ -15,9 +14,8 @@ namespace UnityEngine
     {
         Vector3[] m_Vertices = new Vector3[0];
         Vector3[] m_Normals;
-        Vector4[] m_Tangents;
         Color[] m_Colors;
-        Vector2[] m_Uv, m_Uv2, m_Uv3, m_Uv4;
+        Vector2[] m_Uv;
         List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
         Bounds m_Bounds;
 
@@ -27,8 +25,7 @@ namespace UnityEngine
         {
             var m = new Mesh();
             m.name = name + " Instance";
-            m.m_Vertices = m_Vertices; m.m_Normals = m_Normals; m.m_Tangents = m_Tangents; m.m_Colors = m_Colors;
-            m.m_Uv = m_Uv; m.m_Uv2 = m_Uv2; m.m_Uv3 = m_Uv3; m.m_Uv4 = m_Uv4;
+            m.m_Vertices = m_Vertices; m.m_Normals = m_Normals; m.m_Colors = m_Colors; m.m_Uv = m_Uv;
             m.m_SubMeshes = new List<int[]>(m_SubMeshes);
             m.m_Bounds = m_Bounds;
             return m;
@@ -41,7 +38,7 @@ namespace UnityEngine
             if (a == null || a.Length == 0) return null;
             if (a.Length != m_Vertices.Length)
             {
-                Debug.LogError("Mesh." + what + " is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
+                Debug.LogError("Mesh." + what + ": " + a.Length + " values for " + m_Vertices.Length + " vertices; not set");
                 return null;
             }
             return (T[])a.Clone();
@@ -86,7 +83,7 @@ namespace UnityEngine
             {
                 if (indices[i] < 0 || indices[i] >= m_Vertices.Length)
                 {
-                    Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices. IndexCount: " + indices.Count + ", VertexCount: " + m_Vertices.Length);
+                    Debug.LogError("Mesh.triangles: index " + indices[i] + " is past the " + m_Vertices.Length + " vertices; not set");
                     return false;
                 }
             }
@@ -96,8 +93,7 @@ namespace UnityEngine
         public void Clear(bool keepVertexLayout = true)
         {
             m_Vertices = new Vector3[0];
-            m_Normals = null; m_Tangents = null; m_Colors = null;
-            m_Uv = m_Uv2 = m_Uv3 = m_Uv4 = null;
+            m_Normals = null; m_Colors = null; m_Uv = null;
             var l = new List<int[]>();
             for (int i = 0; i < m_SubMeshes.Count; i++) l.Add(new int[0]);
             m_SubMeshes = l;
@@ -163,10 +159,9 @@ namespace UnityEngine
                     if (anyColors) cols.Add(m.m_Colors != null ? m.m_Colors[i] : Color.white);
                     if (anyUv) uvs.Add(m.m_Uv != null ? m.m_Uv[i] : Vector2.zero);
                 }
-                if (ci.subMeshIndex < 0 || ci.subMeshIndex >= m.m_SubMeshes.Count) continue;
                 if (!mergeSubMeshes || subs.Count == 0) subs.Add(new List<int>());
                 var target = subs[subs.Count - 1];
-                foreach (var t in m.m_SubMeshes[ci.subMeshIndex]) target.Add(t + offset);
+                foreach (var t in m.m_SubMeshes[0]) target.Add(t + offset);
             }
             Clear();
             m_Vertices = verts.ToArray();

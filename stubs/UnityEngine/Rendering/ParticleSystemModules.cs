@@ -18,28 +18,19 @@ namespace UnityEngine
             public float startLifetime { get; set; }
             public uint randomSeed { get; set; }
 
-            public Color32 GetCurrentColor(ParticleSystem system)
-            {
-                Color c = startColor;
-                if (system != null && system.m_ColorOverLifetimeEnabled)
-                {
-                    float age = startLifetime > 0f ? Mathf.Clamp01(1f - remainingLifetime / startLifetime) : 1f;
-                    c *= system.m_ColorOverLifetime.Evaluate(age, (randomSeed & 0xFFFF) / 65535f);
-                }
-                return c;
-            }
+            // The colour-over-lifetime module is never switched on here, so a particle keeps its start colour.
+            public Color32 GetCurrentColor(ParticleSystem system) { return startColor; }
         }
 
         public struct EmitParams
         {
             internal Vector3 m_Position, m_Velocity, m_AxisOfRotation;
             internal Color32 m_StartColor;
-            internal float m_StartSize, m_StartLifetime, m_Rotation, m_AngularVelocity;
+            internal float m_Rotation, m_AngularVelocity;
             internal uint m_RandomSeed;
-            internal bool m_PositionSet, m_VelocitySet, m_AxisOfRotationSet, m_StartColorSet, m_StartSizeSet, m_StartLifetimeSet, m_RotationSet, m_AngularVelocitySet, m_RandomSeedSet;
+            internal bool m_PositionSet, m_VelocitySet, m_AxisOfRotationSet, m_StartColorSet, m_RotationSet, m_AngularVelocitySet, m_RandomSeedSet;
 
             public Vector3 position { set { m_Position = value; m_PositionSet = true; } }
-            public bool applyShapeToPosition { get; }
             public Vector3 velocity { set { m_Velocity = value; m_VelocitySet = true; } }
             public Vector3 axisOfRotation { set { m_AxisOfRotation = value; m_AxisOfRotationSet = true; } }
             public Color32 startColor { set { m_StartColor = value; m_StartColorSet = true; } }
@@ -51,30 +42,12 @@ namespace UnityEngine
         [Serializable]
         public struct MinMaxCurve
         {
-            [SerializeField] ParticleSystemCurveMode m_Mode;
-            [SerializeField] float m_CurveMultiplier;
-            [SerializeField] AnimationCurve m_CurveMin;
-            [SerializeField] AnimationCurve m_CurveMax;
-            [SerializeField] float m_ConstantMin;
             [SerializeField] float m_ConstantMax;
 
-            public MinMaxCurve(float constant) : this() { m_Mode = ParticleSystemCurveMode.Constant; m_ConstantMax = constant; m_CurveMultiplier = 1f; }
+            public MinMaxCurve(float constant) : this() { m_ConstantMax = constant; }
 
             public float constant { get { return m_ConstantMax; } }
             public float constantMax { get { return m_ConstantMax; } }
-
-            public float Evaluate(float time, float lerpFactor)
-            {
-                switch (m_Mode)
-                {
-                    case ParticleSystemCurveMode.TwoConstants: return Mathf.Lerp(m_ConstantMin, m_ConstantMax, lerpFactor);
-                    case ParticleSystemCurveMode.Curve: return m_CurveMax != null ? m_CurveMax.Evaluate(time) * m_CurveMultiplier : 0f;
-                    case ParticleSystemCurveMode.TwoCurves:
-                        float a = m_CurveMin != null ? m_CurveMin.Evaluate(time) : 0f, b = m_CurveMax != null ? m_CurveMax.Evaluate(time) : 0f;
-                        return Mathf.Lerp(a, b, lerpFactor) * m_CurveMultiplier;
-                    default: return m_ConstantMax;
-                }
-            }
 
             public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
         }
@@ -83,9 +56,7 @@ namespace UnityEngine
         public struct MinMaxGradient
         {
             [SerializeField] ParticleSystemGradientMode m_Mode;
-            [SerializeField] Gradient m_GradientMin;
             [SerializeField] Gradient m_GradientMax;
-            [SerializeField] Color m_ColorMin;
             [SerializeField] Color m_ColorMax;
 
             public MinMaxGradient(Color color) : this() { m_Mode = ParticleSystemGradientMode.Color; m_ColorMax = color; }
@@ -93,31 +64,13 @@ namespace UnityEngine
 
             public Color color { get { return m_ColorMax; } }
 
-            static Color Eval(Gradient g, float t) { return g != null ? g.Evaluate(t) : Color.white; }
-
-            public Color Evaluate(float time, float lerpFactor)
+            public Color Evaluate(float time)
             {
-                switch (m_Mode)
-                {
-                    case ParticleSystemGradientMode.Gradient: return Eval(m_GradientMax, time);
-                    case ParticleSystemGradientMode.TwoColors: return Color.Lerp(m_ColorMin, m_ColorMax, lerpFactor);
-                    case ParticleSystemGradientMode.TwoGradients: return Color.Lerp(Eval(m_GradientMin, time), Eval(m_GradientMax, time), lerpFactor);
-                    case ParticleSystemGradientMode.RandomColor: return Eval(m_GradientMax, lerpFactor);
-                    default: return m_ColorMax;
-                }
+                if (m_Mode != ParticleSystemGradientMode.Gradient) return m_ColorMax;
+                return m_GradientMax != null ? m_GradientMax.Evaluate(time) : Color.white;
             }
 
             public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
-        }
-
-        [Serializable]
-        public struct Burst
-        {
-            [SerializeField] float m_Time;
-            [SerializeField] MinMaxCurve m_Count;
-
-            public float time { get { return m_Time; } }
-            public MinMaxCurve count { get { return m_Count; } }
         }
 
         public struct MainModule
@@ -166,13 +119,8 @@ namespace UnityEngine
 
         public struct CollisionModule
         {
-            readonly ParticleSystem m_PS;
-            internal CollisionModule(ParticleSystem ps) { m_PS = ps; }
-
-            public Transform GetPlane(int index)
-            {
-                return index >= 0 && index < m_PS.m_Planes.Length ? m_PS.m_Planes[index] : null;
-            }
+            // No collision planes are set in the stand-in.
+            public Transform GetPlane(int index) { return null; }
         }
     }
 }

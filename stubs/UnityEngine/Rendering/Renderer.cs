@@ -115,7 +115,6 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         [SerializeField] Vector3[] m_Positions = { Vector3.zero, new Vector3(0f, 0f, 1f) };
-        [SerializeField] bool m_UseWorldSpace = true;
         [SerializeField] Color m_StartColor = Color.white;
         [SerializeField] Color m_EndColor = Color.white;
 
@@ -130,23 +129,21 @@ namespace UnityEngine
 
         public void SetPosition(int index, Vector3 position)
         {
-            if (index < 0 || index >= m_Positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
+            if (index < 0 || index >= m_Positions.Length) { Debug.LogError("LineRenderer.SetPosition: no position " + index); return; }
             m_Positions[index] = position;
         }
 
         public Vector3 GetPosition(int index)
         {
-            if (index < 0 || index >= m_Positions.Length) { Debug.LogError("LineRenderer.GetPosition index out of bounds!"); return Vector3.zero; }
+            if (index < 0 || index >= m_Positions.Length) { Debug.LogError("LineRenderer.GetPosition: no position " + index); return Vector3.zero; }
             return m_Positions[index];
         }
 
         internal override Bounds WorldBounds()
         {
             if (m_Positions.Length == 0) return new Bounds(transform.position, Vector3.zero);
-            var m = transform.localToWorldMatrix;
-            Func<Vector3, Vector3> world = p => m_UseWorldSpace ? p : m.MultiplyPoint3x4(p);
-            var b = new Bounds(world(m_Positions[0]), Vector3.zero);
-            for (int i = 1; i < m_Positions.Length; i++) b.Encapsulate(world(m_Positions[i]));
+            var b = new Bounds(m_Positions[0], Vector3.zero);
+            for (int i = 1; i < m_Positions.Length; i++) b.Encapsulate(m_Positions[i]);
             return b;
         }
     }

@@ -13,7 +13,6 @@ namespace UnityEngine
 
         public virtual int width { get { return m_Width; } }
         public virtual int height { get { return m_Height; } }
-        public TextureWrapMode wrapMode { get; }
 
         internal Color32[] Pixels
         {
@@ -45,25 +44,17 @@ namespace UnityEngine
     public sealed class Texture2D : Texture
     {
         TextureFormat m_Format;
-        bool m_MipChain;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            m_Width = width; m_Height = height; m_Format = textureFormat; m_MipChain = mipChain;
+            m_Width = width; m_Height = height; m_Format = textureFormat;
         }
 
-        bool hasAlpha { get { return m_Format != TextureFormat.RGB24 && m_Format != TextureFormat.RGB565 && m_Format != TextureFormat.DXT1 && m_Format != TextureFormat.R8 && m_Format != TextureFormat.R16 && m_Format != TextureFormat.RHalf && m_Format != TextureFormat.RFloat && m_Format != TextureFormat.RGHalf && m_Format != TextureFormat.RGFloat; } }
+        bool hasAlpha { get { return m_Format != TextureFormat.RGB24; } }
 
-        int Wrap(int v, int size)
-        {
-            if (size <= 0) return 0;
-            if (wrapMode == TextureWrapMode.Clamp) return v < 0 ? 0 : v >= size ? size - 1 : v;
-            if (wrapMode == TextureWrapMode.Mirror) { int p = ((v % (2 * size)) + 2 * size) % (2 * size); return p < size ? p : 2 * size - 1 - p; }
-            if (wrapMode == TextureWrapMode.MirrorOnce) { v = v < 0 ? -v - 1 : v; return v >= size ? size - 1 : v; }
-            return ((v % size) + size) % size;
-        }
+        // Pixels repeat outside the texture.
+        static int Wrap(int v, int size) { return size <= 0 ? 0 : ((v % size) + size) % size; }
 
         internal override Color32 blank { get { return new Color32(0, 0, 0, (byte)(hasAlpha ? 0 : 255)); } }
 
@@ -156,12 +147,9 @@ namespace UnityEngine
     {
         public static RenderTexture active { get; set; }
 
-        bool m_Created;
-
-        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
+        public RenderTexture(int width, int height, int depth)
         {
-            m_Width = width; m_Height = height; this.depth = depth; this.format = format;
+            m_Width = width; m_Height = height; this.depth = depth; format = RenderTextureFormat.Default;
         }
 
         public int depth { get; set; }
@@ -172,7 +160,6 @@ namespace UnityEngine
 
         internal void Fill(Color color)
         {
-            m_Created = true;
             var p = WritablePixels;
             Color32 c = color;
             for (int i = 0; i < p.Length; i++) p[i] = c;

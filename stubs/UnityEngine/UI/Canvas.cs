@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public sealed class Canvas : Behaviour
     {
-        [field: SerializeField] public float referencePixelsPerUnit { get; } = 100f;
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -11,7 +10,6 @@ namespace UnityEngine
         [SerializeField] float m_Alpha = 1f;
         [field: SerializeField] public bool interactable { get; set; } = true;
         [field: SerializeField] public bool blocksRaycasts { get; set; } = true;
-        [field: SerializeField] public bool ignoreParentGroups { get; }
 
         public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
     }

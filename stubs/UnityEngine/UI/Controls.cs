@@ -13,37 +13,25 @@ namespace UnityEngine.UI
         public class OptionData
         {
             [SerializeField] string m_Text;
-            [SerializeField] Sprite m_Image;
 
             public string text { get { return m_Text; } set { m_Text = value; } }
-            public Sprite image { get { return m_Image; } }
 
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
         }
 
         [Serializable]
-        public class OptionDataList
-        {
-            [SerializeField] List<OptionData> m_Options = new List<OptionData>();
-            public List<OptionData> options { get { return m_Options; } }
-        }
-
-        [Serializable]
         public class DropdownEvent : UnityEvent<int> { }
 
-        [SerializeField] RectTransform m_Template;
         [SerializeField] Text m_CaptionText;
-        [SerializeField] Image m_CaptionImage;
         [SerializeField] int m_Value;
-        [SerializeField] OptionDataList m_Options = new OptionDataList();
+        [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
-        bool m_Shown;
 
         protected Dropdown() { }
 
         public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public List<OptionData> options { get { return m_Options.options; } }
+        public List<OptionData> options { get { return m_Options; } }
         public DropdownEvent onValueChanged { get { return m_OnValueChanged; } }
 
         public int value
@@ -58,48 +46,24 @@ namespace UnityEngine.UI
             }
         }
 
-        protected override void Awake()
-        {
-            if (m_CaptionImage != null) m_CaptionImage.enabled = m_CaptionImage.sprite != null;
-            if (m_Template != null) m_Template.gameObject.SetActive(false);
-        }
-
         public void RefreshShownValue()
         {
             OptionData data = options.Count > 0 ? options[Mathf.Clamp(m_Value, 0, options.Count - 1)] : null;
             if (m_CaptionText != null) m_CaptionText.text = data != null && data.text != null ? data.text : "";
-            if (m_CaptionImage != null)
-            {
-                m_CaptionImage.sprite = data != null ? data.image : null;
-                m_CaptionImage.enabled = m_CaptionImage.sprite != null;
-            }
         }
 
         public void AddOptions(List<OptionData> options) { this.options.AddRange(options); RefreshShownValue(); }
         public void AddOptions(List<string> options) { foreach (var s in options) this.options.Add(new OptionData(s)); RefreshShownValue(); }
         public void ClearOptions() { options.Clear(); RefreshShownValue(); }
-
-        protected override void OnDisable() { m_Shown = false; base.OnDisable(); }
     }
 
     public class InputField : Selectable
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
-        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
-
         [Serializable]
         public class SubmitEvent : UnityEvent<string> { }
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string> { }
 
         [SerializeField] protected Text m_TextComponent;
-        [SerializeField] protected Graphic m_Placeholder;
-        [SerializeField] ContentType m_ContentType = ContentType.Standard;
-        [SerializeField] LineType m_LineType = LineType.SingleLine;
-        [SerializeField] int m_CharacterLimit;
-        [SerializeField] char m_AsteriskChar = '*';
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [SerializeField] protected string m_Text = string.Empty;
         protected bool m_AllowInput;
 
@@ -114,21 +78,16 @@ namespace UnityEngine.UI
             get { return m_Text; }
             set
             {
-                value = (value ?? "").Replace("\0", string.Empty);
-                if (m_LineType == LineType.SingleLine) value = value.Replace("\n", "").Replace("\t", "");
-                if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
+                value = (value ?? "").Replace("\0", string.Empty).Replace("\n", "").Replace("\t", "");
                 if (m_Text == value) return;
                 m_Text = value;
-                m_OnValueChanged.Invoke(m_Text);
                 UpdateLabel();
             }
         }
 
         protected void UpdateLabel()
         {
-            if (m_TextComponent != null)
-                m_TextComponent.text = m_ContentType == ContentType.Password || m_ContentType == ContentType.Pin ? new string(m_AsteriskChar, m_Text.Length) : m_Text;
-            if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
+            if (m_TextComponent != null) m_TextComponent.text = m_Text;
         }
 
         protected override void OnEnable() { base.OnEnable(); if (m_Text == null) m_Text = string.Empty; UpdateLabel(); }
@@ -151,13 +110,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour
     {
-        [Serializable]
-        public class ScrollRectEvent : UnityEvent<Vector2> { }
-
         [SerializeField] RectTransform m_Content;
-        [SerializeField] RectTransform m_Viewport;
-        [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-        Vector2 m_Velocity;
 
         protected ScrollRect() { }
 
@@ -170,7 +123,7 @@ namespace UnityEngine.UI
         public float horizontalNormalizedPosition { get { return GetNormalizedPosition(0); } set { SetNormalizedPosition(value, 0); } }
         public float verticalNormalizedPosition { get { return GetNormalizedPosition(1); } }
 
-        RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : (RectTransform)transform; } }
+        RectTransform viewRect { get { return (RectTransform)transform; } }
 
         void GetBounds(int axis, out float viewMin, out float viewSize, out float contentMin, out float contentSize)
         {
@@ -216,9 +169,8 @@ namespace UnityEngine.UI
             float current = axis == 0 ? lp.x : lp.y;
             float newLocal = current + contentBoundsMinPosition - contentMin;
             if (Math.Abs(current - newLocal) <= 0.01f) return;
-            if (axis == 0) { lp.x = newLocal; m_Velocity.x = 0f; } else { lp.y = newLocal; m_Velocity.y = 0f; }
+            if (axis == 0) lp.x = newLocal; else lp.y = newLocal;
             m_Content.localPosition = lp;
-            m_OnValueChanged.Invoke(normalizedPosition);
         }
     }
 }

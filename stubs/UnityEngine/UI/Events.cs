@@ -12,8 +12,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
-    public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
+    public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String }
 
     [Serializable]
     public class PersistentCall
@@ -21,16 +20,14 @@ namespace UnityEngine.Events
         [SerializeField] internal Object m_Target;
         [SerializeField] internal string m_MethodName;
         [SerializeField] internal PersistentListenerMode m_Mode;
-        [SerializeField] internal UnityEventCallState m_CallState = UnityEventCallState.RuntimeOnly;
         [SerializeField] internal Object m_ObjectArgument;
         [SerializeField] internal int m_IntArgument;
         [SerializeField] internal float m_FloatArgument;
         [SerializeField] internal string m_StringArgument;
-        [SerializeField] internal bool m_BoolArgument;
 
         internal void Invoke(Type[] eventTypes, object[] eventArgs)
         {
-            if (m_CallState == UnityEventCallState.Off || m_Target == null || string.IsNullOrEmpty(m_MethodName)) return;
+            if (m_Target == null || string.IsNullOrEmpty(m_MethodName)) return;
             object[] args;
             Type[] types;
             switch (m_Mode)
@@ -40,8 +37,7 @@ namespace UnityEngine.Events
                 case PersistentListenerMode.Object: args = new object[] { m_ObjectArgument }; types = new[] { m_ObjectArgument == null ? typeof(Object) : m_ObjectArgument.GetType() }; break;
                 case PersistentListenerMode.Int: args = new object[] { m_IntArgument }; types = new[] { typeof(int) }; break;
                 case PersistentListenerMode.Float: args = new object[] { m_FloatArgument }; types = new[] { typeof(float) }; break;
-                case PersistentListenerMode.String: args = new object[] { m_StringArgument }; types = new[] { typeof(string) }; break;
-                default: args = new object[] { m_BoolArgument }; types = new[] { typeof(bool) }; break;
+                default: args = new object[] { m_StringArgument }; types = new[] { typeof(string) }; break;
             }
             MethodInfo method = UnityEventBase.GetValidMethodInfo(m_Target, m_MethodName, types);
             if (method == null) { Debug.LogWarning("UnityEvent: method " + m_MethodName + " not found on " + m_Target.GetType().Name); return; }
@@ -81,8 +77,6 @@ namespace UnityEngine.Events
                 }
             return null;
         }
-
-        public override string ToString() { return base.ToString() + " " + GetType().FullName; }
     }
 
     [Serializable]
@@ -111,7 +105,7 @@ namespace UnityEditor.Events
         static void Add(UnityEventBase unityEvent, Delegate call, PersistentListenerMode mode, Action<PersistentCall> setArgument = null)
         {
             var target = call.Target as Object;
-            if (target == null) throw new ArgumentException("Could not register callback " + call.Method.Name + ": its target must be a UnityEngine.Object.");
+            if (target == null) throw new ArgumentException("UnityEventTools: " + call.Method.Name + " is not a method of a UnityEngine.Object");
             var p = new PersistentCall { m_Target = target, m_MethodName = call.Method.Name, m_Mode = mode };
             if (setArgument != null) setArgument(p);
             unityEvent.persistentCalls.Add(p);

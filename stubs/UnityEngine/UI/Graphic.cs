@@ -1,3 +1,4 @@
+// Stand-in for Unity's UnityEngine.UI graphics: Graphic, Text, Image, RawImage (state only, no meshes).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -11,7 +12,6 @@ namespace UnityEngine.UI
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
     }
 
     public class Text : Graphic
@@ -35,21 +35,13 @@ namespace UnityEngine.UI
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public float fillAmount { set { m_FillAmount = Mathf.Clamp01(value); } }
 
-        public float pixelsPerUnit
-        {
-            get
-            {
-                Sprite s = m_Sprite;
-                Canvas c = canvas;
-                return (s != null ? s.pixelsPerUnit : 100f) / (c != null ? c.referencePixelsPerUnit : 100f);
-            }
-        }
-
+        // A sprite's pixels per unit over the canvas's 100 reference pixels per unit.
         public void SetNativeSize()
         {
             Sprite s = m_Sprite;
             RectTransform rt = rectTransform;
             if (s == null || rt == null) return;
+            float pixelsPerUnit = s.pixelsPerUnit / 100f;
             rt.anchorMax = rt.anchorMin;
             rt.sizeDelta = new Vector2(s.rect.width / pixelsPerUnit, s.rect.height / pixelsPerUnit);
         }

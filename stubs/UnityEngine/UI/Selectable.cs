@@ -20,16 +20,8 @@ namespace UnityEngine.UI
         {
             if (!m_Interactable) return false;
             for (Transform t = transform; t != null; t = t.parent)
-            {
-                bool stop = false;
                 foreach (var g in t.GetComponents<CanvasGroup>())
-                {
-                    if (!g.enabled) continue;
-                    if (!g.interactable) return false;
-                    if (g.ignoreParentGroups) stop = true;
-                }
-                if (stop) break;
-            }
+                    if (g.enabled && !g.interactable) return false;
             return true;
         }
 
@@ -92,7 +84,7 @@ namespace UnityEngine.UI
         {
             if (m_IsOn == value) return;
             m_IsOn = value;
-            if (m_Group != null && IsActive() && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
+            if (m_Group != null && IsActive() && (m_IsOn || !m_Group.AnyTogglesOn()))
             {
                 m_IsOn = true;
                 m_Group.NotifyToggleOn(this);
@@ -103,19 +95,11 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] bool m_AllowSwitchOff;
         readonly List<Toggle> m_Toggles = new List<Toggle>();
 
         protected ToggleGroup() { }
 
-        public bool allowSwitchOff { get { return m_AllowSwitchOff; } }
-
-        public void NotifyToggleOn(Toggle toggle)
-        {
-            if (toggle == null || !m_Toggles.Contains(toggle))
-                throw new ArgumentException(string.Format("Toggle {0} is not part of ToggleGroup {1}", toggle, this));
-            foreach (var t in m_Toggles.ToArray()) if (t != toggle) t.isOn = false;
-        }
+        public void NotifyToggleOn(Toggle toggle) { foreach (var t in m_Toggles.ToArray()) if (t != toggle) t.isOn = false; }
 
         public void UnregisterToggle(Toggle toggle) { m_Toggles.Remove(toggle); }
         public void RegisterToggle(Toggle toggle) { if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle); }
@@ -148,13 +132,12 @@ namespace UnityEngine.UI
             return m_WholeNumbers ? Mathf.Round(v) : v;
         }
 
-        void Set(float input) { Set(input, true); }
-        protected virtual void Set(float input, bool sendCallback)
+        void Set(float input)
         {
             float newValue = ClampValue(input);
             if (m_Value == newValue) return;
             m_Value = newValue;
-            if (sendCallback) m_OnValueChanged.Invoke(newValue);
+            m_OnValueChanged.Invoke(newValue);
         }
     }
 }
