@@ -14,12 +14,10 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingOn;
-        internal float resumeAt;
         internal bool done;
         internal int stepFrame = -1;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction { internal float seconds; }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
@@ -101,7 +99,6 @@ namespace UnityEngine.StandIn
         {
             switch (c.waitingOn)
             {
-                case WaitForSeconds _: return Time.time < c.resumeAt;
                 case Coroutine other: return !other.done;
                 case AsyncOperation op: return !op.isDone;
                 case CustomYieldInstruction cy: return cy.keepWaiting;
@@ -124,7 +121,6 @@ namespace UnityEngine.StandIn
                 object y = top.Current;
                 if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { c.stack.Push(nested); continue; }
                 c.waitingOn = y ?? new object();
-                if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
                 if (y is CustomYieldInstruction cy && !cy.keepWaiting) { c.waitingOn = new object(); }
                 return;
             }

@@ -43,24 +43,18 @@ namespace UnityEngine.EventSystems
         public InputButton button { get; set; }
     }
 
-    public abstract class BaseInputModule : UIBehaviour { }
-    public class StandaloneInputModule : BaseInputModule { }
+    public class StandaloneInputModule : UIBehaviour { }
 
     public class EventSystem : UIBehaviour
     {
         static readonly List<EventSystem> m_EventSystems = new List<EventSystem>();
-        readonly List<BaseInputModule> m_SystemInputModules = new List<BaseInputModule>();
 
         public static EventSystem current
         {
             get { m_EventSystems.RemoveAll(e => e == null); return m_EventSystems.Count > 0 ? m_EventSystems[0] : null; }
         }
 
-        public void UpdateModules()
-        {
-            m_SystemInputModules.Clear();
-            foreach (var m in GetComponents<BaseInputModule>()) if (m.IsActive()) m_SystemInputModules.Add(m);
-        }
+        public void UpdateModules() { }
 
         protected override void OnEnable() { base.OnEnable(); m_EventSystems.Add(this); }
         protected override void OnDisable() { m_EventSystems.Remove(this); base.OnDisable(); }
