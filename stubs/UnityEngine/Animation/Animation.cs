@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         internal float m_Time;
         internal bool fresh;   // just started: events at the start time fire on the next step
-        internal int stamp;    // bumped by every play, stop, rewind and seek, so a step interrupted by an event gives way
+        internal int stamp;    // bumped by every play, stop and seek, so a step interrupted by an event gives way
 
         public string name { get; set; }
         public AnimationClip clip { get; internal set; }
@@ -143,7 +143,7 @@ namespace UnityEngine
         }
 
         // Fires the clip's events between clip times a (included only when includeStart) and b, in playing order.
-        // Returns false when an event's receiver played, stopped, rewound or seeked this state, or destroyed the component.
+        // Returns false when an event's receiver played, stopped or seeked this state, or destroyed the component.
         bool Fire(AnimationState s, float a, float b, bool includeStart, int stamp)
         {
             if (s.clip == null || s.clip.eventList.Count == 0) return true;
