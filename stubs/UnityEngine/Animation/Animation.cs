@@ -5,32 +5,20 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
-
     public class AnimationState
     {
-        internal Animation owner;
         internal float m_Time;
         internal bool fresh;   // just started: events at the start time fire on the next step
-        internal int stamp;    // bumped by every play, stop, rewind and seek, so a step interrupted by an event gives way
-        WrapMode? m_WrapMode;
+        internal int stamp;    // bumped by every play, stop and seek, so a step interrupted by an event gives way
 
         public string name { get; set; }
         public AnimationClip clip { get; internal set; }
         public bool enabled { get; set; }
         public float weight { get; set; }
         public float speed { get; set; } = 1f;
-        public int layer { get; set; }
-        public AnimationBlendMode blendMode { get; set; }
         public float length { get { return clip != null ? clip.length : 0f; } }
-        public float time { get { return m_Time; } set { m_Time = value; fresh = false; stamp++; } }
+        public float time { set { m_Time = value; fresh = false; stamp++; } }
         public float normalizedTime { get { return length > 0f ? m_Time / length : 0f; } set { time = value * length; } }
-        public WrapMode wrapMode
-        {
-            get { return m_WrapMode ?? (clip != null && clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode); }
-            set { m_WrapMode = value; }
-        }
     }
 
     public class Animation : Behaviour, IEnumerable
@@ -43,13 +31,12 @@ namespace UnityEngine
         readonly List<AnimationState> states = new List<AnimationState>();
 
         public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
-        public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
-        public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
+        public bool playAutomatically { set { m_PlayAutomatically = value; } }
+        public WrapMode wrapMode { set { m_WrapMode = value; } }
 
         public AnimationState this[string name] { get { return States().Find(s => s.name == name); } }
 
         public bool isPlaying { get { return States().Exists(s => s.enabled); } }
-        public bool IsPlaying(string name) { var s = this[name]; return s != null && s.enabled; }
 
         public void AddClip(AnimationClip clip, string newName)
         {
@@ -61,59 +48,31 @@ namespace UnityEngine
         }
 
         public AnimationClip GetClip(string name) { var s = this[name]; return s != null ? s.clip : null; }
-        public int GetClipCount() { return m_Animations.Count; }
 
-        public void RemoveClip(AnimationClip clip)
-        {
-            for (int i = m_Animations.Count - 1; i >= 0; i--) if (m_Animations[i] == clip) RemoveAt(i);
-        }
-        public void RemoveClip(string clipName)
-        {
-            int i = m_Names.IndexOf(clipName);
-            if (i >= 0) RemoveAt(i);
-        }
-        void RemoveAt(int i)
-        {
-            string name = m_Names[i];
-            m_Animations.RemoveAt(i);
-            m_Names.RemoveAt(i);
-            states.RemoveAll(s => s.name == name);
-        }
-
-        public bool Play() { return Play(PlayMode.StopSameLayer); }
-        public bool Play(PlayMode mode)
+        public bool Play()
         {
             if (m_Animation == null) return false;
             if (this[m_Animation.name] == null) AddClip(m_Animation, m_Animation.name);
-            return Play(m_Animation.name, mode);
+            return Play(m_Animation.name);
         }
         // As in Unity: a state that is already playing goes on without rewinding; the others are stopped.
-        public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
+        public bool Play(string animation)
         {
             var state = this[animation];
             if (state == null)
             {
-                Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!\nPlease attach an animation clip with the name '" + animation + "' or call this function only for existing animations.");
+                Debug.LogWarning("Animation.Play: " + name + " has no clip named " + animation);
                 return false;
             }
             if (!gameObject.activeInHierarchy) return false;
             foreach (var s in states)
-                if (s != state && (mode == PlayMode.StopAll || s.layer == state.layer)) StopState(s);
+                if (s != state) StopState(s);
             if (!state.enabled) { state.enabled = true; state.fresh = state.m_Time == 0f; state.stamp++; }
             state.weight = 1f;
             return true;
         }
 
-        public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) { Play(animation, mode); }
-
         public void Stop() { foreach (var s in States()) StopState(s); }
-        public void Stop(string name) { var s = this[name]; if (s != null) StopState(s); }
-
-        public void Rewind() { foreach (var s in States()) RewindState(s); }
-        public void Rewind(string name) { var s = this[name]; if (s != null) RewindState(s); }
-
-        // No curves are held, so there is no pose to apply.
-        public void Sample() { }
 
         public IEnumerator GetEnumerator() { return States().ToArray().GetEnumerator(); }
 
@@ -135,12 +94,11 @@ namespace UnityEngine
         {
             for (int i = 0; i < m_Names.Count; i++)
                 if (states.Find(s => s.name == m_Names[i]) == null)
-                    states.Add(new AnimationState { owner = this, name = m_Names[i], clip = m_Animations[i] });
+                    states.Add(new AnimationState { name = m_Names[i], clip = m_Animations[i] });
             return states;
         }
 
         static void StopState(AnimationState s) { s.enabled = false; s.m_Time = 0f; s.fresh = false; s.stamp++; }
-        static void RewindState(AnimationState s) { s.m_Time = 0f; s.fresh = s.enabled; s.stamp++; }
 
         // Advances one playing state by dt * speed, firing the events the playhead passes.
         void Step(AnimationState s, float dt)
@@ -149,7 +107,7 @@ namespace UnityEngine
             int stamp = s.stamp;
             bool fresh = s.fresh;
             s.fresh = false;
-            WrapMode w = s.wrapMode;
+            WrapMode w = m_WrapMode;
             if ((w == WrapMode.Loop || w == WrapMode.PingPong) && len > 0f)
             {
                 if (Walk(s, t0, t1, len, w == WrapMode.PingPong, fresh, stamp)) s.m_Time = t1;
@@ -185,7 +143,7 @@ namespace UnityEngine
         }
 
         // Fires the clip's events between clip times a (included only when includeStart) and b, in playing order.
-        // Returns false when an event's receiver played, stopped, rewound or seeked this state, or destroyed the component.
+        // Returns false when an event's receiver played, stopped or seeked this state, or destroyed the component.
         bool Fire(AnimationState s, float a, float b, bool includeStart, int stamp)
         {
             if (s.clip == null || s.clip.eventList.Count == 0) return true;
@@ -203,14 +161,6 @@ namespace UnityEngine
             return true;
         }
 
-        void Send(AnimationEvent e)
-        {
-            object p = e.objectReferenceParameter != null ? e.objectReferenceParameter
-                : !string.IsNullOrEmpty(e.stringParameter) ? e.stringParameter
-                : e.floatParameter != 0f ? e.floatParameter
-                : e.intParameter != 0 ? (object)e.intParameter : null;
-            if (p == null) gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
-            else gameObject.SendMessage(e.functionName, p, SendMessageOptions.DontRequireReceiver);
-        }
+        void Send(AnimationEvent e) { gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver); }
     }
 }

@@ -12,18 +12,13 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingOn;
-        internal float resumeAt;
         internal bool done;
         internal int stepFrame = -1;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -45,12 +40,6 @@ namespace UnityEngine
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting { get { return !predicate(); } }
     }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public class AsyncOperation : YieldInstruction
     {
@@ -59,13 +48,7 @@ namespace UnityEngine
         Action<AsyncOperation> _completed;
         public bool isDone { get { return _isDone; } }
         public float progress { get { return progressValue; } }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed
-        {
-            add { if (_isDone) value(this); else _completed += value; }
-            remove { _completed -= value; }
-        }
         // Ends the operation; its completed event runs on the main thread.
         internal void Complete()
         {
@@ -79,12 +62,12 @@ namespace UnityEngine.StandIn
 {
     internal static class Coroutines
     {
-        internal enum Phase { Fixed, Frame, EndOfFrame }
+        internal enum Phase { Fixed, Frame }
         internal static readonly List<Coroutine> running = new List<Coroutine>();
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, root = routine };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             running.Add(c);
             Step(c);
@@ -98,7 +81,7 @@ namespace UnityEngine.StandIn
 
         static Phase PhaseOf(object w)
         {
-            return w is WaitForFixedUpdate ? Phase.Fixed : w is WaitForEndOfFrame ? Phase.EndOfFrame : Phase.Frame;
+            return w is WaitForFixedUpdate ? Phase.Fixed : Phase.Frame;
         }
 
         internal static void Resume(Phase phase)
@@ -116,7 +99,6 @@ namespace UnityEngine.StandIn
         {
             switch (c.waitingOn)
             {
-                case WaitForSeconds _: return Time.time < c.resumeAt;
                 case Coroutine other: return !other.done;
                 case AsyncOperation op: return !op.isDone;
                 case CustomYieldInstruction cy: return cy.keepWaiting;
@@ -139,7 +121,6 @@ namespace UnityEngine.StandIn
                 object y = top.Current;
                 if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { c.stack.Push(nested); continue; }
                 c.waitingOn = y ?? new object();
-                if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
                 if (y is CustomYieldInstruction cy && !cy.keepWaiting) { c.waitingOn = new object(); }
                 return;
             }

@@ -3,20 +3,14 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float _time, _unscaledTime, _deltaTime, _unscaledDeltaTime, _fixedTime, _timeScale = 1f, levelLoadTime;
+        static float _time, _unscaledTime, _deltaTime, _unscaledDeltaTime, _fixedTime, _timeScale = 1f;
         static bool inFixed;
         public static float time { get { return inFixed ? _fixedTime : _time; } }
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : _deltaTime; } }
         public static float unscaledTime { get { return _unscaledTime; } }
         public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
-        public static float fixedTime { get { return _fixedTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
-        public static float smoothDeltaTime { get { return _deltaTime; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float realtimeSinceStartup { get { return _unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return _time - levelLoadTime; } }
-        public static bool inFixedTimeStep { get { return inFixed; } }
         public static int frameCount { get; private set; }
         public static float timeScale
         {
@@ -34,7 +28,6 @@ namespace UnityEngine
         }
         internal static void BeginFixed() { _fixedTime += fixedDeltaTime; inFixed = true; }
         internal static void EndFixed() { inFixed = false; }
-        internal static void LevelLoaded() { levelLoadTime = _time; }
-        internal static void Reset() { _time = _unscaledTime = _deltaTime = _unscaledDeltaTime = _fixedTime = levelLoadTime = 0; _timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; inFixed = false; }
+        internal static void Reset() { _time = _unscaledTime = _deltaTime = _unscaledDeltaTime = _fixedTime = 0; _timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; inFixed = false; }
     }
 }

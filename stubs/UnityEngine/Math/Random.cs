@@ -6,7 +6,6 @@ namespace UnityEngine
     public static class Random
     {
         static uint sx, sy, sz, sw;
-        static int currentSeed;
         static readonly object gate = new object();
 
         static Random() { InitState(Environment.TickCount ^ Guid.NewGuid().GetHashCode()); }
@@ -15,16 +14,12 @@ namespace UnityEngine
         {
             lock (gate)
             {
-                currentSeed = seed;
                 sx = (uint)seed;
                 sy = sx * 1812433253U + 1U;
                 sz = sy * 1812433253U + 1U;
                 sw = sz * 1812433253U + 1U;
             }
         }
-
-        [Obsolete("Deprecated. Use InitState() function or Random.state property instead.")]
-        public static int seed { get { return currentSeed; } set { InitState(value); } }
 
         static uint NextUInt()
         {
@@ -52,29 +47,6 @@ namespace UnityEngine
             if (minInclusive > maxExclusive) return (int)(minInclusive - (long)(NextUInt() % (uint)((long)minInclusive - maxExclusive)));
             return minInclusive;
         }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1F, 1F), angle = Range(0F, 2F * Mathf.PI);
-                float r = (float)Math.Sqrt(Math.Max(0F, 1F - z * z));
-                return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere { get { return onUnitSphere * (float)Math.Pow(NextFloat(), 1.0 / 3.0); } }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0F, 2F * Mathf.PI), r = (float)Math.Sqrt(NextFloat());
-                return new Vector2(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle));
-            }
-        }
-
-        public static Quaternion rotation { get { return rotationUniform; } }
 
         public static Quaternion rotationUniform
         {

@@ -7,7 +7,6 @@ namespace UnityEngine
     public struct CombineInstance
     {
         public Mesh mesh { get; set; }
-        public int subMeshIndex { get; set; }
         public Matrix4x4 transform { get; set; }
     }
 
@@ -15,9 +14,8 @@ namespace UnityEngine
     {
         Vector3[] m_Vertices = new Vector3[0];
         Vector3[] m_Normals;
-        Vector4[] m_Tangents;
         Color[] m_Colors;
-        Vector2[] m_Uv, m_Uv2, m_Uv3, m_Uv4;
+        Vector2[] m_Uv;
         List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
         Bounds m_Bounds;
 
@@ -27,8 +25,7 @@ namespace UnityEngine
         {
             var m = new Mesh();
             m.name = name + " Instance";
-            m.m_Vertices = m_Vertices; m.m_Normals = m_Normals; m.m_Tangents = m_Tangents; m.m_Colors = m_Colors;
-            m.m_Uv = m_Uv; m.m_Uv2 = m_Uv2; m.m_Uv3 = m_Uv3; m.m_Uv4 = m_Uv4;
+            m.m_Vertices = m_Vertices; m.m_Normals = m_Normals; m.m_Colors = m_Colors; m.m_Uv = m_Uv;
             m.m_SubMeshes = new List<int[]>(m_SubMeshes);
             m.m_Bounds = m_Bounds;
             return m;
@@ -41,33 +38,27 @@ namespace UnityEngine
             if (a == null || a.Length == 0) return null;
             if (a.Length != m_Vertices.Length)
             {
-                Debug.LogError("Mesh." + what + " is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
+                Debug.LogError("Mesh." + what + ": " + a.Length + " values for " + m_Vertices.Length + " vertices; not set");
                 return null;
             }
             return (T[])a.Clone();
         }
 
         public int vertexCount { get { return m_Vertices.Length; } }
-        public bool isReadable { get { return true; } }
-        public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
+        public Bounds bounds { get { return m_Bounds; } }
 
         public Vector3[] vertices
         {
             get { return Dup(m_Vertices); }
             set { m_Vertices = Dup(value); }
         }
-        public Vector3[] normals { get { return Dup(m_Normals); } set { m_Normals = Checked(value, "normals"); } }
-        public Vector4[] tangents { get { return Dup(m_Tangents); } set { m_Tangents = Checked(value, "tangents"); } }
+        public Vector3[] normals { set { m_Normals = Checked(value, "normals"); } }
         public Color[] colors { get { return Dup(m_Colors); } set { m_Colors = Checked(value, "colors"); } }
         public Color32[] colors32
         {
-            get { return m_Colors == null ? new Color32[0] : Array.ConvertAll(m_Colors, c => (Color32)c); }
             set { m_Colors = Checked(value == null ? null : Array.ConvertAll(value, c => (Color)c), "colors32"); }
         }
         public Vector2[] uv { get { return Dup(m_Uv); } set { m_Uv = Checked(value, "uv"); } }
-        public Vector2[] uv2 { get { return Dup(m_Uv2); } set { m_Uv2 = Checked(value, "uv2"); } }
-        public Vector2[] uv3 { get { return Dup(m_Uv3); } set { m_Uv3 = Checked(value, "uv3"); } }
-        public Vector2[] uv4 { get { return Dup(m_Uv4); } set { m_Uv4 = Checked(value, "uv4"); } }
 
         public int[] triangles
         {
@@ -85,18 +76,6 @@ namespace UnityEngine
             }
         }
 
-        public int subMeshCount
-        {
-            get { return m_SubMeshes.Count; }
-            set
-            {
-                var l = new List<int[]>(m_SubMeshes);
-                while (l.Count < value) l.Add(new int[0]);
-                if (value >= 0 && l.Count > value) l.RemoveRange(value, l.Count - value);
-                m_SubMeshes = l;
-            }
-        }
-
         bool ValidIndices(IList<int> indices)
         {
             if (indices == null) return true;
@@ -104,54 +83,17 @@ namespace UnityEngine
             {
                 if (indices[i] < 0 || indices[i] >= m_Vertices.Length)
                 {
-                    Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices. IndexCount: " + indices.Count + ", VertexCount: " + m_Vertices.Length);
+                    Debug.LogError("Mesh.triangles: index " + indices[i] + " is past the " + m_Vertices.Length + " vertices; not set");
                     return false;
                 }
             }
             return true;
         }
 
-        public void SetTriangles(int[] triangles, int submesh, bool calculateBounds = true)
-        {
-            if (submesh < 0 || submesh >= m_SubMeshes.Count)
-            {
-                Debug.LogError("Failed setting triangles. Submesh index is out of bounds.");
-                return;
-            }
-            if (!ValidIndices(triangles)) return;
-            var l = new List<int[]>(m_SubMeshes);
-            l[submesh] = Dup(triangles);
-            m_SubMeshes = l;
-            if (calculateBounds) RecalculateBounds();
-        }
-        public void SetTriangles(List<int> triangles, int submesh, bool calculateBounds = true) { SetTriangles(triangles == null ? null : triangles.ToArray(), submesh, calculateBounds); }
-        public int[] GetTriangles(int submesh) { return Dup(m_SubMeshes[submesh]); }
-        public int[] GetIndices(int submesh) { return GetTriangles(submesh); }
-
-        public void SetVertices(List<Vector3> inVertices) { vertices = inVertices == null ? null : inVertices.ToArray(); }
-        public void GetVertices(List<Vector3> outVertices) { outVertices.Clear(); outVertices.AddRange(m_Vertices); }
-        public void SetNormals(List<Vector3> inNormals) { normals = inNormals == null ? null : inNormals.ToArray(); }
-        public void GetNormals(List<Vector3> outNormals) { outNormals.Clear(); if (m_Normals != null) outNormals.AddRange(m_Normals); }
-        public void SetColors(List<Color> inColors) { colors = inColors == null ? null : inColors.ToArray(); }
-        public void SetColors(List<Color32> inColors) { colors32 = inColors == null ? null : inColors.ToArray(); }
-        public void GetColors(List<Color> outColors) { outColors.Clear(); if (m_Colors != null) outColors.AddRange(m_Colors); }
-        public void SetUVs(int channel, List<Vector2> uvs)
-        {
-            var a = uvs == null ? null : uvs.ToArray();
-            switch (channel) { case 0: uv = a; break; case 1: uv2 = a; break; case 2: uv3 = a; break; case 3: uv4 = a; break; }
-        }
-        public void GetUVs(int channel, List<Vector2> uvs)
-        {
-            uvs.Clear();
-            var a = channel == 0 ? m_Uv : channel == 1 ? m_Uv2 : channel == 2 ? m_Uv3 : channel == 3 ? m_Uv4 : null;
-            if (a != null) uvs.AddRange(a);
-        }
-
         public void Clear(bool keepVertexLayout = true)
         {
             m_Vertices = new Vector3[0];
-            m_Normals = null; m_Tangents = null; m_Colors = null;
-            m_Uv = m_Uv2 = m_Uv3 = m_Uv4 = null;
+            m_Normals = null; m_Colors = null; m_Uv = null;
             var l = new List<int[]>();
             for (int i = 0; i < m_SubMeshes.Count; i++) l.Add(new int[0]);
             m_SubMeshes = l;
@@ -159,7 +101,6 @@ namespace UnityEngine
         }
 
         public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLongerReadable) { }
 
         public void RecalculateBounds()
         {
@@ -218,10 +159,9 @@ namespace UnityEngine
                     if (anyColors) cols.Add(m.m_Colors != null ? m.m_Colors[i] : Color.white);
                     if (anyUv) uvs.Add(m.m_Uv != null ? m.m_Uv[i] : Vector2.zero);
                 }
-                if (ci.subMeshIndex < 0 || ci.subMeshIndex >= m.m_SubMeshes.Count) continue;
                 if (!mergeSubMeshes || subs.Count == 0) subs.Add(new List<int>());
                 var target = subs[subs.Count - 1];
-                foreach (var t in m.m_SubMeshes[ci.subMeshIndex]) target.Add(t + offset);
+                foreach (var t in m.m_SubMeshes[0]) target.Add(t + offset);
             }
             Clear();
             m_Vertices = verts.ToArray();
