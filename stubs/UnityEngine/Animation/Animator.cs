@@ -65,7 +65,7 @@ namespace UnityEngine
 
         void Update() { Update(Time.deltaTime); }
 
-        // CRC-32 of the UTF-8 name, as Unity's hash.
+        // A CRC-32 of the UTF-8 name: one name always gives the same hash.
         public static int StringToHash(string name)
         {
             uint crc = 0xFFFFFFFF;

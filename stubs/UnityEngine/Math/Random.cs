@@ -1,37 +1,13 @@
-// Stand-in for Unity's UnityEngine.Random (engine stand-in: Unity's xorshift128 generator).
+// Stand-in for Unity's UnityEngine.Random (engine stand-in: draws from one shared System.Random).
 using System;
 
 namespace UnityEngine
 {
     public static class Random
     {
-        static uint sx, sy, sz, sw;
-        static readonly object gate = new object();
+        static readonly System.Random generator = new System.Random();
 
-        static Random() { InitState(Environment.TickCount ^ Guid.NewGuid().GetHashCode()); }
-
-        public static void InitState(int seed)
-        {
-            lock (gate)
-            {
-                sx = (uint)seed;
-                sy = sx * 1812433253U + 1U;
-                sz = sy * 1812433253U + 1U;
-                sw = sz * 1812433253U + 1U;
-            }
-        }
-
-        static uint NextUInt()
-        {
-            lock (gate)
-            {
-                uint t = sx ^ (sx << 11);
-                sx = sy; sy = sz; sz = sw;
-                return sw = sw ^ (sw >> 19) ^ t ^ (t >> 8);
-            }
-        }
-
-        static float NextFloat() { return (NextUInt() & 0x007FFFFF) * (1.0F / 8388607.0F); }
+        static float NextFloat() { lock (generator) return (float)generator.NextDouble(); }
 
         public static float value { get { return NextFloat(); } }
 
@@ -41,11 +17,11 @@ namespace UnityEngine
             return minInclusive + (maxInclusive - minInclusive) * t;
         }
 
+        // An empty range gives its minimum; a reversed one counts down from it.
         public static int Range(int minInclusive, int maxExclusive)
         {
-            if (minInclusive < maxExclusive) return (int)(minInclusive + (long)(NextUInt() % (uint)((long)maxExclusive - minInclusive)));
-            if (minInclusive > maxExclusive) return (int)(minInclusive - (long)(NextUInt() % (uint)((long)minInclusive - maxExclusive)));
-            return minInclusive;
+            lock (generator)
+                return minInclusive <= maxExclusive ? generator.Next(minInclusive, maxExclusive) : minInclusive - generator.Next(minInclusive - maxExclusive);
         }
 
         public static Quaternion rotationUniform
