@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using Host;
 using UnityEngine;
@@ -44,6 +45,26 @@ namespace Game.Tests
             Assert.Equal("japanese font", Label("settings/panel/title").font.name);
             Assert.False(Commands.Find("settings/panel/music").GetComponent<Toggle>().isOn);
             Assert.Null(Music());
+        }
+
+        // A cloud copy with more progress, taken when the app regains focus after the start, reloads character select
+        // with its gold.
+        [Fact]
+        public void CloudRestoreAfterTheStartReloadsCharacterSelect()
+        {
+            StartGame().Deposit(500, true, false);
+            Storage.instance.Write();
+            string cloud = Path.Combine(Application.dataDirectory, "cloud");
+            Directory.Move(cloud, cloud + " kept");
+            Storage.instance.Reset();
+            Directory.Delete(cloud, true);
+            Directory.Move(cloud + " kept", cloud);
+            var scene = Object.FindObjectOfType<CharacterSelectScene>();
+
+            Object.FindObjectOfType<App>().gameObject.SendMessage("OnApplicationFocus", true, SendMessageOptions.RequireReceiver);
+            Engine.Run(2f);
+            Assert.True(scene == null);
+            Assert.Equal("500", Label("ui/gold").text);
         }
     }
 }
