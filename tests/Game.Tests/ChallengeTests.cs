@@ -64,8 +64,7 @@ namespace Game.Tests
             SceneManager.LoadScene(1);
             Engine.Run(6f);
             Assert.Contains("notification(Clone)/text: \"New hero revealed: <color='#44ee44'>Monk</color>!\"", Commands.Show());
-            using (var file = System.IO.File.OpenRead(System.IO.Path.Combine(Application.persistentDataPath, "save.dat")))
-                Assert.Null(((Save)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(file)).GetCharacterRevealChallenge((int)Character.Monk));
+            Assert.Null(WrittenSave().GetCharacterRevealChallenge((int)Character.Monk));
             Assert.False(s.IsCharacterRevealed(Character.Sumo));
             Assert.Equal(new[] { "[Analytics] character_unlocked {character=Monk}", "[Analytics] challenge_complete {type=CharacterLvlChallenge}",
                 "[Analytics] character_revealed {character=Monk}" }, events);

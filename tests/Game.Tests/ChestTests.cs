@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using Host;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -37,8 +35,7 @@ namespace Game.Tests
             Assert.Equal(boosts + (data is ChestRewardBoostData ? 1 : 0), Boosts(save));
             Assert.Equal(skins + (data is ChestRewardSkinData ? 1 : 0), save.GetCharacter(Character.Hero).GetSkinCount());
             Assert.Equal(weightings, Resources.LoadAll<ChestRewardData>("brown chest rewards").Select(d => d.weighting));
-            using (var file = File.OpenRead(Path.Combine(Application.persistentDataPath, "save.dat")))
-                Assert.Equal(0, ((Save)new BinaryFormatter().Deserialize(file)).brownChests);
+            Assert.Equal(0, WrittenSave().brownChests);
         }
 
         // The draw follows the weightings: 1:3 over many draws, and the zero-weight reward never comes.

@@ -55,6 +55,13 @@ namespace Game.Tests
             return Object.FindObjectOfType<Player>();
         }
 
+        // The save as the game last wrote it to its file.
+        protected static Save WrittenSave()
+        {
+            using (var file = File.OpenRead(Path.Combine(Application.persistentDataPath, "save.dat")))
+                return (Save)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(file);
+        }
+
         protected static GameObject DefaultStepper()
         {
             var go = new GameObject("default stepper") { tag = "default stepper" };

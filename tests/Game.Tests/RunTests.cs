@@ -1,5 +1,3 @@
-using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -35,8 +33,7 @@ namespace Game.Tests
             Engine.Run(40f);
             Assert.True(player.hasHealth.killed);
             Assert.Equal(player.points.ToString(), Commands.Find("score view/score").GetComponent<Text>().text);
-            using (var file = File.OpenRead(Path.Combine(Application.persistentDataPath, "save.dat")))
-                Assert.Equal(player.points, ((Save)new BinaryFormatter().Deserialize(file)).GetHighScore(Save.ScoreType.Score).amount);
+            Assert.Equal(player.points, WrittenSave().GetHighScore(Save.ScoreType.Score).amount);
         }
 
         [Fact]
