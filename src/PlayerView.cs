@@ -129,10 +129,12 @@ public class PlayerView : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		if (player.hasHealth != null) {
-			player.hasHealth.onKilled -= OnKilled;
+		if (player != null) {
+			if (player.hasHealth != null) {
+				player.hasHealth.onKilled -= OnKilled;
+			}
+			player.onMoveStart -= OnMoveStart;
 		}
-		player.onMoveStart -= OnMoveStart;
 		if (scaleTween != null && scaleTween.isRunning) {
 			scaleTween.Stop(false);
 		}

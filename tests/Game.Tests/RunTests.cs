@@ -4,6 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -48,6 +49,20 @@ namespace Game.Tests
             Assert.Equal(4, player.killCount);
             Hop(KeyCode.F);
             Assert.Equal(new Index2(0, 5), player.calculatedIndex);
+        }
+
+        // A view that never had a player (as the hex's frog view before SetPlayer) stops its scale tween when destroyed.
+        [Fact]
+        public void ViewWithNoPlayerStopsItsTweenWhenDestroyed()
+        {
+            DefaultStepper();
+            PlayerView view;
+            using (Engine.Prefabs()) { var go = Build.Obj("view"); view = Build.Add<PlayerView>(go, ("standModels", new[] { Build.Obj("stand", go) })); }
+            Engine.Awaken(view.gameObject);
+            view.ScaleToSize(2f, 1f);
+            Object.Destroy(view.gameObject);
+            Engine.Frame();
+            Assert.False(((BelriNia.Tween)Build.Get(view, "scaleTween")).isRunning);
         }
     }
 }
