@@ -45,7 +45,7 @@ namespace Host
 
         // The death screen's XP bar (the breakdown plays it after its counts): the run's XP on the main bar, then the
         // XP boosts' on the bonus bar, while the boost panel (its time left) shows. Returns the boost panel.
-        // No tick sound: the bar's text changes before its tween exists, and the game skips the tick without one.
+        // A tick sounds as the XP text changes.
         public static BoostPanelSimple XpBar(StatsBreakdown breakdown)
         {
             var go = Build.Obj("xp bar", breakdown.transform);
@@ -54,13 +54,16 @@ namespace Host
             var lvl = Build.Text("lvl", t);
             Build.Add<TransformPulser>(lvl.gameObject, ("amount", 1.3f), ("duration", 0.3f));
             var xp = Build.Text("xp", t);
+            var tick = go.AddComponent<AudioSource>();
+            tick.clip = Build.Sound("xp tick");
+            tick.playOnAwake = false;
             Build.Animation(go, Build.Clip("xp_bar_lvl_up", 0.5f)).clip = go.GetComponent<Animation>().GetClip("xp_bar_lvl_up");
             var panel = Build.Obj("boost panel", t);
             panel.SetActive(false);
             var boostPanel = Build.Add<BoostPanelSimple>(panel, ("text", Build.Text("boost time", panel.transform)));
             ProgressBar2 bar = Bar("bar"), bonus = Bar("bonus bar");
             Build.Set(breakdown, "xpBar", Build.Add<XpBar>(go, ("progressBar", bar), ("progressBarBonus", bonus), ("lvlText", lvl), ("xpText", xp),
-                ("xpCapText", Build.Text("xp cap", t)), ("soundTextChangeWatcher", Build.Add<TextChangeWatcher>(xp.gameObject, ("text", xp))),
+                ("xpCapText", Build.Text("xp cap", t)), ("sound", tick), ("soundTextChangeWatcher", Build.Add<TextChangeWatcher>(xp.gameObject, ("text", xp))),
                 ("foreground", bar.progressPanel), ("foregroundBonus", bonus.progressPanel), ("characterIcon", Build.Image("icon", t)), ("boostPanel", boostPanel)));
             return boostPanel;
         }

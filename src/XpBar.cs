@@ -108,7 +108,7 @@ public class XpBar : MonoBehaviour
 			{
 				soundCooldown = minSoundCooldown;
 				// Pitch rises with eased tween progress, from startSoundPitch to endSoundPitch.
-				sound.pitch = Mathf.Lerp(startSoundPitch, endSoundPitch, EaseFunctions.easeInCubic(tween.progress));
+				sound.pitch = Mathf.Lerp(startSoundPitch, endSoundPitch, EaseFunctions.easeInCubic(progress));
 				sound.Play();
 			}
 		};

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -31,7 +32,13 @@ namespace Game.Tests
             Assert.Equal(new Index2(0, 2), player.calculatedIndex);
             Assert.Equal(gold + 1, save.currency);
 
+            // The death screen's counts run without an error (its XP bar ticks as its text changes).
+            var errors = new List<string>();
+            Application.LogCallback log = (text, trace, type) => { if (type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += log;
             Engine.Run(40f);
+            Application.logMessageReceived -= log;
+            Assert.Empty(errors);
             Assert.True(player.hasHealth.killed);
             Assert.Equal(player.points.ToString(), Commands.Find("score view/score").GetComponent<Text>().text);
             Assert.Equal(player.points, WrittenSave().GetHighScore(Save.ScoreType.Score).amount);
