@@ -86,9 +86,8 @@ public class PandaCub : Piece {
 		// behind the player.
 		int startX = playerIndex.x == primaryLane ? 0 : primaryLane;
 		OccupySpace(new Index2( startX, playerIndex.y - 1 ));
-		Move(Index2.UP);
-
 		activeCubs.Enqueue(this);
+		Move(Index2.UP);
 	}
 
 	void OccupySpace(Index2 index) {

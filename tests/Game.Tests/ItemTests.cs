@@ -72,6 +72,21 @@ namespace Game.Tests
             Assert.Equal(new Index2(-1, 1), player.index);
         }
 
+        // A cub whose first hop meets a wall is finished at once, and is not left among the active cubs.
+        [Fact]
+        public void CubStoppedByAWallLeavesTheActiveCubs()
+        {
+            Player player = Run(Character.Panda, s => { });
+            var wall = new GameObject("wall");
+            wall.AddComponent<SphereCollider>().isTrigger = true;
+            wall.AddComponent<Unbreakable>();
+            wall.transform.position = Object.FindObjectOfType<GameBoard>().GetCellPosition(new Index2(1, 1));
+            Charge(player);
+            Press(KeyCode.R);
+            Assert.NotNull(Object.FindObjectOfType<PandaCub>());
+            Assert.Empty(PandaCub.activeCubs);
+        }
+
         // After a kill the lifebar drains slower for a while.
         [Fact]
         public void LifebarBuffSlowsTheDrainAfterAKill()
