@@ -97,8 +97,13 @@ public class TeleportAttackItem : TickDownItem {
 		// map before the base reset.
 		if (move != null && move.isRunning)
 			move.Finish();
-		if (finalDelay != null && finalDelay.isRunning)
+		if (finalDelay != null && finalDelay.isRunning) {
 			finalDelay.Stop(false);
+			// The stopped delay no longer restores the health effect that the last move lowered.
+			var healthEffector = player.GetComponent<HealthEffector>();
+			if (healthEffector != null)
+				healthEffector.healthEffect++;
+		}
 		base.Reset();
 	}
 

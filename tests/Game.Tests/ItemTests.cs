@@ -87,6 +87,20 @@ namespace Game.Tests
             Assert.Empty(PandaCub.activeCubs);
         }
 
+        // Teleporting again while the last teleport's strike lasts leaves the player's hit as it was once all ends.
+        [Fact]
+        public void TeleportResetDuringTheStrikeRestoresTheHit()
+        {
+            Player player = Run(Character.Monk, s => s.IncrementSpecialAbility());
+            var hit = player.GetComponent<HealthEffector>();
+            Charge(player);
+            Press(KeyCode.R, 1.5f);
+            Assert.Equal(-2, hit.healthEffect);
+            player.chargeBar.AdjustCharges(3);
+            Press(KeyCode.R, 4f);
+            Assert.Equal(-1, hit.healthEffect);
+        }
+
         // After a kill the lifebar drains slower for a while.
         [Fact]
         public void LifebarBuffSlowsTheDrainAfterAKill()
