@@ -414,7 +414,8 @@ public class Player : HasHealthPiece, Controllable
     Teleport(position);
     var timeRemaining = move.timeRemaining;
     move.Stop(false);
-    move = BelriNia.XGameObjectTween.moveTo(gameObject, board.GetCellPosition(ClampMoveEnd(newEnd)), timeRemaining, null, () => {
+    _moveEnd = ClampMoveEnd(newEnd);
+    move = BelriNia.XGameObjectTween.moveTo(gameObject, board.GetCellPosition(_moveEnd), timeRemaining, null, () => {
       OccupySpace();
       FireMoveEnd();
     });

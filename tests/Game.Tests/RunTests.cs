@@ -71,5 +71,16 @@ namespace Game.Tests
             Engine.Frame();
             Assert.False(((BelriNia.Tween)Build.Get(view, "scaleTween")).isRunning);
         }
+
+        // A hop off the right edge is redirected to the left lane, and the move ends where it is headed.
+        [Fact]
+        public void HopOffTheEdgeEndsInTheOtherLane()
+        {
+            Player player = StartRun();
+            Hop(KeyCode.J);
+            Input.PressKey(KeyCode.J);
+            Engine.Run(0.3f);
+            Assert.Equal(new Index2(-1, 2), player.moveEnd);
+        }
     }
 }
