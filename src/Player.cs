@@ -528,7 +528,9 @@ public class Player : HasHealthPiece, Controllable
     // applies either way.
     var currentlyRunning = isRetainedItem && FindItemInUse(item.GetType()) > -1;
     var cannotReset = currentlyRunning && !(item as RetainedItem).canReset;
-    return chargeBar.HasCharges(item.chargeCost) && !cannotReset;
+    // The special cost reduction counts here as it does in UseItem.
+    var costBuff = item.type == Item.Type.Special ? HasBuff<SpecialCostBuff>() : null;
+    return chargeBar.HasCharges(item.chargeCost - (costBuff != null ? costBuff.reduction : 0)) && !cannotReset;
   }
 
   public void UseBuff (Buff buff) {

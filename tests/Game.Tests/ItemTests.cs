@@ -101,6 +101,18 @@ namespace Game.Tests
             Assert.Equal(-1, hit.healthEffect);
         }
 
+        // With the retain-charge buff the backflip costs one charge of its two, and one charge is enough for it.
+        [Fact]
+        public void CostBuffLetsTheSpecialGoOnTheReducedCost()
+        {
+            Player player = Run(Character.Hero, s => s.AddBuff(1, 0));
+            Press(KeyCode.F);
+            player.chargeBar.AdjustCharges(1);
+            Press(KeyCode.R);
+            Assert.Equal(new Index2(-1, 0), player.index);
+            Assert.Equal(0, player.chargeBar.charges);
+        }
+
         // After a kill the lifebar drains slower for a while.
         [Fact]
         public void LifebarBuffSlowsTheDrainAfterAKill()
