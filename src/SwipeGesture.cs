@@ -84,7 +84,7 @@ public class SwipeGesture : MonoBehaviour
 
 	void OnTouchEnded(GenericTouch touch)
 	{
-		if (onSwipe == null || swiped.Count - 1 < touch.fingerId || swiped[touch.fingerId])
+		if (onSwipe == null || !swiped.ContainsKey(touch.fingerId) || swiped[touch.fingerId])
 			return;
 
 		GenericVelocity velocity = fingerVelocities[touch.fingerId];

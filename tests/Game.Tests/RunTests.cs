@@ -82,5 +82,21 @@ namespace Game.Tests
             Engine.Run(0.3f);
             Assert.Equal(new Index2(-1, 2), player.moveEnd);
         }
+
+        // A gesture that listens to finger 1 only raises the swipe that finger makes.
+        [Fact]
+        public void SwipeOfTheListedFingerIsRaised()
+        {
+            StartGame();
+            SwipeGesture gesture;
+            using (Engine.Prefabs()) gesture = Build.Add<SwipeGesture>(Build.Obj("swipe"), ("fingerIds", new[] { 1 }));
+            Engine.Awaken(gesture.gameObject);
+            SwipeGesture.Direction swiped = 0;
+            gesture.onSwipe += (v, d) => swiped = d;
+            for (int i = 0; i < 6; i++)
+                Input.QueueTouch(new Touch { fingerId = 1, position = new Vector2(100, 100 + 60 * i), phase = i == 0 ? TouchPhase.Began : i == 5 ? TouchPhase.Ended : TouchPhase.Moved });
+            Engine.Run(0.2f);
+            Assert.Equal(SwipeGesture.Direction.Up, swiped);
+        }
     }
 }
