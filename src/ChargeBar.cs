@@ -50,8 +50,8 @@ public class ChargeBar : MonoBehaviour {
 		if( paused ) return;
 
 		var currentCharges = this.charges;
-		// Clamped so a full meter reads the last bar rather than indexing past the end.
-		var progress = progressBars[Mathf.Clamp( currentCharges, 0, progressBars.Length - 1 )].progress;
+		// A full meter has no partial bar, so there is no progress to retain.
+		var progress = currentCharges < progressBars.Length ? progressBars[currentCharges].progress : 0f;
 		var finalCharges = Mathf.Min( Mathf.Max(0, currentCharges + charges ), progressBars.Length );
 		for( var i = 0; i < progressBars.Length; ++i ) {
 			if( i < finalCharges ) {

@@ -98,5 +98,16 @@ namespace Game.Tests
             Engine.Run(0.2f);
             Assert.Equal(SwipeGesture.Direction.Up, swiped);
         }
+
+        // Spending a charge from a full bar with the progress kept leaves one charge fewer.
+        [Fact]
+        public void SpendingAChargeFromAFullBarLeavesOneFewer()
+        {
+            Player player = StartRun();
+            Hop(KeyCode.F);
+            player.chargeBar.AdjustCharges(3);
+            player.chargeBar.AdjustCharges(-1, true);
+            Assert.Equal(2, player.chargeBar.charges);
+        }
     }
 }
