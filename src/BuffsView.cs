@@ -31,6 +31,12 @@ public class BuffsView : MonoBehaviour {
         }
     }
 
+    void OnDestroy() {
+        if(_player != null) {
+            _player.onBuffAdded -= OnBuffAdded;
+        }
+    }
+
     void OnBuffAdded(Buff buff) {
         // Buffs without an icon, and ShieldStacks, get no view.
         if(buff.GetIcon() == null || buff is ShieldStacks) {

@@ -71,7 +71,7 @@ public class ChargeBar : MonoBehaviour {
 
     public void SetChargeAmount( float amount )
     {
-        // Bars past the partial one are left alone, so lowering the amount does not clear them.
+        // Bars past the partial one are emptied, so lowering the amount clears them.
         amount = Mathf.Clamp( amount, 0, progressBars.Length );
         int baseCharges = Mathf.FloorToInt( amount );
         // E.g. 2.3 fills two bars and sets the third to 0.3.
@@ -81,6 +81,8 @@ public class ChargeBar : MonoBehaviour {
                 progressBars[i].progress = 1;
             } else if( i == baseCharges ) {
                 progressBars[i].progress = remainder;
+            } else {
+                progressBars[i].progress = 0f;
             }
         }
     }

@@ -63,6 +63,10 @@ public class DurationItem : RetainedItem
 	
     protected virtual void OnDestroy()
     {
+        if (player != null)
+        {
+            player.hasHealth.onKilled -= OnPlayerKilled;
+        }
 		if (_stepper != null)
 		{
 			// Removal is scheduled rather than immediate, which avoids changing the stepper's list

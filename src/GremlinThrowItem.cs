@@ -31,11 +31,11 @@ public class GremlinThrowItem : ThrowItem {
 
 	private bool spawned = false;
 	/// <summary>
-	/// If the item is destroyed before landing, the gremlins still spawn where it is; the flag
-	/// keeps them from spawning twice.
+	/// If the item is destroyed after its throw but before landing, the gremlins still spawn where
+	/// it is, though not when the scene is being left; the flag keeps them from spawning twice.
 	/// </summary>
 	void OnDestroy() {
-		if (spawned == false) SpawnGremlins();
+		if (spawned == false && player != null && !App.quitingOrLoadingScene) SpawnGremlins();
 	}
 
 	void SpawnGremlins() {

@@ -121,6 +121,8 @@ public class MainScene : BaseScene {
 	}
 
 	protected void Start() {
+		// Awake created no player when the save has no character, and the scene is being left.
+		if (_player == null) return;
 		music = GameObject.FindGameObjectWithTag("music").GetComponent<SimpleMusicStepper>();
 		music.VolumeTo(1f, 3f);
 
@@ -232,7 +234,7 @@ public class MainScene : BaseScene {
 		base.Awake();
 
 		// With no character saved, this scene is left straight away and the player is never
-		// created. Start still runs this frame and uses the player.
+		// created. Start still runs this frame and returns at once.
 		if(!save.HasACharacter())
 		{
 			currentScene = Scene.Splash;

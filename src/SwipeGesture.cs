@@ -67,11 +67,8 @@ public class SwipeGesture : MonoBehaviour
 	{
 		if (onSwipe == null)
 			return;
-		// A new touch clears the swiped flag for every listed finger, not only the one that began.
-		foreach (int finger in fingerIds)
-		{
-			swiped [finger] = false;
-		}
+		// A new touch clears the swiped flag of the finger that began only.
+		swiped [touch.fingerId] = false;
 	}
 
 	void OnTouchMoved(GenericTouch touch)

@@ -108,7 +108,9 @@ public class TeleportAttackItem : TickDownItem {
 	}
 
 	private void ThrowShurikens() {
-		// The player's own cell is excluded so no shuriken targets it.
+		// Each finish picks its targets afresh; the player's own cell is excluded so no shuriken
+		// targets it.
+		shurikenTargettedCells.Clear();
 		shurikenTargettedCells.Add(player.index);
 		for (int i = 0; i < throwShurikensOnComplete; i++) {
 			// The search starts one row below the player.
