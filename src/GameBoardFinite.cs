@@ -42,9 +42,9 @@ public class GameBoardFinite : GameBoard
 	
 	public override LevelV2 GetLevelAtRow(int row)
 	{
-		// Unlike the infinite board, this does not range-check, so a row outside 0..length-1
-		// throws.
-		return environmentLevels[row];
+		// Like the infinite board, a row outside the board has no level, so the view stops
+		// filling there.
+		return row < 0 || row >= environmentLevels.Length ? null : environmentLevels[row];
 	}
 	
 	public override void Clear()

@@ -88,6 +88,19 @@ namespace Game.Tests
             Assert.Equal(count - 1, HealthPickup.currentCount);
         }
 
+        // A finite board has no level past its last row, where the view stops filling.
+        [Fact]
+        public void FiniteBoardHasNoLevelPastItsEnd()
+        {
+            var go = new GameObject("board");
+            go.SetActive(false);
+            var board = go.AddComponent<GameBoardFinite>();
+            board.width = 3;
+            board.length = 4;
+            go.SetActive(true);
+            Assert.Null(board.GetLevelAtRow(4));
+        }
+
         [Fact]
         public void GhostFromABrokenGraveChasesThePlayer()
         {
