@@ -44,7 +44,7 @@ public abstract class GameBoard : MonoBehaviour
 		}
 	}
 
-	private void Destroy()
+	private void OnDestroy()
 	{
 		Killable.onAnyKilled -= OnAnyKilled;
 	}

@@ -88,6 +88,21 @@ namespace Game.Tests
             Assert.Equal(count - 1, HealthPickup.currentCount);
         }
 
+        // A board left behind by a scene load no longer records the next scene's kills.
+        [Fact]
+        public void BoardOfAnUnloadedSceneStopsRecordingKills()
+        {
+            Run(0, (1, 1, new EnemyCell()));
+            var old = Object.FindObjectOfType<GameBoard>();
+            SceneManager.LoadScene(2);
+            Engine.Run(2f);
+            int overrides = old.cellOverrides.Count;
+            Input.PressKey(KeyCode.J);
+            Engine.Run(0.6f);
+            Assert.Equal(1, Object.FindObjectOfType<Player>().killCount);
+            Assert.Equal(overrides, old.cellOverrides.Count);
+        }
+
         // A finite board has no level past its last row, where the view stops filling.
         [Fact]
         public void FiniteBoardHasNoLevelPastItsEnd()
