@@ -16,6 +16,12 @@ public class ShieldEnemy : Enemy
     protected override void OnHealthEffected(HealthEffector effector, int amount)
     {
         base.OnHealthEffected(effector, amount);
+        // Removing the move effector stops the shield from redirecting moves once it is nearly
+        // dead.
+        if (hasHealth.health <= 1)
+        {
+            Destroy(moveEffector);
+        }
         if (hit) return;
         hit = true;
         var hitDirection = effector.transform.forward;
@@ -30,12 +36,6 @@ public class ShieldEnemy : Enemy
 
         BelriNia.XGameObjectTween.moveBy(transform.Find("view").gameObject, hitDirection * slideOnHitAmount,
             slideDuration, EaseFunctions.easeOutCubic);
-        // Removing the move effector stops the shield from redirecting moves once it is nearly
-        // dead.
-        if (hasHealth.health <= 1)
-        {
-            Destroy(moveEffector);
-        }
         Singleton<SoundEffects>.instance.PlaySound(shieldHitSound, transform.position);
     }
 }

@@ -88,6 +88,22 @@ namespace Game.Tests
             Assert.Equal(count - 1, HealthPickup.currentCount);
         }
 
+        // A shield of three health keeps its wall after the first hit and drops it when a later hit leaves it at 1.
+        [Fact]
+        public void ShieldDropsItsWallWhenALaterHitLeavesItAtOne()
+        {
+            Player player = Run(0, (1, 3, new ShieldEnemyCell()));
+            var shield = Object.FindObjectOfType<ShieldEnemy>();
+            shield.hasHealth.maxHealth = shield.hasHealth.health = 3;
+            var hit = player.GetComponent<HealthEffector>();
+            shield.hasHealth.EffectHealth(-1, hit);
+            Engine.Frame();
+            Assert.True(shield.moveEffector != null);
+            shield.hasHealth.EffectHealth(-1, hit);
+            Engine.Frame();
+            Assert.True(shield.moveEffector == null);
+        }
+
         // A board left behind by a scene load no longer records the next scene's kills.
         [Fact]
         public void BoardOfAnUnloadedSceneStopsRecordingKills()
