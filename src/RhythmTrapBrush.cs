@@ -16,7 +16,7 @@ public class RhythmTrapBrush : CellBrush
         
         base.SetValues(fromCell);
         var rhythmTrap = (RhythmTrapCell)fromCell;
-        for(int i = 0; i < toggles.Length; i++)
+        for(int i = 0; i < rhythmTrap.onBeats.Length; i++)
             toggles[i].isOn = rhythmTrap.onBeats[i];
     }
     /// <summary>

@@ -42,5 +42,21 @@ namespace Game.Tests
             Assert.Equal("clicked new section", Commands.Click("new section"));
             Assert.Equal("1", sectionName.text);
         }
+
+        // A rhythm trap brush with a toggle more than the cell's eight beats takes a clicked trap's beats.
+        [Fact]
+        public void RhythmTrapBrushWithASpareToggleTakesTheBeats()
+        {
+            var brush = new GameObject("rhythm brush").AddComponent<RhythmTrapBrush>();
+            var toggles = new Toggle[9];
+            for (int i = 0; i < toggles.Length; i++) toggles[i] = new GameObject("beat " + i).AddComponent<Toggle>();
+            Build.Set(brush, "toggles", toggles);
+            brush.Initialize(null, null, 0, new GameObject("probability").AddComponent<Slider>());
+            var trap = new RhythmTrapCell();
+            trap.onBeats[4] = true;
+            brush.SetValues(trap);
+            Assert.True(toggles[4].isOn);
+            Assert.False(toggles[3].isOn);
+        }
     }
 }
