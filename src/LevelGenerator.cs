@@ -95,7 +95,7 @@ public class LevelGenerator : MonoBehaviour
     }
     void Update()
     {
-        if(!board.gameObject.IsActiveAndNotNull() || player == null)
+        if(!board.gameObject.IsActiveAndNotNull() || player == null || levels.Count == 0)
             return;
         
         while(rowsGenerated < endRow)
@@ -172,6 +172,9 @@ public class LevelGenerator : MonoBehaviour
     }
     public float GetLevelProgressForRow(int rowIndex)
     {
+        if(levels.Count == 0)
+            return 0;
+
         int levelIndex = GetLevelIndexForRow(rowIndex);
         int estimatedRowIndex = GetEstimatedRowIndex(levelIndex);
 
