@@ -113,7 +113,10 @@ public class LevelEditor : MonoBehaviour
     bool shiftHeld{get{ return Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift); }}
     void Shift(int x, int y)
     {
-        // Moves the cell contents of the current section; section is not null-checked here.
+        // Moves the cell contents of the current section; with no section the shortcut does nothing.
+        if(section == null)
+            return;
+
         section.Shift(x, y);
         needsRegenerate = true;
     }
