@@ -59,7 +59,7 @@ public class CellBrushSelector : MonoBehaviour {
 			// Brush 0 is always shown when a level is loaded; the others only when the environment
 			// has a piece for their cell type.
 			bool activate = levelEditor.level != null && (i == 0
-				|| boardView.EnvironmentHasPieceForType(levelEditor.level.environmentType, brushes[i].GenerateCell().type));
+				|| boardView.EnvironmentHasPieceForType(levelEditor.level.environmentType, ((Cell)System.Activator.CreateInstance(System.Type.GetType(brushes[i].cellClass))).type));
 			toggles[i].gameObject.SetActive(activate);
 		}
 	}
