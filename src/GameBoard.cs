@@ -118,7 +118,7 @@ public abstract class GameBoard : MonoBehaviour
 		return new Index2(x, cell.y);
 	}
 
-	public float worldWidth => cellSize * (float)(width * 2 + 1);
+	public float worldWidth => cellSize * (float)width;
 
 	public Index2 FindNextCellType(ICollection<Cell.Type> cellTypes, int startRow, ICollection<Index2> ignoreCells = null, bool includeEmpty = false, int maxRows = 100)
 	{
