@@ -88,6 +88,50 @@ namespace Game.Tests
             Assert.Equal(count - 1, HealthPickup.currentCount);
         }
 
+        // A shield of three health keeps its wall after the first hit and drops it when a later hit leaves it at 1.
+        [Fact]
+        public void ShieldDropsItsWallWhenALaterHitLeavesItAtOne()
+        {
+            Player player = Run(0, (1, 3, new ShieldEnemyCell()));
+            var shield = Object.FindObjectOfType<ShieldEnemy>();
+            shield.hasHealth.maxHealth = shield.hasHealth.health = 3;
+            var hit = player.GetComponent<HealthEffector>();
+            shield.hasHealth.EffectHealth(-1, hit);
+            Engine.Frame();
+            Assert.True(shield.moveEffector != null);
+            shield.hasHealth.EffectHealth(-1, hit);
+            Engine.Frame();
+            Assert.True(shield.moveEffector == null);
+        }
+
+        // A board left behind by a scene load no longer records the next scene's kills.
+        [Fact]
+        public void BoardOfAnUnloadedSceneStopsRecordingKills()
+        {
+            Run(0, (1, 1, new EnemyCell()));
+            var old = Object.FindObjectOfType<GameBoard>();
+            SceneManager.LoadScene(2);
+            Engine.Run(2f);
+            int overrides = old.cellOverrides.Count;
+            Input.PressKey(KeyCode.J);
+            Engine.Run(0.6f);
+            Assert.Equal(1, Object.FindObjectOfType<Player>().killCount);
+            Assert.Equal(overrides, old.cellOverrides.Count);
+        }
+
+        // A finite board has no level past its last row, where the view stops filling.
+        [Fact]
+        public void FiniteBoardHasNoLevelPastItsEnd()
+        {
+            var go = new GameObject("board");
+            go.SetActive(false);
+            var board = go.AddComponent<GameBoardFinite>();
+            board.width = 3;
+            board.length = 4;
+            go.SetActive(true);
+            Assert.Null(board.GetLevelAtRow(4));
+        }
+
         [Fact]
         public void GhostFromABrokenGraveChasesThePlayer()
         {
