@@ -399,7 +399,8 @@ public class SettingsPanel : Singleton<SettingsPanel> {
 
     public void NextLanguage() {
         Singleton<i18n>.instance.NextLanguage();
-        SetLanguage(Singleton<i18n>.instance.language);
+        PlayerPrefs.SetInt(languagePref, (int)Singleton<i18n>.instance.language);
+        PlayerPrefs.Save();
     }
 
     public void SetLanguage(SystemLanguage language) {

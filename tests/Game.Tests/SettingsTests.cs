@@ -20,6 +20,13 @@ namespace Game.Tests
             Engine.Frame();
         }
 
+        static void Restart()
+        {
+            Engine.Reset();
+            typeof(RealtimeStepper).GetField("applicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            Start();
+        }
+
         // From the host's settings panel: Japanese switches i18n's language and font and the panel's texts, music off
         // stops the music; a restart with the same GAME_DATA_DIR keeps both.
         [Fact]
@@ -37,14 +44,25 @@ namespace Game.Tests
             Assert.Same(i18n.font, Label("settings/panel/music/label").font);
             Assert.Null(Music());
 
-            Engine.Reset();
-            typeof(RealtimeStepper).GetField("applicationIsQuitting", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            Start();
+            Restart();
             Assert.Equal(SystemLanguage.Japanese, i18n.instance.language);
             Assert.Equal("設定", Label("settings/panel/title").text);
             Assert.Equal("japanese font", Label("settings/panel/title").font.name);
             Assert.False(Commands.Find("settings/panel/music").GetComponent<Toggle>().isOn);
             Assert.Null(Music());
+        }
+
+        // The next-language button's choice (English to French) is remembered after a restart too.
+        [Fact]
+        public void NextLanguageIsRememberedAfterARestart()
+        {
+            Start();
+            Assert.StartsWith("clicked", Commands.Click("settings/panel/language"));
+            Assert.Equal(SystemLanguage.French, i18n.instance.language);
+
+            Restart();
+            Assert.Equal(SystemLanguage.French, i18n.instance.language);
+            Assert.Equal("Paramètres", Label("settings/panel/title").text);
         }
 
         // A cloud copy with more progress, taken when the app regains focus after the start, reloads character select
