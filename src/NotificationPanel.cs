@@ -172,10 +172,11 @@ public class NotificationPanel : Singleton<NotificationPanel> {
         notification.transform.Find("view").Find("challenge complete text").GetComponent<TextLocalizer>().SetParameters("", "");
         var save = Storage.instance.save;
         notification.SetTextKey(save.dailyChallenge.descriptionKey, save.dailyChallenge.descriptionParams);
-        // Reads the reward when clicked, from the save reference captured here.
+        // Keeps the finished challenge's reward, since the save holds a new challenge by the click.
+        var reward = save.dailyChallenge.reward;
         notification.onClick += () => {
-            if (save.dailyChallenge.reward is ChallengeRewardChest) {
-                var rewardChest = (ChallengeRewardChest)save.dailyChallenge.reward;
+            if (reward is ChallengeRewardChest) {
+                var rewardChest = (ChallengeRewardChest)reward;
                 ChestManager.instance.StartShowingChests(rewardChest.type == Chest.Type.Legend, null, autoSpin: true);
             }
         };

@@ -47,6 +47,20 @@ namespace Game.Tests
             Assert.NotNull(Commands.Find("brown chest notification(Clone)"));
         }
 
+        // A daily challenge that rewards a legend chest opens the legend chest first on its ok, though a brown chest waits
+        // too and the next challenge rewards a brown one.
+        [Fact]
+        public void DailyGoalsOkOpensTheChestOfItsOwnReward()
+        {
+            var daily = new CoinCollectionChallenge(1, new ChallengeRewardChest(Chest.Type.Legend, 1));
+            Run(save => { Build.Set(save, "_dailyChallenge", daily); save.AddBrownChests(1); });
+            SceneManager.LoadScene(1);
+            Engine.Run(2f);
+            Assert.StartsWith("clicked", Commands.Click("daily challenge complete notification(Clone)/ok"));
+            Engine.Run(1f);
+            Assert.NotNull(Commands.Find("legend chest notification(Clone)"));
+        }
+
         // A run that takes the Hero to level 10 meets the Monk's starting challenge: the Monk is revealed (not unlocked),
         // and analytics log the character reward, the challenge and the reveal.
         [Fact]
