@@ -153,7 +153,7 @@ public class SettingsPanel : Singleton<SettingsPanel> {
             Cursor.visible = !Cursor.visible;
         }
 
-        if (Input.GetKeyDown(KeyCode.D)) {
+        if (Application.isEditor && Input.GetKeyDown(KeyCode.D)) {
             Storage.instance.save.dailyChallenge.Complete();
         }
 

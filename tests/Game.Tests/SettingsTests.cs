@@ -65,6 +65,18 @@ namespace Game.Tests
             Assert.Equal("Paramètres", Label("settings/panel/title").text);
         }
 
+        // The D key in ordinary play leaves a started daily challenge as it is.
+        [Fact]
+        public void DKeyDoesNotCompleteTheDailyChallenge()
+        {
+            Save save = StartGame();
+            Build.Set(save, "_dailyChallenge", new CoinCollectionChallenge(1, new ChallengeRewardChest(Chest.Type.Brown, 1)));
+            Input.PressKey(KeyCode.D);
+            Engine.Frame();
+            Assert.False(save.dailyChallenge.complete);
+            Assert.Equal(0, save.brownChests);
+        }
+
         // A cloud copy with more progress, taken when the app regains focus after the start, reloads character select
         // with its gold.
         [Fact]
