@@ -265,7 +265,7 @@ public class CharacterStats {
 	{
 		// HasBuff takes a 1-based index while the stored level is 0-based, and a missing list
 		// gives -1.
-		return BuffLevel( buffListIndex ) >= buffIndex;
+		return BuffLevel( buffListIndex ) >= buffIndex - 1;
 	}
 
 	public int BuffLevel( int buffListIndex )

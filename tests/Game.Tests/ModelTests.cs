@@ -42,6 +42,17 @@ namespace Game.Tests
             Assert.NotNull(save.GetCharacterRevealChallenge((int)Character.Amazon));
         }
 
+        // HasBuff counts from 1 while the stored buff level counts from 0: the first buff bought is owned, the second not.
+        [Fact]
+        public void FirstBuffBoughtIsOwnedAndNoMore()
+        {
+            var stats = new CharacterStats();
+            stats.AddBuff(0, 0);
+            Assert.True(stats.HasBuff(0, 1));
+            Assert.False(stats.HasBuff(0, 2));
+            Assert.False(stats.HasBuff(1, 1));
+        }
+
         [Fact]
         public void SaveWithSignificantChangesIsWrittenBeforeASceneLoads()
         {
