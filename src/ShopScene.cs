@@ -284,7 +284,7 @@ public class ShopScene : BaseScene {
                 // Both flags are stored even when only one threshold was reached; a flag already
                 // set stays set.
                 stats.ratingPromptLvl6 |= levelTen;
-                stats.ratingPromptLvl10 = levelFifteen;
+                stats.ratingPromptLvl10 |= levelFifteen;
             }
             else{
 
@@ -299,7 +299,7 @@ public class ShopScene : BaseScene {
                 NotificationPanel.instance.QueueNotification(ratingPrompt);
                 hasPromptedRating = true;
                 stats.ratingPromptLvl6 |= levelTen;
-                stats.ratingPromptLvl10 = levelFifteen;
+                stats.ratingPromptLvl10 |= levelFifteen;
             }
         }
     }
