@@ -532,6 +532,8 @@ public class CharacterSelectScene : BaseScene {
 			if (challenge.descriptionParams != null) {
 				characterName.text = i18n.GetString("challenge") + "\n" + 
 				                     string.Format(i18n.GetString(challenge.descriptionKey), challenge.descriptionParams) + progress;
+			} else {
+				characterName.text = i18n.GetString("challenge") + "\n" + i18n.GetString(challenge.descriptionKey) + progress;
 			}
 		}
 	}
