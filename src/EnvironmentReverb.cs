@@ -39,6 +39,10 @@ public class EnvironmentReverb : Piece
 		{
 			player.onMoveEnd -= OnPlayerMove;
 		}
+		if (tween != null)
+		{
+			tween.Stop(false);
+		}
 		// Reverb is muted to -80 dB so it does not carry into whatever plays next.
 		mixer.SetFloat("reverb volume", -80f);
 	}
