@@ -48,7 +48,7 @@ public class PortraitRenderer : MonoBehaviour {
 		Renderer rend = playerView.standModels[0].GetComponent<Renderer>();
 		// Shifts the model so its visible bounds sit centred on the holder, for models whose pivot
 		// is off centre.
-		Vector3 offset = (rend.bounds.center - playerHolder.position) / 2f;
+		Vector3 offset = rend.bounds.center - playerHolder.position;
 		offset.y = rend.bounds.size.y / 2f;
 		offset.z = 0;
 
