@@ -18,8 +18,8 @@ public class ShopTv : MonoBehaviour
 				if (!toggled)
 				{		
 					new BelriNia.Delay(6f, () => {
-						show.SetBool("on", toggled);
-						whiteNoise.SetActive(toggled);
+						show.SetBool("on", toggler.toggled);
+						whiteNoise.SetActive(toggler.toggled);
 					});
 				}
 				else{
