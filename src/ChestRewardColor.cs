@@ -94,7 +94,7 @@ public class ChestRewardColor : ChestReward, Shareable {
 	bool gifCreated = false;
 
 	public void CreateShareInfo (System.Action<string, string> onComplete) {
-		var str = string.Format(i18n.GetString("notification_skin_unlock_share"), this.character);
+		var str = string.Format(i18n.GetString("notification_skin_unlock_share"), CharacterPrefabs.GetCharacterName(this.character));
 		// The GIF is written once per reward; later shares reuse the file from the first call.
 		if (gifCreated) {
 			onComplete(str, gifMaker.filepath);
