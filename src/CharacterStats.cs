@@ -130,14 +130,15 @@ public class CharacterStats {
 		hasSignificantChanges = true;
 		if( Social.localUser.authenticated ) {
 			if( GetLevel() >= 10 ) {
-				// Only the highest reached milestone is reported on each call; checking level 10
-				// first keeps level 5 from being reported past it.
+				// Each reached milestone is reported on each call, so a level 5 passed while signed
+				// out is still reported past level 10.
 				Social.ReportProgress( SocialIds.level_up_to_10, 100.0f, ( bool success ) => {
 					if( !success ) {
 						Debug.LogError( "Error reporting achievement progress for: " + SocialIds.level_up_to_10 );
 					}
 				} );
-			} else if( GetLevel() >= 5 ) {
+			}
+			if( GetLevel() >= 5 ) {
 				Social.ReportProgress( SocialIds.level_up_to_5, 100.0f, ( bool success ) => {
 					if( !success ) {
 						Debug.LogError( "Error reporting achievement progress for: " + SocialIds.level_up_to_5 );
