@@ -153,7 +153,7 @@ public class SettingsPanel : Singleton<SettingsPanel> {
             Cursor.visible = !Cursor.visible;
         }
 
-        if (Input.GetKeyDown(KeyCode.D)) {
+        if (Application.isEditor && Input.GetKeyDown(KeyCode.D)) {
             Storage.instance.save.dailyChallenge.Complete();
         }
 
@@ -399,7 +399,8 @@ public class SettingsPanel : Singleton<SettingsPanel> {
 
     public void NextLanguage() {
         Singleton<i18n>.instance.NextLanguage();
-        SetLanguage(Singleton<i18n>.instance.language);
+        PlayerPrefs.SetInt(languagePref, (int)Singleton<i18n>.instance.language);
+        PlayerPrefs.Save();
     }
 
     public void SetLanguage(SystemLanguage language) {
