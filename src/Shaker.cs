@@ -72,8 +72,11 @@ public class Shaker : MonoBehaviour {
 		// A running shake that is already stronger than both ends of the new one is left alone, so
 		// weaker shakes can't cut a strong one short.
 		if( shakeTween != null ) {
-			if( shakeTween.isRunning && randomMotion > fromMotion && randomMotion > toMotion )
+			if( shakeTween.isRunning && randomMotion > fromMotion && randomMotion > toMotion ) {
+				if( onComplete != null )
+					new BelriNia.Delay( duration, onComplete, true );
 				return;
+			}
 
 			shakeTween.Stop( false );
 		}

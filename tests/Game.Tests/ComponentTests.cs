@@ -206,6 +206,21 @@ namespace Game.Tests
             Assert.Equal(3, manager.GetComponentInChildren<MeshBatcher>().vertCount);
         }
 
+        // A caller that waits on a completion callback hears it, even when its weaker shake gives way to a stronger one.
+        [Fact]
+        public void CompletionCallbacksReachTheirCallers()
+        {
+            DefaultStepper();
+            var shaker = new GameObject("shaker").AddComponent<Shaker>();
+            int shaken = 0;
+
+            shaker.ShakeDown(1f, 5f);
+            shaker.ShakeDown(0.5f, 1f, null, () => shaken++);
+            Engine.Run(1f);
+
+            Assert.Equal(1, shaken);
+        }
+
         // In a run, the lifebar heart's beat events reach the lifebar through its HeartAnimationTrigger: the heartbeat
         // sounds once the life runs low, and not before.
         [Fact]
