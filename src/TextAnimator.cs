@@ -93,14 +93,15 @@ public class TextAnimator : MonoBehaviour {
   }
 
   /// <summary>
-  /// The callback is cleared after one call, so Finish after natural completion does not fire it
-  /// twice.
+  /// The callback is cleared before its one call, so Finish after natural completion does not fire
+  /// it twice, and a callback that sets the next text keeps that text's callback.
   /// </summary>
   private void OnComplete() {
     complete = true;
     if (onComplete != null) {
-      onComplete();
+      var callback = onComplete;
       onComplete = null;
+      callback();
     }
   }
 }

@@ -206,19 +206,25 @@ namespace Game.Tests
             Assert.Equal(3, manager.GetComponentInChildren<MeshBatcher>().vertCount);
         }
 
-        // A caller that waits on a completion callback hears it, even when its weaker shake gives way to a stronger one.
+        // A caller that waits on a completion callback hears it, even when its weaker shake gives way to a stronger one,
+        // or when its text is the next line that the previous text's callback chains.
         [Fact]
         public void CompletionCallbacksReachTheirCallers()
         {
             DefaultStepper();
             var shaker = new GameObject("shaker").AddComponent<Shaker>();
-            int shaken = 0;
+            var typed = new GameObject("typed").AddComponent<UnityEngine.UI.Text>();
+            var typer = Build.Add<TextAnimator>(typed.gameObject, ("text", typed));
+            int shaken = 0, lines = 0;
 
             shaker.ShakeDown(1f, 5f);
             shaker.ShakeDown(0.5f, 1f, null, () => shaken++);
+            typer.SetText("Hello.", () => typer.SetText("Bye.", () => lines++));
             Engine.Run(1f);
 
             Assert.Equal(1, shaken);
+            Assert.Equal("Bye.", typed.text);
+            Assert.Equal(1, lines);
         }
 
         // In a run, the lifebar heart's beat events reach the lifebar through its HeartAnimationTrigger: the heartbeat
