@@ -52,7 +52,9 @@ public class Stepper : MonoBehaviour, Steppable
 
 	private void OnDestroy()
 	{
-		BaseScene.onAwake -= OnSceneAwake;
+		// Only the default stepper subscribed the handler; the next one found subscribes it again.
+		if( _instance == this )
+			BaseScene.onAwake -= OnSceneAwake;
 	}
 
 	public static Stepper defaultStepper

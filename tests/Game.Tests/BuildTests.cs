@@ -22,5 +22,22 @@ namespace Game.Tests
             Assert.Equal(new Vector3(3, 0, 2), mover.transform.position);
             Assert.Equal(1, completed);
         }
+
+        // Another stepper going away leaves the default stepper dropping its scene's tweens when the next scene wakes.
+        [Fact]
+        public void DefaultStepperDropsTheLastSceneTweensWhenAnotherStepperIsGone()
+        {
+            DefaultStepper();
+            Stepper stepper = Stepper.defaultStepper;
+            var other = new GameObject("other stepper");
+            other.AddComponent<Stepper>();
+            Object.Destroy(other);
+            Engine.Frame();
+
+            new GameObject("mover").moveTo(Vector3.one, 5f);
+            new GameObject("scene").AddComponent<BaseScene>();
+
+            Assert.Equal(0, stepper.count);
+        }
     }
 }
