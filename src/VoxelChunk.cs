@@ -48,22 +48,22 @@ public class VoxelChunk : MonoBehaviour {
     // holds data.
     if (empty) return;
 
-    var shapeChanged = fields.GetLength(0) != numCells.x ||
-     fields.GetLength(1) != numCells.y ||
-     fields.GetLength(2) != numCells.z;
-
-    if (fields == null || shapeChanged) {
-      fields = new uint[numCells.x, numCells.y, numCells.z];
-    }
-
     // Clearing through the indexer keeps count right and fires onEmpty when the last cell goes to
-    // zero.
+    // zero, so it runs on the old storage before a chunk whose size changed gets new storage.
     for (int x = 0; x < fields.GetLength(0); x++) {
       for (int y = 0; y < fields.GetLength(1); y++) {
         for (int z = 0; z < fields.GetLength(2); z++) {
           this[x, y, z] = 0;
         }
       }
+    }
+
+    var shapeChanged = fields.GetLength(0) != numCells.x ||
+     fields.GetLength(1) != numCells.y ||
+     fields.GetLength(2) != numCells.z;
+
+    if (fields == null || shapeChanged) {
+      fields = new uint[numCells.x, numCells.y, numCells.z];
     }
   }
 

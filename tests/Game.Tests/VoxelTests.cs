@@ -67,5 +67,22 @@ namespace Game.Tests
             manager.SetField(point, 0);
             Assert.False(chunk.gameObject.activeSelf);
         }
+
+        // A chunk that holds data is cleared after its size changed: it ends empty, at its new size, and says so.
+        [Fact]
+        public void ClearingAResizedChunkEmptiesIt()
+        {
+            var chunk = Build.Add<VoxelChunk>(Build.Obj("chunk"), ("numCells", new Index3(2, 1, 1)), ("cellSize", 1f));
+            int emptied = 0;
+            chunk.onEmpty += c => emptied++;
+            chunk[1, 0, 0] = 3;
+
+            chunk.numCells = new Index3(4, 1, 1);
+            chunk.Clear();
+            chunk[3, 0, 0] = 1;
+
+            Assert.Equal(1, emptied);
+            Assert.Equal(1u, chunk[3, 0, 0]);
+        }
     }
 }
