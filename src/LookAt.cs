@@ -36,17 +36,17 @@ public class LookAt : MonoBehaviour, Steppable
     var relativeForward = forwardVector;
     if (transform.parent != null)
     {
-      // Converts forwardVector into the parent's local space before building the rotation.
-      relativeForward = transform.parent.InverseTransformDirection (forwardVector);
+      // Converts the view vector into the parent's local space, where the rotation is built and set.
+      viewVector = transform.parent.InverseTransformDirection (viewVector);
     }
     var targetRotation = Quaternion.FromToRotation (relativeForward, viewVector);
     if (smooth)
     {
-      transform.rotation = Quaternion.Lerp (transform.rotation, targetRotation, Time.deltaTime * smoothSpeed);
+      transform.localRotation = Quaternion.Lerp (transform.localRotation, targetRotation, Time.deltaTime * smoothSpeed);
     }
     else 
     {
-      transform.rotation = targetRotation;
+      transform.localRotation = targetRotation;
     }
   }
 

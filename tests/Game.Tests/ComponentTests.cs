@@ -95,7 +95,7 @@ namespace Game.Tests
         [Fact]
         public void FollowersAndClampsHoldTheirObjects()
         {
-            GameObject clamp, body, look, target, ccd, end, reach, limited;
+            GameObject clamp, body, look, turned, target, ccd, end, reach, limited;
             using (Engine.Prefabs())
             {
                 clamp = At("clamp", 10, -5);
@@ -106,6 +106,9 @@ namespace Game.Tests
                 target = At("target", 3, 4);
                 look = At("look", 0, 0);
                 Build.Add<LookAt>(look, ("target", target.transform), ("forwardVector", Vector3.forward));
+                turned = Build.Obj("turned look", At("turned parent", 0, 0));
+                turned.transform.parent.eulerAngles = new Vector3(30, 60, 0);
+                Build.Add<LookAt>(turned, ("target", target.transform), ("forwardVector", Vector3.forward));
                 ccd = At("ccd", 0, 0);
                 end = Build.Obj("end", Build.Obj("joint", ccd));
                 end.transform.parent.localPosition = end.transform.localPosition = Vector3.right;
@@ -115,7 +118,7 @@ namespace Game.Tests
                 limited.transform.localEulerAngles = new Vector3(0, 0, 90);
                 Build.Add<LimitRotation>(limited, ("limitZ", true), ("max", new Vector3(0, 0, 45)));
             }
-            Engine.Awaken(clamp, body, target, look, ccd, reach, limited);
+            Engine.Awaken(clamp, body, target, look, turned.transform.parent.gameObject, ccd, reach, limited);
             body.GetComponent<Rigidbody>().velocity = new Vector3(10, 10, 0);
 
             Engine.Run(0.1f);
@@ -123,6 +126,7 @@ namespace Game.Tests
             Assert.Equal(new Vector3(3, 0, 0), clamp.transform.position);
             Assert.Equal(3f, body.GetComponent<Rigidbody>().velocity.magnitude, 3);
             Assert.InRange(Vector3.Distance(look.transform.forward, new Vector3(0.6f, 0.8f, 0)), 0f, 0.001f);
+            Assert.InRange(Vector3.Distance(turned.transform.forward, new Vector3(0.6f, 0.8f, 0)), 0f, 0.001f);
             Assert.InRange(Vector3.Distance(end.transform.position, new Vector3(0.5f, 1.5f, 0)), 0f, 0.01f);
             Assert.Equal(45f, limited.transform.localEulerAngles.z, 3);
         }
