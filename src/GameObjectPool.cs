@@ -34,7 +34,7 @@ public class GameObjectPool : MonoBehaviour
 
 	public virtual GameObject Take(bool random = true, bool activate = true)
 	{
-		GameObject go = pool.Take(true);
+		GameObject go = pool.Take(random);
 
 		if (activate)
 			go.SetActive(true);
