@@ -20,6 +20,9 @@ public class FollowMouse : MonoBehaviour
 		// the mouse.
 		Vector3 vPos = cam.transform.InverseTransformPoint(transform.position);
 
-		transform.position = cam.ScreenToWorldPoint(new Vector3(mousePosition.x, mousePosition.y, vPos.z));
+		Vector3 position = cam.ScreenToWorldPoint(new Vector3(mousePosition.x, mousePosition.y, vPos.z));
+		if (!followX) position.x = transform.position.x;
+		if (!followY) position.y = transform.position.y;
+		transform.position = position;
 	}
 }
