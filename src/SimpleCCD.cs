@@ -61,7 +61,11 @@ public class SimpleCCD : MonoBehaviour {
 		var targetDir = (Vector2)transform.InverseTransformPoint( target.position );
 		var effectorDir = (Vector2)transform.InverseTransformPoint( this.endTransform.position );
 
-		transform.right = Quaternion.FromToRotation( effectorDir, targetDir ) * transform.right;
+		transform.right = Quaternion.Lerp( Quaternion.identity, Quaternion.FromToRotation( effectorDir, targetDir ), damping ) * transform.right;
+
+		LimitRotation limiter;
+		if( rotationLimiters.TryGetValue( transform, out limiter ) )
+			limiter.Limit();
 	}
 
 }
