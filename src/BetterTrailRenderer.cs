@@ -65,6 +65,11 @@ public class BetterTrailRenderer : MonoBehaviour
 		previousPosition = transform.position;
 	}
 
+	private void OnDestroy()
+	{
+		Destroy( mesh );
+	}
+
 	private LinkedList<Point> points;
 	private Pool< LinkedListNode<Point> > pointPool;
 
