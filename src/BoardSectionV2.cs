@@ -91,17 +91,17 @@ public class BoardSectionV2 : Weighting.Weighted, IComparable<BoardSectionV2>
 		// ones start null.
 		if (cells != null)
 		{
-			Cell[,] array = new Cell[size.x, size.y];
-			int length2 = Mathf.Min(array.GetLength(0), cells.GetLength(0));
-			int length3 = Mathf.Min(array.GetLength(1), cells.GetLength(1));
-			for (int i = 0; i < length3; i++)
+			Cell[,] resized = new Cell[size.x, size.y];
+			int keptWidth = Mathf.Min(resized.GetLength(0), cells.GetLength(0));
+			int keptLength = Mathf.Min(resized.GetLength(1), cells.GetLength(1));
+			for (int i = 0; i < keptLength; i++)
 			{
-				for (int j = 0; j < length2; j++)
+				for (int j = 0; j < keptWidth; j++)
 				{
-					array[j, i] = cells[j, i];
+					resized[j, i] = cells[j, i];
 				}
 			}
-			cells = array;
+			cells = resized;
 		}
 		else
 		{
@@ -112,49 +112,47 @@ public class BoardSectionV2 : Weighting.Weighted, IComparable<BoardSectionV2>
 	public void Shift(int x, int y)
 	{
 		// Shifting wraps around: in a 3-wide section, shifting by 1 moves lane 2 to lane 0.
-		Cell[,] array = new Cell[size.x, size.y];
+		Cell[,] shifted = new Cell[size.x, size.y];
 		for (int i = 0; i < size.y; i++)
 		{
 			for (int j = 0; j < size.x; j++)
 			{
-				int x2 = MathUtils.Mod(j + x, size.x);
-				int y2 = MathUtils.Mod(i + y, size.y);
-				array[x2, y2] = cells[j, i];
+				int shiftedX = MathUtils.Mod(j + x, size.x);
+				int shiftedY = MathUtils.Mod(i + y, size.y);
+				shifted[shiftedX, shiftedY] = cells[j, i];
 			}
 		}
-		cells = array;
+		cells = shifted;
 	}
 
 	public int Count(Cell.Type type)
 	{
-		int num = 0;
-		Cell[,] array = cells;
-		int length = array.GetLength(0);
-		int length2 = array.GetLength(1);
-		for (int i = 0; i < length; i++)
+		int count = 0;
+		int width = cells.GetLength(0);
+		int length = cells.GetLength(1);
+		for (int i = 0; i < width; i++)
 		{
-			for (int j = 0; j < length2; j++)
+			for (int j = 0; j < length; j++)
 			{
-				Cell cell = array[i, j];
+				Cell cell = cells[i, j];
 				if (cell != null && cell.type == type)
 				{
-					num++;
+					count++;
 				}
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public void SetAllProbabilities(float probability, Cell.Type forType)
 	{
-		Cell[,] array = cells;
-		int length = array.GetLength(0);
-		int length2 = array.GetLength(1);
-		for (int i = 0; i < length; i++)
+		int width = cells.GetLength(0);
+		int length = cells.GetLength(1);
+		for (int i = 0; i < width; i++)
 		{
-			for (int j = 0; j < length2; j++)
+			for (int j = 0; j < length; j++)
 			{
-				Cell cell = array[i, j];
+				Cell cell = cells[i, j];
 				if (cell != null && cell.type == forType)
 				{
 					cell.probability = probability;
@@ -166,12 +164,12 @@ public class BoardSectionV2 : Weighting.Weighted, IComparable<BoardSectionV2>
 	public int CompareTo(BoardSectionV2 other)
 	{
 		// Other is compared to this, reversed, so higher weights sort earlier.
-		int num = other.weighting.CompareTo(weighting);
-		if (num == 0)
+		int order = other.weighting.CompareTo(weighting);
+		if (order == 0)
 		{
-			num = name.CompareTo(other.name);
+			order = name.CompareTo(other.name);
 		}
-		return num;
+		return order;
 	}
 
 	public bool HasCellType(Cell.Type type)
