@@ -46,11 +46,11 @@ public class BaseScene : MonoBehaviour {
 	/// </summary>
 	protected virtual void Awake () {
 		if (appPrefab != null && app == null) {
-			app = GameObject.Instantiate(appPrefab) as GameObject;
+			app = GameObject.Instantiate(appPrefab);
 		}
 
 		if (singletonsPrefab != null && singletons == null) {
-			singletons = GameObject.Instantiate(singletonsPrefab) as GameObject;
+			singletons = GameObject.Instantiate(singletonsPrefab);
 			save.UpdateTo1_1();
 		}
 

@@ -91,7 +91,7 @@ public class CasterEnemy : Enemy
 		if (player == null || player.calculatedIndex.y > index.y)
 			return;
 
-		HexerLightning spell = Instantiate(spellPrefab) as HexerLightning;
+		HexerLightning spell = Instantiate(spellPrefab);
 		spell.transform.position = castPosition.position;
 		spell.transform.rotation = castPosition.rotation;
 		spell.Cast(attackDistance);

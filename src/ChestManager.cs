@@ -150,6 +150,6 @@ public class ChestManager : Singleton<ChestManager> {
 
     private void SendToCharacterSelect(int character) {
         CharacterSelectScene.requestedCharacter = character;
-        App.LoadScene(1, false);
+        App.LoadScene(BaseScene.Scene.CharacterSelect, false);
     }
 }

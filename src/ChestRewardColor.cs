@@ -35,7 +35,7 @@ public class ChestRewardColor : ChestReward, Shareable {
 		Vector3 pos = new Vector3(5 * numPortraits, 100, 0);
 		// Any earlier renderer was destroyed just above, so re-initializing never leaves an
 		// orphaned portrait behind.
-		portraitRenderer = Object.Instantiate(portraitRendererPrefab, pos, Quaternion.identity) as PortraitRenderer;
+		portraitRenderer = Object.Instantiate(portraitRendererPrefab, pos, Quaternion.identity);
 		portraitRenderer.SetCharacter(character, skin);
 		image.texture = portraitRenderer.texture;
 

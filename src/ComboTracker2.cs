@@ -34,7 +34,7 @@ public class ComboTracker2 : MonoBehaviour {
 
     public float amountNormalized {
         // Not clamped, so above 5 ticks the value goes over 1; 3 ticks gives 0.6.
-        get { return ticks / 5.0f; }
+        get { return ticks / (float)normalizeMax; }
     }
 
     void Awake() {

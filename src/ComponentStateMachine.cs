@@ -45,7 +45,7 @@ public class ComponentStateMachine<T> where T : MonoBehaviour, StateComponent
         // makes it its own previousState.
         if (state != null)
         {
-            ((T)state).enabled = false;
+            state.enabled = false;
             previousState = state;
         }
 
