@@ -165,12 +165,12 @@ public static class Analytics
     public static void LogSkinUnlocked(Character character, string skin)
     {
         string skinUnlockedString = "skin_unlocked";
-        var characterUnlockedEvent = new Dictionary<string, object>
+        var skinUnlockedEvent = new Dictionary<string, object>
         {
             { "character", CharacterPrefabs.GetCharacterName(character) },
             { "skin", skin}
         };
-        UnityEngine.Analytics.Analytics.CustomEvent(skinUnlockedString, characterUnlockedEvent);
+        UnityEngine.Analytics.Analytics.CustomEvent(skinUnlockedString, skinUnlockedEvent);
     }
 
     public static void LogNotification(string type, string result)

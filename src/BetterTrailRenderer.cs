@@ -170,14 +170,14 @@ public class BetterTrailRenderer : MonoBehaviour
 
 		// Lastly, throw in a vertex at our current position so we stay attached to this GameObject
 
-		var position2 = transform.position;
+		var currentPosition = transform.position;
 
-		if( alignToCamera ) faceDirection = cameraPosition - position2;
-		vertexIndex += AddVerts( vertexIndex, position2, direction, faceDirection );
+		if( alignToCamera ) faceDirection = cameraPosition - currentPosition;
+		vertexIndex += AddVerts( vertexIndex, currentPosition, direction, faceDirection );
 
-		var color2 = GetColor( 0 );
-		colors[colorIndex] = color2;
-		colors[colorIndex+1] = color2;
+		var currentColor = GetColor( 0 );
+		colors[colorIndex] = currentColor;
+		colors[colorIndex+1] = currentColor;
 		colorIndex += 2;
 
 		UpdateMesh( mesh, vertices, triangles, colors, normals );

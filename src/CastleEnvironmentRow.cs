@@ -9,11 +9,11 @@ public class CastleEnvironmentRow : EnvironmentRow
 		// scale.
 		if (mirrorable.localScale.x == -1f)
 		{
-			ParticleSystem[] componentsInChildren = mirrorable.GetComponentsInChildren<ParticleSystem>();
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			ParticleSystem[] particleSystems = mirrorable.GetComponentsInChildren<ParticleSystem>();
+			for (int i = 0; i < particleSystems.Length; i++)
 			{
-				componentsInChildren[i].transform.parent = base.transform;
-				componentsInChildren[i].transform.localScale = Vector3.one;
+				particleSystems[i].transform.parent = transform;
+				particleSystems[i].transform.localScale = Vector3.one;
 			}
 		}
 	}

@@ -239,30 +239,30 @@ public class CharacterSelectScene : BaseScene {
 		// Create Player GameObject
 		int index = -atIndex+currentIndex;
 		Vector3 startPosition = board.GetCellPosition(new Index2(index, 0));
-		var playerGo = Instantiate(playerPrefab, startPosition, Quaternion.identity);
+		var player = Instantiate(playerPrefab, startPosition, Quaternion.identity);
 
-		playerGo.stepSoundAtEnd = true;
+		player.stepSoundAtEnd = true;
 
 		if (atIndex%3==0) {
-			playerGo.duration -= 0.2f;
+			player.duration -= 0.2f;
 		}
 		else if (atIndex%3==1) {
-			playerGo.duration -= 0.1f;
+			player.duration -= 0.1f;
 		}
 
 		// Create Trail
-		PlayerTrailGenerator playerTrail = playerGo.transform.Find("trail").GetComponent<PlayerTrailGenerator>();
+		PlayerTrailGenerator playerTrail = player.transform.Find("trail").GetComponent<PlayerTrailGenerator>();
 		playerTrail.trailPrefab = trailPrefab;
 		
 		// Add Spinner
-		Spinner spinner = playerGo.gameObject.AddComponent<Spinner>();
+		Spinner spinner = player.gameObject.AddComponent<Spinner>();
 		spinner.speed = spinSpeed;
 		spinner.enabled = false;
 
-		characters.Add(playerGo);
+		characters.Add(player);
 		
-		var theGreatView = playerGo.GetComponentInChildren<PlayerView>();
-		characterViews.Add(theGreatView);
+		var playerView = player.GetComponentInChildren<PlayerView>();
+		characterViews.Add(playerView);
 		
 		// Customize Player for this Scene
 		var character = characters[atIndex].type;

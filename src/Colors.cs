@@ -11,13 +11,13 @@ public static class Colors {
     private const string RICH_TEXT_GREEN_FORMAT = "<color='#44ee44'>{0}</color>";
     private const string RICH_TEXT_GOLD_FORMAT = "<color='#ffea00'>{0}</color>";
 
-    public static string RichTextBlue(object obj) {
-        return string.Format(RICH_TEXT_BLUE_FORMAT, obj);
+    public static string RichTextBlue(object value) {
+        return string.Format(RICH_TEXT_BLUE_FORMAT, value);
     }
-    public static string RichTextGreen(object obj) {
-        return string.Format(RICH_TEXT_GREEN_FORMAT, obj);
+    public static string RichTextGreen(object value) {
+        return string.Format(RICH_TEXT_GREEN_FORMAT, value);
     }
-    public static string RichTextGold(object obj) {
-        return string.Format(RICH_TEXT_GOLD_FORMAT, obj);
+    public static string RichTextGold(object value) {
+        return string.Format(RICH_TEXT_GOLD_FORMAT, value);
     }
 }
