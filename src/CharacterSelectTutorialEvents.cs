@@ -19,7 +19,7 @@ public class CharacterSelectTutorialEvents : MonoBehaviour
     public bool isComplete { get; private set; }
 
     /// <summary>
-    /// Probably called by animation events. The screen buttons stay hidden until the slide-in has
+    /// Called by an animation event. The screen buttons stay hidden until the slide-in has
     /// ended.
     /// </summary>
     private void OnSlideInComplete()

@@ -327,7 +327,7 @@ public class ChestNotification : Notification
     }
 
     /// <summary>
-    /// Presumably an animation event. The first-chest check is read before the chest-open count is recorded.
+    /// Called by an animation event. The first-chest check is read before the chest-open count is recorded.
     /// </summary>
     public void OnFinalSpinStart()
     {
@@ -365,7 +365,6 @@ public class ChestNotification : Notification
         // last reward.
         this.previousRewardIndex = this.rewardIndex;
         
-		var prevReward = this.previousReward;
 		var reward = this.currentReward;
 		this.rewardIndex = Weighting.RandomWeightedIndex(this.rewards, this.previousRewardIndex);
 

@@ -94,15 +94,15 @@ public class ChestRewardColor : ChestReward, Shareable {
 	bool gifCreated = false;
 
 	public void CreateShareInfo (System.Action<string, string> onComplete) {
-		var str = string.Format(i18n.GetString("notification_skin_unlock_share"), CharacterPrefabs.GetCharacterName(this.character));
+		var shareText = string.Format(i18n.GetString("notification_skin_unlock_share"), CharacterPrefabs.GetCharacterName(this.character));
 		// The GIF is written once per reward; later shares reuse the file from the first call.
 		if (gifCreated) {
-			onComplete(str, gifMaker.filepath);
+			onComplete(shareText, gifMaker.filepath);
 		} else {
 			StartCoroutine (
 				gifMaker.WriteGif(portraitRenderer.GetGifFrames(25), 2.5f, () => {
 					gifCreated = true;
-					onComplete(str, gifMaker.filepath);
+					onComplete(shareText, gifMaker.filepath);
 				})
 			);
 		}
