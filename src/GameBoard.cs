@@ -66,34 +66,34 @@ public abstract class GameBoard : MonoBehaviour
 	public void AddOverride(Index2 index)
 	{
 		cellOverrides.Add(AsZeroIndex(index));
-		if (this.onCellOverride != null)
+		if (onCellOverride != null)
 		{
-			this.onCellOverride(index);
+			onCellOverride(index);
 		}
 	}
 
 	public Vector3 GetCellPosition(Index2 cell, bool worldRelative = false)
 	{
 		// Returns board-local space unless worldRelative is set; rows run along z.
-		Vector3 vector = cell.AsVector2(true) * cellSize;
+		Vector3 position = cell.AsVector2(true) * cellSize;
 		if (worldRelative)
 		{
-			vector = base.transform.TransformPoint(vector);
+			position = transform.TransformPoint(position);
 		}
-		return vector;
+		return position;
 	}
 
 	public Index2 GetPositionCell(Vector3 position, bool boardLocal = false)
 	{
-		Vector3 vector = position;
+		Vector3 localPosition = position;
 		if (boardLocal)
 		{
-			vector = base.transform.InverseTransformPoint(position);
+			localPosition = transform.InverseTransformPoint(position);
 		}
-		vector /= cellSize;
-		int x = Mathf.RoundToInt(vector.x);
+		localPosition /= cellSize;
+		int x = Mathf.RoundToInt(localPosition.x);
 		// Board rows run along the z axis.
-		int y = Mathf.RoundToInt(vector.z);
+		int y = Mathf.RoundToInt(localPosition.z);
 		return new Index2(x, y);
 	}
 
@@ -118,19 +118,19 @@ public abstract class GameBoard : MonoBehaviour
 		return new Index2(x, cell.y);
 	}
 
-	public float worldWidth => cellSize * (float)width;
+	public float worldWidth => cellSize * width;
 
-	public Index2 FindNextCellType(ICollection<Cell.Type> cellTypes, int startRow, ICollection<Index2> ignoreCells = null, bool includeEmpty = false, int maxRows = 100)
+	public Index2 FindNextCellType(ICollection<Cell.Type> cellTypes, int startRow, ICollection<Index2> ignoreCells = null, bool includeEmpty = false, int maxRows = MAX_FIND_ROWS)
 	{
 		// Shuffles lane order each call so ties between lanes are not always resolved the same
 		// way.
-		xCache.Sort((int a, int b) => (!(UnityEngine.Random.value > 0.5f)) ? 1 : (-1));
+		xCache.Sort((int a, int b) => UnityEngine.Random.value > 0.5f ? -1 : 1);
 		for (int i = startRow; i < startRow + maxRows; i++)
 		{
 			for (int j = 0; j < xCache.Count; j++)
 			{
-				int num = xCache[j];
-				Index2 index = new Index2(num, i);
+				int x = xCache[j];
+				Index2 index = new Index2(x, i);
 				if (ignoreCells != null && ignoreCells.Contains(index))
 				{
 					// ignoreCells holds centred indices, like the result.
@@ -149,10 +149,10 @@ public abstract class GameBoard : MonoBehaviour
 
 	public bool CellHasComponent<T>(Index2 index, float overlapRadius = 0.5f)
 	{
-		Collider[] array = Physics.OverlapSphere(GetCellPosition(index), overlapRadius);
-		for (int i = 0; i < array.Length; i++)
+		Collider[] colliders = Physics.OverlapSphere(GetCellPosition(index), overlapRadius);
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			T component = array[i].GetComponent<T>();
+			T component = colliders[i].GetComponent<T>();
 			if (component != null)
 			{
 				return true;
