@@ -44,12 +44,12 @@ public class EnvironmentReverb : Piece
 			tween.Stop(false);
 		}
 		// Reverb is muted to -80 dB so it does not carry into whatever plays next.
-		mixer.SetFloat("reverb volume", -80f);
+		mixer.SetFloat(reverbVolumeParam, -80f);
 	}
 
 	private void OnPlayerMove()
 	{
-		if (!(board == null) && !(player == null))
+		if (board != null && player != null)
 		{
 			environment = board.GetLevelAtRow(player.index.y).environmentType;
 			if (environment != previousEnvironment)
@@ -66,18 +66,18 @@ public class EnvironmentReverb : Piece
 		{
 			tween.Stop(false);
 		}
-		if (!(boardView == null))
+		if (boardView != null)
 		{
 			// Reverb 0..1 is eased and mapped onto -80..0 dB; 0.5 gives 0.875, about -10 dB.
 			float t = EaseFunctions.easeOutCubic(boardView.environments[toEnvironment].reverb);
 			float end = Mathf.Lerp(-80f, 0f, t);
 			// The fade starts from the current mixer value so an interrupted fade continues
 			// without a jump.
-			mixer.GetFloat("reverb volume", out float param);
-			tween = new BelriNia.Tween(new BelriNia.FloatValueUpdater(param, end, delegate(float newVolume)
+			mixer.GetFloat(reverbVolumeParam, out float currentVolume);
+			tween = new BelriNia.Tween(new BelriNia.FloatValueUpdater(currentVolume, end, delegate(float newVolume)
 			{
-				mixer.SetFloat("reverb volume", newVolume);
-			}), 1f);
+				mixer.SetFloat(reverbVolumeParam, newVolume);
+			}), transitionTime);
 		}
 	}
 }

@@ -15,20 +15,20 @@ public class EnvironmentRow : MonoBehaviour
 	public virtual void Initialize(Vector3 position, Transform parent)
 	{
 		// Flip only when flippable; the mirror below is picked independently.
-		bool flag = Random.value > 0.5f && flippable;
-		base.transform.SetParent(parent, worldPositionStays: false);
-		base.transform.rotation = ((!flag) ? Quaternion.identity : Quaternion.Euler(0f, 180f, 0f));
+		bool flipped = Random.value > 0.5f && flippable;
+		transform.SetParent(parent, worldPositionStays: false);
+		transform.rotation = flipped ? Quaternion.Euler(0f, 180f, 0f) : Quaternion.identity;
 		if (mirrorable != null)
 		{
-			mirrorable.localScale = ((!(Random.value > 0.5f)) ? Vector3.one : new Vector3(-1f, 1f, 1f));
+			mirrorable.localScale = Random.value > 0.5f ? new Vector3(-1f, 1f, 1f) : Vector3.one;
 		}
-		base.transform.position = position;
+		transform.position = position;
 		// A flipped row swaps its ground rows back into place and keeps them unrotated.
-		if (flag)
+		if (flipped)
 		{
-			Vector3 position2 = groundRow1.transform.position;
+			Vector3 groundRow1Position = groundRow1.transform.position;
 			groundRow1.transform.position = groundRow2.transform.position;
-			groundRow2.transform.position = position2;
+			groundRow2.transform.position = groundRow1Position;
 			groundRow1.transform.rotation = Quaternion.identity;
 			groundRow2.transform.rotation = Quaternion.identity;
 		}

@@ -48,12 +48,12 @@ public class LifebarAudio : MonoBehaviour
 
 	public void OnPlayerKilled()
 	{
-		base.enabled = false;
+		enabled = false;
 		heartBeat.Stop();
 		// The heart pop plays only when death came from running out of life.
 		if (lifebar.depleted)
 		{
-			Singleton<SoundEffects>.instance.PlaySound("heart pop", base.transform.position);
+			Singleton<SoundEffects>.instance.PlaySound("heart pop", transform.position);
 		}
 		FadeLowpassTo(lowpassCutoffNearDeath, 3f);
 	}
@@ -65,10 +65,10 @@ public class LifebarAudio : MonoBehaviour
 
 	private void FadeLowpassTo(float lowpassCutoff, float duration)
 	{
-		mainMixer.GetFloat("lowpass cutoff", out float param);
-		lowpassFade = new BelriNia.Tween(new BelriNia.FloatValueUpdater(param, lowpassCutoff, delegate(float amount)
+		mainMixer.GetFloat("lowpass cutoff", out float currentCutoff);
+		lowpassFade = new BelriNia.Tween(new BelriNia.FloatValueUpdater(currentCutoff, lowpassCutoff, delegate(float cutoff)
 		{
-			mainMixer.SetFloat("lowpass cutoff", amount);
+			mainMixer.SetFloat("lowpass cutoff", cutoff);
 		}), duration, EaseFunctions.easeOut);
 	}
 
@@ -90,10 +90,10 @@ public class LifebarAudio : MonoBehaviour
 		float t = lifebar.warnAmount;
 		heartBeat.volume = Mathf.Lerp(minVolume, maxVolume, t);
 		heartBeat.pitch = Mathf.Lerp(maxPitch, minPitch, t);
-		float value = Mathf.Lerp(lowpassCutoffHealthy, lowpassCutoffNearDeath, t);
-		mainMixer.SetFloat("lowpass cutoff", value);
-		float value2 = Mathf.Lerp(lowpassVolumeHealthy, lowpassVolumeNearDeath, t);
-		mainMixer.SetFloat("lowpass volume", value2);
+		float cutoff = Mathf.Lerp(lowpassCutoffHealthy, lowpassCutoffNearDeath, t);
+		mainMixer.SetFloat("lowpass cutoff", cutoff);
+		float volume = Mathf.Lerp(lowpassVolumeHealthy, lowpassVolumeNearDeath, t);
+		mainMixer.SetFloat("lowpass volume", volume);
 	}
 
 	private void OnDestroy()
