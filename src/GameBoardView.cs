@@ -139,7 +139,7 @@ public class GameBoardView : MonoBehaviour
 				return;
 			
 			int index = level.environmentType;
-			Environment env = this.environments[index];
+			Environment env = environments[index];
 			// With no previous level the first environment stands in, only so the comparison below
 			// has a value.
 			Environment previousEnvironment = previousLevel == null ? environments[0] : environments[previousLevel.environmentType];
@@ -188,7 +188,7 @@ public class GameBoardView : MonoBehaviour
 		// Offset the position of the transition row by the width of the board
 		position.z += gameBoard.cellSize / 2;
 		
-		TransitionRow transition = Instantiate(transitionPrefab, position, Quaternion.identity) as TransitionRow;
+		TransitionRow transition = Instantiate(transitionPrefab, position, Quaternion.identity);
 		transition.transform.parent = environmentContainer.transform;
 		
 		for (int i = 0; i < transition.groundRows.Length; ++i)
@@ -245,7 +245,7 @@ public class GameBoardView : MonoBehaviour
 		
 		EnvironmentRow rowPrefab = env.rows[UnityEngine.Random.Range(0, env.rows.Length)];
 		
-		EnvironmentRow row = Instantiate(rowPrefab) as EnvironmentRow;
+		EnvironmentRow row = Instantiate(rowPrefab);
 		row.Initialize(cellPosition, environmentContainer.transform);
 		return row;
 	}
@@ -278,7 +278,7 @@ public class GameBoardView : MonoBehaviour
 					// before instantiating.
 					Vector3 piecePosition = transform.TransformPoint(gameBoard.GetCellPosition(index));
 					
-					newPiece = Instantiate(piecePrefab, piecePosition, Quaternion.identity) as Piece;
+					newPiece = Instantiate(piecePrefab, piecePosition, Quaternion.identity);
 					
 					if (newPiece != null)
 					{
