@@ -154,12 +154,12 @@ public class Enemy : HasHealthPiece
 	
 	void TurnTowardPlayer()
 	{
-		Vector3 local = player.transform.position;
-		local.y = transform.position.y;
+		Vector3 playerPosition = player.transform.position;
+		playerPosition.y = transform.position.y;
 		
 		// Points from the player toward the enemy, so the enemy's forward faces away from the
 		// player.
-		Vector3 direction = (transform.position - local);
+		Vector3 direction = (transform.position - playerPosition);
 		
 		if (direction != Vector3.zero)
 		{

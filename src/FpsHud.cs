@@ -30,11 +30,11 @@ public class FpsHud : MonoBehaviour
 // Interval ended - update GUI text and start new interval
         if( timeleft <= 0.0 ) {
 			// Average over the interval. For example, 30 frames in 0.5 s gives 60.
-			float fps = frames / (float)accum;
+			float fps = frames / accum;
 
 			// The shown value is capped at 60 even when more frames were drawn.
-			string format = System.String.Format("{0} fps", Mathf.Min(60, Mathf.CeilToInt(fps)));
-			text.text = format;
+			string fpsText = System.String.Format("{0} fps", Mathf.Min(60, Mathf.CeilToInt(fps)));
+			text.text = fpsText;
 			
 			if(fps < 40)
 				text.color = Color.red;

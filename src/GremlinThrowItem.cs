@@ -42,9 +42,9 @@ public class GremlinThrowItem : ThrowItem {
 		spawned = true;
 
 		// Gremlins start from the cell under the thrown item, not the player.
-		Index2 playerCell = board.GetPositionCell(transform.position);
+		Index2 landingCell = board.GetPositionCell(transform.position);
 		for (int i = 0; i < gremlinDistances.Length; i++) {
-			SendGremlin(playerCell, gremlinDistances[i]);
+			SendGremlin(landingCell, gremlinDistances[i]);
 		}
 
 		Destroy(gameObject);

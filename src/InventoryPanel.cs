@@ -35,9 +35,9 @@ public class InventoryPanel : MonoBehaviour {
 			buttonRight.GetComponentInParent<ShadowButton>().CalculateInitialState();
 
 			foreach (var icon in icons) {
-				var pos2 = icon.anchoredPosition;
-				pos2.y = 4;
-				icon.anchoredPosition = pos2;
+				var position = icon.anchoredPosition;
+				position.y = 4;
+				icon.anchoredPosition = position;
 			}
 		}
 	}

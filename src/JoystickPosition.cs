@@ -13,9 +13,9 @@ public class JoystickPosition : MonoBehaviour
 		// Dead zone: tilt below about 0.32 of full range leaves the position unchanged.
 		if(new Vector2(axisX, axisY).sqrMagnitude >= 0.1f)
 		{
-			Vector2 v2 = new Vector2(axisX, axisY).normalized;
+			Vector2 direction = new Vector2(axisX, axisY).normalized;
 			// Normalized, so the object sits on a unit circle around its parent whatever the tilt.
-			transform.position = transform.parent.position + new Vector3(v2.x, v2.y, transform.localPosition.z);
+			transform.position = transform.parent.position + new Vector3(direction.x, direction.y, transform.localPosition.z);
 		}
 		
 	}

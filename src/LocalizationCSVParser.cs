@@ -53,8 +53,8 @@ public class LocalizationCSVParser
 	{
 		try
 		{
-			var LANGUAGE_KEY	= GetCSVKeyForSystemLanguage( language );
-			value = this.m_data[key][LANGUAGE_KEY];
+			var languageKey	= GetCSVKeyForSystemLanguage( language );
+			value = this.m_data[key][languageKey];
 			return true;
 		}
 		catch( Exception e)
