@@ -31,7 +31,7 @@ public class GfxButton : MonoBehaviour {
 
 		// Level 2 applies only if the player confirms the warning; dismissing it flips direction
 		// so the next click goes down.
-		if (nextLevel == 2) {
+		if (nextLevel == (int)QualityLevel.High) {
 			var notif = Object.Instantiate(highGfxWarningNotification);
 			notif.SetTextKey("notification_high_graphics_warning");
 			notif.onClick += delegate {

@@ -37,7 +37,7 @@ public class LevelV2
         if (!Directory.Exists(directory))
             Directory.CreateDirectory(directory);
         
-        string path = Path.Combine(directory, name + ".txt");
+        string path = Path.Combine(directory, name + LevelEditor.EXTENSION);
         
         IFormatter f = new BinaryFormatter();
 		using (var stream = new FileStream(path, FileMode.Create, FileAccess.Write))
