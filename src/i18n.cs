@@ -19,7 +19,7 @@ public class i18n : Singleton<i18n> {
         public Font font;
     }
     /// <summary>
-    /// Set in the inspector but not read by the shown code.
+    /// Set in the inspector but never read.
     /// </summary>
     [SerializeField] private SystemLanguage defaultLanguage;
     [SerializeField] private Font fallbackFont;
