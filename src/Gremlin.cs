@@ -45,8 +45,8 @@ public class Gremlin : Piece {
 		// second, speed 1.
 		animator.speed = flapsPerSecond / 2f;
 
-		Vector3 normalized = distance.normalized;
-		transform.forward = normalized;
+		Vector3 direction = distance.normalized;
+		transform.forward = direction;
 
 		// Each flip covers distancePerFlip; with 3 per flip and 2 flips per second that is 6 units
 		// per second.
