@@ -49,7 +49,7 @@ public class PickPocket : Buff {
             return;
         }
 
-        Currency coin = Instantiate(coinPrefab, position, Quaternion.identity) as Currency;
+        Currency coin = Instantiate(coinPrefab, position, Quaternion.identity);
         player.CollectCurrency(coin);
     }
 }

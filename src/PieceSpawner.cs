@@ -13,26 +13,26 @@ public class PieceSpawner : MonoBehaviour
     /// </summary>
     public Piece SpawnEnemy(Vector3 atPosition)
     {
-        return Instantiate(enemies[Random.Range(0, enemies.Length)], atPosition, Quaternion.identity) as Piece;
+        return Instantiate(enemies[Random.Range(0, enemies.Length)], atPosition, Quaternion.identity);
     }
 
     public Piece SpawnTrap(Vector3 atPosition)
     {
-        return Instantiate(trap, atPosition, Quaternion.identity) as Piece;
+        return Instantiate(trap, atPosition, Quaternion.identity);
     }
 
     public Piece SpawnTimedTrap(Vector3 atPosition)
     {
-        return Instantiate(timedTrap, atPosition, Quaternion.identity) as Piece;
+        return Instantiate(timedTrap, atPosition, Quaternion.identity);
     }
 
     public Piece SpawnHealthPickup(Vector3 atPosition)
     {
-        return Instantiate(health, atPosition, Quaternion.identity) as Piece;
+        return Instantiate(health, atPosition, Quaternion.identity);
     }
     
     public Piece SpawnCurrency(Vector3 atPosition)
     {
-        return Instantiate(currency, atPosition, Quaternion.identity) as Piece;
+        return Instantiate(currency, atPosition, Quaternion.identity);
     }
 }

@@ -29,7 +29,7 @@ public class Portal : MonoBehaviour {
         }
 
         save.Deduct(destination.cost);
-        Analytics.LogCoinsSpent(destination.name, GetType().ToString(), (long)destination.cost);
+        Analytics.LogCoinsSpent(destination.name, GetType().ToString(), destination.cost);
         // The rows still to be generated continue from the start of the destination's level.
         levelGenerator.SetSkippedRows(levelGenerator.GetEstimatedRowIndex(destination.difficulty) - levelGenerator.rowsGenerated);
         usedDestination = destination;

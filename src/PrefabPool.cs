@@ -19,7 +19,7 @@ public class PrefabPool<T>:MonoBehaviour where T:Behaviour {
 	}
 
 	protected virtual T NewGameObject() {
-		return Instantiate(prefabs[Random.Range(0, prefabs.Count)]) as T;
+		return Instantiate(prefabs[Random.Range(0, prefabs.Count)]);
 	}
 
 	protected virtual void Awake() {

@@ -36,7 +36,7 @@ using UnityEngine.UI;
 				smoothedProgress = progress;
 			}
 
-			var newScale = ((RectTransform) progressPanel.rectTransform).localScale;
+			var newScale = progressPanel.rectTransform.localScale;
 			
 			if (x) {
 				// The curve result is not clamped, so an easing curve that overshoots can scale

@@ -28,7 +28,7 @@ namespace Noodle.Gdpr.UI
 		public static void ShowIfRequired(Action<bool> onDone)
 		{
 			var coroutineRunner = new GameObject("GdprPopupCoroutineRunner", typeof(CoroutineRunner));
-			DontDestroyOnLoad(coroutineRunner.gameObject);
+			DontDestroyOnLoad(coroutineRunner);
 			coroutineRunner.GetComponent<CoroutineRunner>().StartCoroutine(ShowIfRequiredCoroutine(coroutineRunner, onDone));
 		}
 		
