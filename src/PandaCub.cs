@@ -143,10 +143,10 @@ public class PandaCub : Piece {
 	}
 
 	void LateUpdate() {
-		Vector3 _view = view.position;
+		Vector3 viewPosition = view.position;
 		// Keeps the model at a fixed z offset from the cub's position.
-		_view.z = transform.position.z + viewOffsetZ;
-		view.position = _view;
+		viewPosition.z = transform.position.z + viewOffsetZ;
+		view.position = viewPosition;
 	}
 
 	void AutoMove() {
@@ -199,9 +199,9 @@ public class PandaCub : Piece {
 		// Keeps the target inside the board's lanes.
 		_moveEnd.x = Mathf.Clamp(_moveEnd.x, -board.halfWidth, board.halfWidth);
 
-		Vector3 vector3 = board.GetCellPosition(_moveEnd);
+		Vector3 endPosition = board.GetCellPosition(_moveEnd);
 
-		move = BelriNia.XGameObjectTween.moveTo(gameObject, vector3, moveDuration, null, delegate {
+		move = BelriNia.XGameObjectTween.moveTo(gameObject, endPosition, moveDuration, null, delegate {
 			OccupySpace(_moveEnd);
 			Singleton<SoundEffects>.instance.PlaySound("step", transform.position, null, true);
 			idleModel.SetActive(true);

@@ -9,7 +9,7 @@ public class PlayerControllerAI : PlayerController {
   public override void SetPlayer (Player player, Controllable controllable) {
     base.SetPlayer(player, controllable);
     // The scene reloads when this player dies.
-    player.hasHealth.onKilled += (obj) => {
+    player.hasHealth.onKilled += (killer) => {
       scene.Reload();
     };
   }

@@ -79,8 +79,8 @@ public class PlayerView : MonoBehaviour {
 			if (value == null) {
 				return;
 			}
-			foreach (var jum in jumpModels) {
-				jum.SetTexture(value);
+			foreach (var jump in jumpModels) {
+				jump.SetTexture(value);
 			}
 			foreach (var stand in standModels) {
 				stand.SetTexture(value);
@@ -310,8 +310,8 @@ public class PlayerView : MonoBehaviour {
 		currentStandModel.SetActive(false);
 
 		bool useModelIndex = modelIndex != -1;
-		foreach (var jum in jumpModels) {
-			jum.SetActive(false);
+		foreach (var jump in jumpModels) {
+			jump.SetActive(false);
 		}
 		
 		// Each pose group cycles through its models in turn; a given modelIndex selects that model

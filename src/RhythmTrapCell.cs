@@ -18,7 +18,7 @@ public class RhythmTrapCell : Cell
 
 	public override void AdjustPiece(Piece piece)
 	{
-		RhythmToggle component = piece.GetComponent<RhythmToggle>();
-		component.SetBeats(onBeats);
+		RhythmToggle rhythmToggle = piece.GetComponent<RhythmToggle>();
+		rhythmToggle.SetBeats(onBeats);
 	}
 }

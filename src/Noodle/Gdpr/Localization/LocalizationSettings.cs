@@ -108,10 +108,10 @@ namespace Noodle.Gdpr.Localization
 
 			if (languageCodeFromSystem.Contains("-"))
 			{
-				var paren = languageCodeFromSystem.Split('-');
-				if (paren.Length >= 2)
+				var parts = languageCodeFromSystem.Split('-');
+				if (parts.Length >= 2)
 				{
-					string languageOnly = string.Join("-", paren, 0, paren.Length - 1);
+					string languageOnly = string.Join("-", parts, 0, parts.Length - 1);
 					index = csvHeaders.FindIndex(s => s.Contains("[" + languageOnly + "]"));
 					if (index >= 0)
 					{
