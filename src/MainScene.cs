@@ -189,7 +189,7 @@ public class MainScene : BaseScene {
 				Notification n = GameObject.Instantiate(portalNotification);
 				string destinationName = destinations[highestPortal - 1].name;
 				string highlightedDestinationName = Colors.RichTextGreen(destinationName);
-				n.SetTextKey("notification_portal_unlock", highlightedDestinationName, 5.ToString());
+				n.SetTextKey("notification_portal_unlock", highlightedDestinationName, Save.portalReachCountRequirement.ToString());
 				Singleton<NotificationPanel>.instance.AddNotification(n);
 			}
 			// The new highest portal is recorded even when no destination exists for it, so the

@@ -151,7 +151,7 @@ public class PandaCub : Piece {
 
 	void AutoMove() {
 		if (finished) {
-			Move(new Index2(0, -1));
+			Move(Index2.DOWN);
 		} else {
 			Move(Index2.ZERO);
 		}

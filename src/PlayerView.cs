@@ -281,7 +281,7 @@ public class PlayerView : MonoBehaviour {
 			flipDelay.SetDuration(player.duration);
 		}
 		// Animation speed scales inversely with move duration, so one flip plays over half a move.
-		animator.speed = Stepper.defaultStepper.SecondsToStepperTime(1f / player.duration * 0.5f);
+		animator.speed = Stepper.defaultStepper.SecondsToStepperTime(1f / player.duration * CLIP_LENGTH);
 
 	}
 

@@ -129,7 +129,7 @@ namespace Noodle.Gdpr
                 // earlier one.
                 if (!PlayerPrefs.HasKey(isApplicableKey))
                     throw new System.InvalidOperationException("[GDPR] Cannot check consent until after initalization is complete");
-                return PlayerPrefs.GetInt(isApplicableKey, false ? 1 : 0) != 0;
+                return PlayerPrefs.GetInt(isApplicableKey, 0) != 0;
             }
             set
             {
@@ -144,7 +144,7 @@ namespace Noodle.Gdpr
             {
                 if (PlayerPrefs.HasKey(consentKey))
                 {
-                    return PlayerPrefs.GetInt(consentKey, false ? 1 : 0) != 0;
+                    return PlayerPrefs.GetInt(consentKey, 0) != 0;
                 }
 
                 // Throws if applicability is not yet stored.
