@@ -324,8 +324,7 @@ public class Player : HasHealthPiece, Controllable
         amount += levelGenerator.GetLevelIndexForRow(Mathf.Max(0, distance - LEVEL_ROWS_TO_ENTRANCE));
       }
       bool crit = false;
-      var critType = typeof(PointCrit);
-      var buffIndex = FindBuff(critType);
+      var buffIndex = FindBuff(typeof(PointCrit));
       if (buffIndex > -1) {
         crit = (buffs[buffIndex] as PointCrit).Proc();
         // A successful crit doubles the whole total, combo and level bonus included.
