@@ -50,7 +50,7 @@ public class Whisp : Piece
 	{
 		// Row gap: with runTriggerDistance 3, the player at row 10 starts it once this piece
 		// reaches row 13 or closer.
-		if (!running && !(player == null) && index.y - player.index.y <= runTriggerDistance)
+		if (!running && player != null && index.y - player.index.y <= runTriggerDistance)
 		{
 			running = true;
 			// Lifetime only starts counting once the run begins.
@@ -68,7 +68,7 @@ public class Whisp : Piece
 			move.Finish();
 		}
 		Vector3 cellPosition = board.GetCellPosition(GetNextCell());
-		move = BelriNia.XGameObjectTween.moveTo(base.gameObject, cellPosition, moveDuration, EaseFunctions.getEaseForSelection(moveEase), delegate
+		move = BelriNia.XGameObjectTween.moveTo(gameObject, cellPosition, moveDuration, EaseFunctions.getEaseForSelection(moveEase), delegate
 		{
 			CalculateIndex();
 		});
@@ -76,10 +76,9 @@ public class Whisp : Piece
 
 	private Index2 GetNextCell()
 	{
-		int num = 0;
 		// Lane 0 goes left or right at random, lane 1 always goes left, any other lane goes right.
-		num = ((index.x != 0) ? ((index.x != 1) ? 1 : (-1)) : ((Random.value > 0.5f) ? 1 : (-1)));
-		return index + new Index2(num, 1);
+		int sideStep = ((index.x != 0) ? ((index.x != 1) ? 1 : (-1)) : ((Random.value > 0.5f) ? 1 : (-1)));
+		return index + new Index2(sideStep, 1);
 	}
 
 	private void OnDestroy()
