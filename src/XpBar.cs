@@ -127,17 +127,17 @@ public class XpBar : MonoBehaviour
 			tween.Stop(false);
 		}
 		// The watcher is added in Play, so it may not exist here.
-		TextChangeWatcher component = lvlText.gameObject.GetComponent<TextChangeWatcher>();
-		if (component != null)
+		TextChangeWatcher watcher = lvlText.gameObject.GetComponent<TextChangeWatcher>();
+		if (watcher != null)
 		{
-			component.onChange -= OnLvlChange;
+			watcher.onChange -= OnLvlChange;
 		}
 		Singleton<i18n>.instance.onLanguageChange -= UpdateText;
 	}
 
 	private void OnLvlChange()
 	{
-		Singleton<SoundEffects>.instance.PlaySound("lvl up", base.transform.position);
+		Singleton<SoundEffects>.instance.PlaySound("lvl up", transform.position);
 		lvlText.GetComponent<TransformPulser>().Pulse();
 		GetComponent<Animation>().Play();
 	}
@@ -205,7 +205,7 @@ public class XpBar : MonoBehaviour
 	{
 		int level = stats.GetLevel(xp);
 		// XP total without boost; above it the count is in boost territory.
-		long num = startXp + runXp;
+		long runEndXp = startXp + runXp;
 		lvlString = level.ToString();
 		if (AtMaxXp())
 		{
@@ -215,29 +215,29 @@ public class XpBar : MonoBehaviour
 			progressBarBonus.progress = 1f;
 			foreground.color = Color.black;
 			foregroundBonus.color = Color.black;
-			lvlString += string.Format(" - {0}", i18n.GetString("breakdown_label_maximum_xp"));
+			lvlString += string.Format(MAX_TEXT, i18n.GetString("breakdown_label_maximum_xp"));
 		}
 		else
 		{
 			xpText.text = stats.GetLevelXp(xp).ToString();
 			long levelXpMax = stats.levelXpRequirements[level];
-			xpCapText.text = string.Format(" / {0:0}", levelXpMax);
+			xpCapText.text = string.Format(XP_CAP_FORMAT, levelXpMax);
 			// The main bar follows XP only up to the run total; past it only the bonus bar moves.
-			if (xp <= num)
+			if (xp <= runEndXp)
 			{
 				progressBar.progress = stats.GetLevelProgress(xp);
 			}
-			else if (level > stats.GetLevel(num))
+			else if (level > stats.GetLevel(runEndXp))
 			{
 				XGameObject.Deactivate(foreground.gameObject);
 			}
 			progressBarBonus.progress = stats.GetLevelProgress(xp);
 		}
-		lvlText.text = string.Format("LVL {0:0}", lvlString);
+		lvlText.text = string.Format(LVL_TXT_FORMAT, lvlString);
 		if (boostPanel != null)
 		{
 			// The boost panel shows only while boost XP is being counted.
-			boostPanel.gameObject.SetActive(xp > num);
+			boostPanel.gameObject.SetActive(xp > runEndXp);
 		}
 	}
 
