@@ -12,16 +12,16 @@ public class ShopEntrance : MoveEffectorSlope
 		}
 
 		// Any move in progress is stopped so the player jumps straight to the resolved index.
-		Index2 currentIndex = GetEndIndex(startIndex, intendedEnd);
+		Index2 endIndex = GetEndIndex(startIndex, intendedEnd);
 
-		MoveEffectorPiece m = player.GetMoveEffector(currentIndex);
-        if (m != null)
+		MoveEffectorPiece moveEffector = player.GetMoveEffector(endIndex);
+        if (moveEffector != null)
         {
-            moveToCollider = m.GetComponent<Collider>();
+            moveToCollider = moveEffector.GetComponent<Collider>();
             // The destination collider stays off until OnExit turns it back on.
             moveToCollider.enabled = false;   
         }
-		player.MoveTo(currentIndex, 0f);
+		player.MoveTo(endIndex, 0f);
 
 		board.AddOverride(index);
 

@@ -28,24 +28,24 @@ public class SlopeCell : Cell
 	/// </summary>
 	public override void AdjustPiece(Piece piece)
 	{
-		MoveEffectorSlope component = piece.GetComponent<MoveEffectorSlope>();
+		MoveEffectorSlope slope = piece.GetComponent<MoveEffectorSlope>();
 		switch (direction)
 		{
 		case Direction.Left:
-			component.moveAmount = new Index2(-1, 0);
-			component.view.localEulerAngles = Vector3.zero;
+			slope.moveAmount = new Index2(-1, 0);
+			slope.view.localEulerAngles = Vector3.zero;
 			break;
 		case Direction.Right:
-			component.moveAmount = new Index2(1, 0);
-			component.view.localEulerAngles = new Vector3(0f, 180f, 0f);
+			slope.moveAmount = new Index2(1, 0);
+			slope.view.localEulerAngles = new Vector3(0f, 180f, 0f);
 			break;
 		case Direction.Forward:
-			component.moveAmount = new Index2(0, 1);
-			component.view.localEulerAngles = new Vector3(0f, 90f, 0f);
+			slope.moveAmount = new Index2(0, 1);
+			slope.view.localEulerAngles = new Vector3(0f, 90f, 0f);
 			break;
 		case Direction.Back:
-			component.moveAmount = new Index2(0, -1);
-			component.view.localEulerAngles = new Vector3(0f, -90f, 0f);
+			slope.moveAmount = new Index2(0, -1);
+			slope.view.localEulerAngles = new Vector3(0f, -90f, 0f);
 			break;
 		}
 	}

@@ -108,9 +108,9 @@ public class SplashScene : BaseScene {
         // The bar fades out over its last stretch: alpha is 1 at 0.98 progress and 0 at 1.0, so at
         // 0.99 it is 0.5.
         float progressBarAlpha = Mathf.InverseLerp(1, 0.98f, progress);
-        Color a = progressBar.color;
-        a.a = progressBarAlpha;
-        progressBar.color = a;
+        Color color = progressBar.color;
+        color.a = progressBarAlpha;
+        progressBar.color = color;
 
         // The switch needs both the splash animation finished and sign-in settled.
         asyncLoad.allowSceneActivation = !canvasAnimation.isPlaying && !waitingToSignIn;

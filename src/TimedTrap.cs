@@ -33,12 +33,12 @@ public class TimedTrap : TimedComponent
     protected override void OnCountdownComplete()
     {
         base.OnCountdownComplete();
-        Vector3 localPos1 = wallLeft.localPosition;
-        Vector3 localPos2 = wallRight.localPosition;
-        localPos1.x = -triggeredX;
-        localPos2.x = triggeredX;
-        wallLeft.localPosition = localPos1;
-        wallRight.localPosition = localPos2;
+        Vector3 leftPosition = wallLeft.localPosition;
+        Vector3 rightPosition = wallRight.localPosition;
+        leftPosition.x = -triggeredX;
+        rightPosition.x = triggeredX;
+        wallLeft.localPosition = leftPosition;
+        wallRight.localPosition = rightPosition;
         Singleton<SoundEffects>.instance.PlaySound(shutSound, transform.position);
         shutPiece.SetActive(true);
     }
