@@ -187,13 +187,13 @@ public class SettingsPanel : Singleton<SettingsPanel> {
     private void OnSaveRestoreComplete() {
         // The splash goes on to load character select, which reads the restored save.
         if (BaseScene.currentScene != BaseScene.Scene.Splash) {
-            App.LoadScene(1);
+            App.LoadScene(BaseScene.Scene.CharacterSelect);
         }
     }
 
     private void OnHasCharacterCheck(bool hasACharacter) {
-        foreach (GameObject obj in characterDependentUi) {
-            obj.SetActive(hasACharacter);
+        foreach (GameObject uiObject in characterDependentUi) {
+            uiObject.SetActive(hasACharacter);
         }
     }
 
