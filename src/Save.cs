@@ -210,8 +210,7 @@ public class Save : IComparable<Save>
 
 	/// <summary>
 	/// Runs after binary deserialization. Removes every challenge whose descriptionKey is null,
-	/// despite the variable name, and reveals any character it would have rewarded so that reward
-	/// is not lost.
+	/// and reveals any character it would have rewarded so that reward is not lost.
 	/// </summary>
 	[OnDeserialized]
 	public void OnDeserialized(StreamingContext context)
@@ -219,15 +218,15 @@ public class Save : IComparable<Save>
 		//remove challenges that don't have names (indicates an older challenge type)
 		_challenges.RemoveAll(challenge => {
 			
-			var challengeHasName = challenge.descriptionKey == null;
+			var challengeHasNoName = challenge.descriptionKey == null;
 
-			if(challengeHasName && challenge.reward is CharacterReward)
+			if(challengeHasNoName && challenge.reward is CharacterReward)
 			{
 				var charReward = ((CharacterReward)challenge.reward);
 				RevealCharacter(charReward.character);
 			}
 
-			return challengeHasName;
+			return challengeHasNoName;
 		});
 
 		// Listeners get the fully loaded save, after the old challenges have been removed.
@@ -341,7 +340,7 @@ public class Save : IComparable<Save>
 			// The achievement is reported only for a non-first character and only while signed in;
 			// a failure is just logged.
 			if (Social.localUser.authenticated && !firstCharacter) {
-				Social.ReportProgress (SocialIds.unlock_second_character, 100, 
+				Social.ReportProgress (SocialIds.unlock_second_character, SocialIds.ACHIEVEMENT_COMPLETE, 
 					(bool success) => {
 						if(!success)
 							Debug.LogError("Error reporting achievement progress for: " + SocialIds.unlock_second_character);
@@ -556,8 +555,7 @@ public class Save : IComparable<Save>
 	/// </summary>
 	public CharacterStats GetCurrentCharacter ()
 	{
-		int characterCount = characters.Count;
-		return characterCount > 0 ? characters [currentCharacter] : null;
+		return characters.Count > 0 ? characters [currentCharacter] : null;
 	}
 
 
