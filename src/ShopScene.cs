@@ -143,7 +143,7 @@ public class ShopScene : BaseScene {
         // The hero spawns 3 units behind the start point, facing forward, so that Shop.Enter can
         // walk him in.
         Vector3 playerEnterPosition = shop.playerStartPosition + shop.playerStartDirection * -3;
-        player = Instantiate(playerPrefab, playerEnterPosition, Quaternion.LookRotation(shop.playerStartDirection)) as Player;
+        player = Instantiate(playerPrefab, playerEnterPosition, Quaternion.LookRotation(shop.playerStartDirection));
         PlayerView playerView = player.GetComponentInChildren<PlayerView>();
         playerView.skin = CharacterPrefabs.GetCharacterSkin(player.type, save.GetCurrentCharacter().selectedSkin);
         stats = save.GetCurrentCharacter();
@@ -268,9 +268,9 @@ public class ShopScene : BaseScene {
         bool allSkillsUntlocked = stats.SkillSlotsAvailable() == 0;
         // Each level threshold has its own persisted flag so each can fire once; the names no
         // longer match the constants, which are 3 and 7.
-        bool levelTen = !stats.ratingPromptLvl6 && stats.GetLevel() >= RATING_PROMPT_LVL_A;
-        bool levelFifteen = !stats.ratingPromptLvl10 && stats.GetLevel() >= RATING_PROMPT_LVL_B;
-        bool atAnAcceptableLevel = levelTen || levelFifteen;
+        bool reachedLevelA = !stats.ratingPromptLvl6 && stats.GetLevel() >= RATING_PROMPT_LVL_A;
+        bool reachedLevelB = !stats.ratingPromptLvl10 && stats.GetLevel() >= RATING_PROMPT_LVL_B;
+        bool atAnAcceptableLevel = reachedLevelA || reachedLevelB;
         bool doesntOwnGame = !this.save.hasGivenRating;
         bool doesntAlreadyHavePrompt = !hasPromptedRating;
         bool showPrompt = doesntAlreadyHavePrompt && doesntOwnGame && atAnAcceptableLevel;
@@ -283,12 +283,12 @@ public class ShopScene : BaseScene {
                 hasPromptedRating = true;
                 // Both flags are stored even when only one threshold was reached; a flag already
                 // set stays set.
-                stats.ratingPromptLvl6 |= levelTen;
-                stats.ratingPromptLvl10 |= levelFifteen;
+                stats.ratingPromptLvl6 |= reachedLevelA;
+                stats.ratingPromptLvl10 |= reachedLevelB;
             }
             else{
 
-                ratingPrompt = Instantiate(ratingPromptPrefab) as Notification;
+                ratingPrompt = Instantiate(ratingPromptPrefab);
                 // Only the store-page path records hasGivenRating, and only when the notification
                 // is tapped.
                 ratingPrompt.onClick += () => {
@@ -298,8 +298,8 @@ public class ShopScene : BaseScene {
                 };
                 NotificationPanel.instance.QueueNotification(ratingPrompt);
                 hasPromptedRating = true;
-                stats.ratingPromptLvl6 |= levelTen;
-                stats.ratingPromptLvl10 |= levelFifteen;
+                stats.ratingPromptLvl6 |= reachedLevelA;
+                stats.ratingPromptLvl10 |= reachedLevelB;
             }
         }
     }
