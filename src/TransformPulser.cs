@@ -10,7 +10,7 @@ public class TransformPulser : MonoBehaviour {
 	public Transform pulseTarget;
 
 	private ValueChangeWatcher valueWatcher;
-	private Tween rotator;
+	private Tween pulse;
 
 	private Vector3ValueUpdater updater;
 
@@ -55,19 +55,19 @@ public class TransformPulser : MonoBehaviour {
 
 	public void Pulse()
 	{
-		if( rotator == null ) {
-			rotator = new Tween( updater, duration, EaseFunctions.easeOutQuart );
-			Stepper.defaultStepper.RetainAfterComplete( rotator );
-			rotator.Pause();
-			rotator.Reset();
+		if( pulse == null ) {
+			pulse = new Tween( updater, duration, EaseFunctions.easeOutQuart );
+			Stepper.defaultStepper.RetainAfterComplete( pulse );
+			pulse.Pause();
+			pulse.Reset();
 		}
-		else if( rotator.progress > 0.25f )
-			rotator.Reset();
+		else if( pulse.progress > 0.25f )
+			pulse.Reset();
 	}
 
 	private void OnDestroy()
 	{
 		if( Stepper.stepperExists )
-			Stepper.defaultStepper.ScheduleRemoval( rotator );
+			Stepper.defaultStepper.ScheduleRemoval( pulse );
 	}
 }

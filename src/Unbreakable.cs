@@ -70,10 +70,10 @@ public class Unbreakable : MonoBehaviour
 			}
 		}
 
-		DestroyedByUnbreakable destroyedbyUnbreakable = collider.GetComponent<DestroyedByUnbreakable>();
-		if (destroyedbyUnbreakable != null)
+		DestroyedByUnbreakable destroyedByUnbreakable = collider.GetComponent<DestroyedByUnbreakable>();
+		if (destroyedByUnbreakable != null)
 		{
-			Destroy(destroyedbyUnbreakable.gameObject);
+			Destroy(destroyedByUnbreakable.gameObject);
 		}
 	}
 }

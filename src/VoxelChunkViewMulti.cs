@@ -73,17 +73,15 @@ public class VoxelChunkViewMulti : MonoBehaviour
             {
                 float xs = x * chunk.cellSize + offset.x;
 
-                // yz holds the z coordinate and zs the y coordinate; their names are swapped, so
-                // they are passed to GenerateCellMesh swapped back.
                 for (int z = 0; z < chunk.numCells.z; z++)
                 {
-                    float yz = z * chunk.cellSize + offset.z;
+                    float zs = z * chunk.cellSize + offset.z;
 
                     for (int y = 0; y < chunk.numCells.y; y++)
                     {
-                        float zs = y * chunk.cellSize + offset.y;
+                        float ys = y * chunk.cellSize + offset.y;
 
-                        GenerateCellMesh(chunk, new Index3(x, y, z), xs, zs, yz);
+                        GenerateCellMesh(chunk, new Index3(x, y, z), xs, ys, zs);
                     }
                 }
             }
