@@ -11,7 +11,7 @@ public class ShieldStacks : Buff {
     public override void Use(Player onPlayer) {
         base.Use(onPlayer);
 
-        Buff instance = Instantiate(shieldBuffPrefab, transform.position, Quaternion.identity) as Buff;
+        Buff instance = Instantiate(shieldBuffPrefab, transform.position, Quaternion.identity);
         // The shield is added silently so its own sound and effects don't double the pickup's.
         instance.silent = true;
 

@@ -17,7 +17,7 @@ public class StickyTrap : MoveEffectorPiece
         // Applies the stuck debuff only when the player has none and starts it at progress 0.2.
         if (player != null && player.HasBuff<StuckDebuff>() == null)
         {
-            StuckDebuff debuff = Instantiate(this.debuff) as StuckDebuff;
+            StuckDebuff debuff = Instantiate(this.debuff);
             player.UseBuff(debuff);
             debuff.SetProgress(0.2f);
         }
@@ -29,7 +29,7 @@ public class StickyTrap : MoveEffectorPiece
         currentMove.Finish();
         if (player != null && player.HasBuff<StuckDebuff>() == null)
         {
-            player.UseBuff(Instantiate(debuff) as StuckDebuff);
+            player.UseBuff(Instantiate(debuff));
         }
     }
 

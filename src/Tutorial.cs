@@ -52,7 +52,7 @@ public class Tutorial : PlayerController, Controllable
 		XGameObject.Activate(lifebarHighlight.gameObject);
 		player.lifebar.AddAmount(.2f);
 		// Fades the lifebar highlight from green to transparent over 3 seconds.
-		new BelriNia.Tween(new BelriNia.ColorValueUpdater(Color.green, XColor.GetTransparent(Color.green), color => lifebarHighlight.color = color), 3, (Ease)null, (System.Action)null, true);
+		new BelriNia.Tween(new BelriNia.ColorValueUpdater(Color.green, XColor.GetTransparent(Color.green), color => lifebarHighlight.color = color), 3, null, null, true);
 	}
 
 	public bool CanUseItem(Item item)

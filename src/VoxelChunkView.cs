@@ -147,13 +147,13 @@ public class VoxelChunkView : MonoBehaviour
         if(cell.right == 0 && (ignoreFaces & Face.Right) != Face.Right) {
             VoxelChunk.Cell neighbor = chunk.GetCell(index + new Index3(1, 0, 0), outOfBoundsFill);
 
-            AddCellFace(v3, v7, v2, v6, cellValue, (uint)neighbor.rightState, (uint)corners.rightState);
+            AddCellFace(v3, v7, v2, v6, cellValue, neighbor.rightState, corners.rightState);
         }
 
         if(cell.forward == 0 && (ignoreFaces & Face.Front) != Face.Front) {
             VoxelChunk.Cell neighbor = chunk.GetCell(index + new Index3(0, 0, 1), outOfBoundsFill);
 
-            AddCellFace(v2, v6, v1, v5, cellValue, (uint)neighbor.forwardState, (uint)corners.forwardState);
+            AddCellFace(v2, v6, v1, v5, cellValue, neighbor.forwardState, corners.forwardState);
         }
 
         if(cell.back == 0 && (ignoreFaces & Face.Back) != Face.Back) {
@@ -475,15 +475,15 @@ public class VoxelChunkViewGreedy : VoxelChunkView
         // Faces of that colour then compare equal more often and merge into larger quads.
         bool lightIgnore = (col.Brightness() < ambientOcclusionCutoff);
 
-        face.colorState = (uint)(lightIgnore ? 0 : colorState);
-        face.cornerState = (uint)(lightIgnore ? 0 : cornerState);
+        face.colorState = lightIgnore ? 0 : colorState;
+        face.cornerState = lightIgnore ? 0 : cornerState;
 
         return face;
     }
 
     void MakeQuad(Vector3 v1, Vector3 v2, Vector3 v3, Vector3 v4, VoxelFace face)
     {
-        AddCellFace(v1, v2, v3, v4, (uint)face.type, (uint)face.colorState, (uint)face.cornerState);
+        AddCellFace(v1, v2, v3, v4, (uint)face.type, face.colorState, face.cornerState);
     }
 
     void Quad(Vector3 bottomLeft, Vector3 topLeft, Vector3 topRight, Vector3 bottomRight, VoxelFace face)

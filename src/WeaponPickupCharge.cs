@@ -26,7 +26,7 @@ public class WeaponPickupCharge : Buff {
                 shadow.size *= 1.5f;
 
                 Index2 cell = board.GetPositionCell(projectile.transform.position);
-                Pickup pickup = Instantiate(pickupPrefab, board.GetCellPosition(cell), Quaternion.identity) as Pickup;
+                Pickup pickup = Instantiate(pickupPrefab, board.GetCellPosition(cell), Quaternion.identity);
                 pickup.onTake += (Pickup p) => {
                     if(projectile != null) {
                     Destroy(projectile.gameObject);
