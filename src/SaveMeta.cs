@@ -25,7 +25,7 @@ public class SaveMeta : IComparable<SaveMeta>
 			return;
 		}
 		try {
-			string[] components = description.Split ('_');
+			string[] components = description.Split (SEPARATOR);
 			if (components.Length > 0) {
 				version = int.Parse (components [0]);
 			}
