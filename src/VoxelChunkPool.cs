@@ -4,11 +4,11 @@ public class VoxelChunkPool : PrefabPool<VoxelChunk> {
   [SerializeField]
   public bool clearOnRelease;
 
-  public override void Release(VoxelChunk go, bool deactivate = true) {
+  public override void Release(VoxelChunk chunk, bool deactivate = true) {
     // Clearing may fire onEmpty while the chunk is being released.
     if (clearOnRelease) {
-      go.Clear();
+      chunk.Clear();
     }
-    base.Release(go, deactivate);
+    base.Release(chunk, deactivate);
   }
 }
