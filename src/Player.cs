@@ -527,9 +527,21 @@ public class Player : HasHealthPiece, Controllable
     // applies either way.
     var currentlyRunning = isRetainedItem && FindItemInUse(item.GetType()) > -1;
     var cannotReset = currentlyRunning && !(item as RetainedItem).canReset;
-    // The special cost reduction counts here as it does in UseItem.
-    var costBuff = item.type == Item.Type.Special ? HasBuff<SpecialCostBuff>() : null;
-    return chargeBar.HasCharges(item.chargeCost - (costBuff != null ? costBuff.reduction : 0)) && !cannotReset;
+    return chargeBar.HasCharges(ChargeCost(item)) && !cannotReset;
+  }
+
+  // The charges an item takes, the special cost reduction counted, for CanUseItem and UseItem alike.
+  int ChargeCost (Item item) {
+    var chargeCost = item.chargeCost;
+    if (item.type == Item.Type.Special) {
+      var costBuff = HasBuff<SpecialCostBuff>();
+      if (costBuff != null) {
+        // The special cost reduction can push the cost to zero or below; a negative cost adds
+        // charges.
+        chargeCost -= costBuff.reduction;
+      }
+    }
+    return chargeCost;
   }
 
   public void UseBuff (Buff buff) {
@@ -573,15 +585,7 @@ public class Player : HasHealthPiece, Controllable
     if (item == null) {
       return;
     }
-    var chargeCost = item.chargeCost;
-    if (item.type == Item.Type.Special) {
-      var costBuff = HasBuff<SpecialCostBuff>();
-      if (costBuff != null) {
-        // The special cost reduction can push the cost to zero or below; a negative cost adds
-        // charges.
-        chargeCost -= costBuff.reduction;
-      }
-    }
+    var chargeCost = ChargeCost(item);
     if (chargeCost != 0) {
       chargeBar.AdjustCharges(-chargeCost, false);
     }
